@@ -16,6 +16,7 @@ namespace SimplePlayerCtrlLib
     ARMODE_NONE,
     ARMODE_LETTER_BOX,
     ARMODE_ORIGINAL_SIZE,
+    ASPECT_RATIO_MODE_OUTER,
   }
 
   /// <summary>
@@ -26,6 +27,7 @@ namespace SimplePlayerCtrlLib
     ARMODE_NONE,
     ARMODE_LETTER_BOX,
     ARMODE_ORIGINAL_SIZE,
+    ASPECT_RATIO_MODE_OUTER,
   }
 
   [ComImport]
@@ -109,6 +111,12 @@ namespace SimplePlayerCtrlLib
     [MethodImpl(MethodImplOptions.InternalCall)]
     [DispId(5)]
     void Clear();
+
+    [DispId(6)]
+    bool Repeat { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(6)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(6)] set; }
+
+    [DispId(7)]
+    ASPECT_RATIO_MODE AspectRatioMode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(7)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(7)] set; }
   }
 
   [ComImport]
@@ -143,6 +151,12 @@ namespace SimplePlayerCtrlLib
     [MethodImpl(MethodImplOptions.InternalCall)]
     [DispId(5)]
     public virtual extern void Clear();
+
+    [DispId(6)]
+    public virtual extern bool Repeat { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(6)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(6)] set; }
+
+    [DispId(7)]
+    public virtual extern ASPECT_RATIO_MODE AspectRatioMode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(7)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(7)] set; }
   }
 
   [ComImport]
@@ -151,6 +165,9 @@ namespace SimplePlayerCtrlLib
   [TypeLibType(4288)]
   public interface IMediaDetector
   {
+    [DispId(1)]
+    string FileName { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
     /// <summary>
     /// Frame width and height are shorts, which limits each to 32767; the image comes back as a
     /// boxed VARIANT.
@@ -184,6 +201,9 @@ namespace SimplePlayerCtrlLib
     IMediaDetector,
     MediaDetector
   {
+    [DispId(1)]
+    public virtual extern string FileName { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
     [MethodImpl(MethodImplOptions.InternalCall)]
     [DispId(2)]
     public virtual extern void GetBitmapBits([In] double time, [In] short cx, [In] short cy,
@@ -198,6 +218,45 @@ namespace SimplePlayerCtrlLib
     [MethodImpl(MethodImplOptions.InternalCall)]
     [DispId(4)]
     public virtual extern void GetSize(out int cx, out int cy);
+  }
+
+  [ComImport]
+  [Guid("4E8D000D-90AF-443F-92D7-8562233DA39B")]
+  [CoClass(typeof(SimplePlayerModClass))]
+  public interface SimplePlayerMod : ISimplePlayerMod, _ISimplePlayerModEvents_Event
+  {
+  }
+
+  [ComImport]
+  [Guid("DD861F96-977E-4E5B-8DE2-EA2CB30174A4")]
+  [CoClass(typeof(MediaSupportObjClass))]
+  public interface MediaSupportObj : IMediaSupportObj
+  {
+  }
+
+  [ComImport]
+  [Guid("24D4CC38-8F6F-46FB-AD39-187EB508A4F5")]
+  [CoClass(typeof(MediaDetectorClass))]
+  public interface MediaDetector : IMediaDetector
+  {
+  }
+
+  /// <summary>
+  /// Source interface of the player; the program subscribes to none of its events.
+  /// </summary>
+  [ComImport]
+  [Guid("ED416504-7CFA-4592-A67C-C7CEE05B074A")]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [TypeLibType(4096)]
+  public interface _ISimplePlayerModEvents
+  {
+  }
+
+  [ComVisible(false)]
+  [TypeLibType(16)]
+  [ComEventInterface(typeof(_ISimplePlayerModEvents), typeof(_ISimplePlayerModEvents_EventProvider))]
+  public interface _ISimplePlayerModEvents_Event
+  {
   }
 }
 #pragma warning restore CS0108, CS1591
