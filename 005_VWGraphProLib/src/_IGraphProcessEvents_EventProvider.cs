@@ -48,9 +48,8 @@ namespace VWGraphProLib
 
 		public void Dispose()
 		{
-			Finalize();
-			// Cleanup already ran through Finalize, so the garbage collector is told not to
-			// finalize this object again.
+			// No sink is ever advised here (the source interface has no events), so there is
+			// nothing to release.
 			System.GC.SuppressFinalize(this);
 		}
 	}
