@@ -457,7 +457,7 @@ namespace GraphBuilderLib
 
         public void Dispose()
         {
-            Finalize();
+            UnadviseAll();
             System.GC.SuppressFinalize(this);
         }
 
