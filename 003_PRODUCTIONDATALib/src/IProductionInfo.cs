@@ -36,5 +36,9 @@ namespace PRODUCTIONDATALib
         /// ppColors is a raw pointer the caller must marshal manually.
         /// </summary>
         void GetBackgroundGradient(ref uint pnRows, ref uint pnCols, IntPtr ppColors);
+        double Duration { get; }
+        double EditingFrameRate { get; set; }
+        ENM_BACKGROUND_TYPE BackgroundType { [param: In] set; }
+        double AspectRatio { [param: In] set; }
     }
 }

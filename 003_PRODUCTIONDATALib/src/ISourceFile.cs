@@ -22,5 +22,16 @@ namespace PRODUCTIONDATALib
         /// bUpdate is an int flag on the wire, not a bool, so pass 0 or non-zero.
         /// </summary>
         void PutTransparencyData([In, MarshalAs(UnmanagedType.Interface)] IXMLDOMNode ipParams, [In] int bUpdate);
+        string FileName { [return: MarshalAs(UnmanagedType.BStr)] get; }
+        /// <summary>
+        /// In and out points are seconds into the file.
+        /// </summary>
+        double InPoint { get; set; }
+        double OutPoint { get; set; }
+        double FileDuration { get; }
+        /// <summary>
+        /// 0 audio, 1 still, 2 video.
+        /// </summary>
+        short SourceType { get; }
     }
 }

@@ -15,5 +15,7 @@ namespace PRODUCTIONDATALib
         double GetStartTime();
         double GetSpeed();
         void SetFlags([In] uint Val);
+        double Duration { get; }
+        int ID { get; }
     }
 }

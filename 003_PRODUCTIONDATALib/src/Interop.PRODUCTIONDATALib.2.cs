@@ -48,6 +48,8 @@ namespace PRODUCTIONDATALib
         enFillImage = 2,
         
         enFillGradient = 3,
+
+        ENM_BACKGROUND_COLOR = enFillColor,
     }
     
     /// <summary>
@@ -115,6 +117,13 @@ namespace PRODUCTIONDATALib
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         void GetEqualizerModel(int lKeyBandsNo, ref int plFFTLength, System.IntPtr ppFreq, System.IntPtr ppValues);
+
+        /// <summary>
+        /// Fade lengths in seconds.
+        /// </summary>
+        double FadeIn { [param: System.Runtime.InteropServices.In()] set; }
+
+        double FadeOut { [param: System.Runtime.InteropServices.In()] set; }
     }
     
     /// <summary>
@@ -172,6 +181,18 @@ namespace PRODUCTIONDATALib
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         void PutThumbnail([System.Runtime.InteropServices.In()] int lSize, [System.Runtime.InteropServices.In()] ref byte pThumbnail);
+
+        double Duration { get; }
+
+        /// <summary>
+        /// ID stays with the object while Panel, its index, changes as panels are added and
+        /// deleted.
+        /// </summary>
+        int ID { get; }
+
+        int Panel { get; }
+
+        double Speed { get; set; }
     }
     
     /// <summary>

@@ -51,6 +51,14 @@ namespace PRODUCTIONDATALib
         [MethodImplAttribute(MethodImplOptions.InternalCall)]
         public virtual extern void PutThumbnail([InAttribute()] int lSize, [InAttribute()] ref byte pThumbnail);
 
+        public virtual extern double Duration { [MethodImplAttribute(MethodImplOptions.InternalCall)] get; }
+
+        public virtual extern int ID { [MethodImplAttribute(MethodImplOptions.InternalCall)] get; }
+
+        public virtual extern int Panel { [MethodImplAttribute(MethodImplOptions.InternalCall)] get; }
+
+        public virtual extern double Speed { [MethodImplAttribute(MethodImplOptions.InternalCall)] get; [MethodImplAttribute(MethodImplOptions.InternalCall)] set; }
+
         /// <summary>
         /// The ID returned here is what RemoveMarker, SetTime, SetLink and GetMarkerByID expect.
         /// GetMarker instead takes a position among markers of one type, so an index and an ID are
@@ -320,6 +328,10 @@ namespace PRODUCTIONDATALib
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.InternalCall)]
         public virtual extern void SetFlags([InAttribute()] uint Val);
+
+        public virtual extern double Duration { [MethodImplAttribute(MethodImplOptions.InternalCall)] get; }
+
+        public virtual extern int ID { [MethodImplAttribute(MethodImplOptions.InternalCall)] get; }
     }
 
     /// <summary>

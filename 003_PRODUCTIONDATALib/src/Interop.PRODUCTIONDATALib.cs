@@ -1204,11 +1204,11 @@ namespace PRODUCTIONDATALib {
         }
 
         /// <summary>
-        /// Runs the finalization logic directly, then suppresses finalization so the garbage
+        /// Runs the finalizer's clean-up now, then suppresses finalization so the garbage
         /// collector does not run it a second time.
         /// </summary>
         public void Dispose() {
-            this.Finalize();
+            this.UnadviseAll();
             System.GC.SuppressFinalize(this);
         }
     }
