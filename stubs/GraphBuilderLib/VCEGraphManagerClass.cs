@@ -1,0 +1,191 @@
+// Stand-in for the graph manager (GraphBuilderLib.VCEGraphManagerClass): it renders no picture and
+// writes no movie file. It keeps the production, context, window and volume it is given, and runs a
+// clock over the production's duration (play, cue, review, pause, stop, seek, produce) that raises
+// the position, state and playback-complete events. Thumbnails are frames of the background colour.
+using System;
+using System.Runtime.InteropServices;
+using System.Threading;
+using PRODUCTIONDATALib;
+
+namespace GraphBuilderLib
+{
+    public class VCEGraphManagerClass : IVCEGraphManager, IVCEGraphManagerEvents_Event
+    {
+        /// <summary>
+        /// Graph states: stopped, paused, running.
+        /// </summary>
+        public const uint STATE_STOPPED = 0, STATE_PAUSED = 1, STATE_RUNNING = 2;
+
+        /// <summary>
+        /// Seek types: to dPos, to the beginning, dPos forward, dPos back.
+        /// </summary>
+        public const uint SEEK_POS = 0, SEEK_BEGIN = 1, SEEK_NEXT = 2, SEEK_PREV = 3;
+
+        const int TickMilliseconds = 100;
+        const double CueRate = 4, ProduceRate = 8;
+
+        readonly object m_Lock = new object();
+        readonly Timer m_Clock;
+        object m_Production, m_Template;
+        int m_Context, m_GraphType, m_ParentWindow;
+        uint m_State;
+        double m_Time, m_Rate;
+        DateTime m_LastTick;
+        tagRECT m_PreviewRect;
+
+        /// <summary>
+        /// The volume that GraphProcessClass sets and reads for this graph (0 full, -10000 silent).
+        /// </summary>
+        internal int Volume { get; set; }
+
+        public VCEGraphManagerClass()
+        {
+            m_Clock = new Timer(_ => Tick());
+        }
+
+        public event IVCEGraphManagerEvents_NotifyGraphStateEventHandler NotifyGraphState;
+        public event IVCEGraphManagerEvents_NotifyGraphPositionEventHandler NotifyGraphPosition;
+        public event IVCEGraphManagerEvents_NotifyMsgEventHandler NotifyMsg;
+        public event IVCEGraphManagerEvents_NotifyGraphEventEventHandler NotifyGraphEvent;
+        public event IVCEGraphManagerEvents_NotifyPlaybackCompleteEventHandler NotifyPlaybackComplete;
+        public event IVCEGraphManagerEvents_NotifyPlaybackErrorEventHandler NotifyPlaybackError;
+
+        public void SetProduction(object pProductionData, int start, int bUpdate)
+        {
+            m_Production = pProductionData;
+        }
+
+        public void GetProductionData(out object ppProductionData)
+        {
+            ppProductionData = m_Production;
+        }
+
+        public void GetGraphContext(ref int pContext, ref object ppTemplate)
+        {
+            pContext = m_Context;
+            ppTemplate = m_Template;
+        }
+
+        public void SetGraphContext(int context, object pTemplate)
+        {
+            m_Context = context;
+            m_Template = pTemplate;
+        }
+
+        /// <summary>
+        /// Builds the preview graph, paused at its current position.
+        /// </summary>
+        public void Preview(int start)
+        {
+            m_GraphType = 1;
+            SetState(STATE_PAUSED, 0);
+        }
+
+        /// <summary>
+        /// Runs the produce graph from the start, faster than real time, to the end.
+        /// </summary>
+        public void Produce(string bsFileName)
+        {
+            m_GraphType = 2;
+            m_Time = 0;
+            SetState(STATE_RUNNING, ProduceRate);
+        }
+
+        public void PlayGraph() => SetState(STATE_RUNNING, 1);
+        public void PlayCue() => SetState(STATE_RUNNING, CueRate);
+        public void PlayReview() => SetState(STATE_RUNNING, -CueRate);
+        public void PauseGraph() => SetState(STATE_PAUSED, 0);
+        public void StopGraph() => SetState(STATE_STOPPED, 0);
+
+        public void Seek(uint dwSeekType, double dPos)
+        {
+            lock (m_Lock)
+            {
+                double to = dwSeekType == SEEK_BEGIN ? 0 : dwSeekType == SEEK_NEXT ? m_Time + dPos : dwSeekType == SEEK_PREV ? m_Time - dPos : dPos;
+                m_Time = Math.Max(0, Math.Min(to, Duration()));
+            }
+            NotifyGraphPosition?.Invoke((uint)m_GraphType, m_Time);
+        }
+
+        public void GetGraphTime(ref double pdTime)
+        {
+            pdTime = m_Time;
+        }
+
+        public void GetGraphState(ref uint pdwState)
+        {
+            pdwState = m_State;
+        }
+
+        public int GetGraphType() => m_GraphType;
+
+        /// <summary>
+        /// Hands back a CoTaskMem frame of size.cx * size.cy Pbgra32 pixels in the production's
+        /// background colour (a COLORREF, 0x00BBGGRR).
+        /// </summary>
+        public void ExtractThumbnail(double dTime, tagSIZE size, IntPtr ppBuffer)
+        {
+            uint color = 0;
+            (m_Production as IProductionInfo)?.GetBackgroundColor(ref color);
+            int pixel = unchecked((int)(0xFF000000 | (color & 0xFF) << 16 | (color & 0xFF00) | (color >> 16 & 0xFF)));
+            IntPtr buffer = Marshal.AllocCoTaskMem(size.cx * size.cy * 4);
+            for (int i = 0; i < size.cx * size.cy; i++)
+                Marshal.WriteInt32(buffer, i * 4, pixel);
+            Marshal.WriteIntPtr(ppBuffer, buffer);
+        }
+
+        public void ResizePreviewWindow(ref tagRECT pRect)
+        {
+            m_PreviewRect = pRect;
+        }
+
+        public void SetParentWindowEx(int hWnd)
+        {
+            m_ParentWindow = hWnd;
+        }
+
+        public void Terminate()
+        {
+            SetState(STATE_STOPPED, 0);
+            m_Production = null;
+            m_GraphType = 0;
+        }
+
+        double Duration() => (m_Production as IProductionInfo)?.Duration ?? 0;
+
+        void SetState(uint state, double rate)
+        {
+            lock (m_Lock)
+            {
+                m_State = state;
+                m_Rate = rate;
+                m_LastTick = DateTime.UtcNow;
+                m_Clock.Change(rate != 0 ? TickMilliseconds : Timeout.Infinite, TickMilliseconds);
+            }
+            NotifyGraphState?.Invoke((uint)m_GraphType, state);
+        }
+
+        /// <summary>
+        /// Moves the clock on; at either end it pauses there and reports the playback complete.
+        /// </summary>
+        void Tick()
+        {
+            bool complete;
+            lock (m_Lock)
+            {
+                if (m_Rate == 0)
+                    return;
+                DateTime now = DateTime.UtcNow;
+                double duration = Duration();
+                m_Time = Math.Max(0, Math.Min(duration, m_Time + (now - m_LastTick).TotalSeconds * m_Rate));
+                m_LastTick = now;
+                complete = m_Rate > 0 ? m_Time >= duration : m_Time <= 0;
+            }
+            NotifyGraphPosition?.Invoke((uint)m_GraphType, m_Time);
+            if (!complete)
+                return;
+            SetState(STATE_PAUSED, 0);
+            NotifyPlaybackComplete?.Invoke();
+        }
+    }
+}

@@ -1,0 +1,59 @@
+// Stand-in for the production-data engine's media probe: it tells a file's kind from its extension
+// and reads the length of a video or audio file with TagLib#.
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+
+namespace PRODUCTIONDATALib
+{
+    internal static class MediaSource
+    {
+        public const short Audio = 0, Still = 1, Video = 2;
+
+        static readonly string[] s_Stills = { ".jpg", ".jpeg", ".jpe", ".png", ".bmp", ".gif", ".tif", ".tiff" };
+        static readonly string[] s_Audio = { ".mp3", ".wav", ".wma", ".m4a", ".aac", ".ogg", ".flac" };
+
+        /// <summary>
+        /// 0 audio, 1 still, 2 video (any other extension).
+        /// </summary>
+        public static short KindOf(string file)
+        {
+            string ext = Path.GetExtension(file).ToLowerInvariant();
+            return s_Stills.Contains(ext) ? Still : s_Audio.Contains(ext) ? Audio : Video;
+        }
+
+        /// <summary>
+        /// Length in seconds of a video or audio file; a missing or unreadable file fails with a
+        /// COMException carrying the error's HRESULT.
+        /// </summary>
+        public static double Duration(string file)
+        {
+            try
+            {
+                using (TagLib.File media = TagLib.File.Create(file))
+                {
+                    double seconds = media.Properties.Duration.TotalSeconds;
+                    if (seconds > 0)
+                        return seconds;
+                }
+            }
+            catch (Exception e)
+            {
+                throw new COMException(file + ": " + e.Message, e.HResult);
+            }
+            throw new COMException(file + ": no playing time found", unchecked((int)0x80004005));
+        }
+
+        /// <summary>
+        /// Fails as Duration does unless the file can be added to a production.
+        /// </summary>
+        public static void Check(string file)
+        {
+            if (!File.Exists(file))
+                throw new COMException(file + ": file not found", unchecked((int)0x80070002));
+            if (KindOf(file) != Still)
+                Duration(file);
+        }
+    }
+}
