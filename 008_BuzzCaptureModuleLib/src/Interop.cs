@@ -21,6 +21,8 @@ namespace BuzzCaptureModuleLib
         [MethodImpl (MethodImplOptions.InternalCall)]
         [DispId (1)]
         public virtual extern _eSimpleAVCapture_State InitAVCapture ();
+        [DispId (2)]
+        public virtual extern string CaptureFileName { [MethodImpl (MethodImplOptions.InternalCall)] [return: MarshalAs (UnmanagedType.BStr)] get; [MethodImpl (MethodImplOptions.InternalCall)] [param: MarshalAs (UnmanagedType.BStr)] set; }
         [MethodImpl (MethodImplOptions.InternalCall)]
         [DispId (3)]
         public virtual extern void StartCapture ();
@@ -97,10 +99,8 @@ namespace BuzzCaptureModuleLib
         [MethodImpl (MethodImplOptions.InternalCall)]
         [DispId (27)]
         public virtual extern _eSimpleAVCapture_PowerSatus get_MachinePowerStatus ();
-        /// <summary>
-        /// Dispatch ID 28 is not used in this class; new members must not reuse a number already
-        /// taken.
-        /// </summary>
+        [DispId (28)]
+        public virtual extern _eSimpleAVCapture_MachineMode MachineMode { [MethodImpl (MethodImplOptions.InternalCall)] set; }
         [MethodImpl (MethodImplOptions.InternalCall)]
         [DispId (29)]
         public virtual extern int get_MachineAVCTime ();
@@ -143,6 +143,8 @@ namespace BuzzCaptureModuleLib
     {
         [DispId (1)]
         _eSimpleAVCapture_State InitAVCapture ();
+        [DispId (2)]
+        string CaptureFileName { [return: MarshalAs (UnmanagedType.BStr)] get; [param: MarshalAs (UnmanagedType.BStr)] set; }
         [DispId (3)]
         void StartCapture ();
         [DispId (4)]
@@ -192,6 +194,8 @@ namespace BuzzCaptureModuleLib
         _eSimpleAVCapture_MachineMediaMode get_MachineMediaMode ();
         [DispId (27)]
         _eSimpleAVCapture_PowerSatus get_MachinePowerStatus ();
+        [DispId (28)]
+        _eSimpleAVCapture_MachineMode MachineMode { set; }
         [DispId (29)]
         int get_MachineAVCTime ();
         [DispId (30)]
@@ -212,6 +216,13 @@ namespace BuzzCaptureModuleLib
         object EnumVidDevice ();
         [DispId (37)]
         void SelectDevice ([MarshalAs (UnmanagedType.BStr), In] string vidDev, [MarshalAs (UnmanagedType.BStr), In] string audDev);
+    }
+
+    [CoClass (typeof (BuzzCaptureAtxClass))]
+    [Guid("0E0C2961-2FBE-4BD0-9604-4B37B05328F6")]
+    [ComImport()]
+    public interface BuzzCaptureAtx : IBuzzCaptureAtx, _IBuzzCaptureAtxEvents_Event
+    {
     }
 
     /// <summary>
@@ -256,6 +267,12 @@ namespace BuzzCaptureModuleLib
         void UpdateMachButtonStates ([In] _eSimpleAVCapture_MachineMode mode, [In] bool bEnable);
         [DispId (11)]
         void UpdateCapButtonStates ([In] _eSimpleAVCapture_ModeStatus mode, [In] bool isSourceLocked, [In] bool isMacrovision);
+    }
+    [ComVisible (false)]
+    [TypeLibType (16)]
+    [ComEventInterface (typeof (_IBuzzCaptureAtxEvents), typeof (_IBuzzCaptureAtxEvents_EventProvider))]
+    public interface _IBuzzCaptureAtxEvents_Event
+    {
     }
     #region IEventSource
     /// <summary>
