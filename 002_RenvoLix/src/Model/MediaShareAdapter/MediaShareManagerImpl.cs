@@ -50,7 +50,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             try
             {
                 // Reads as 0 hosts when the COM call fails.
-                _mediaShareManager.GetHostCount(ref count);
+                _mediaShareManager.GetHostCount(out count);
             }
             catch (Exception)
             {
@@ -64,7 +64,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             HostClass host = null;
             try
             {
-                _mediaShareManager.GetHost(index, ref host);
+                _mediaShareManager.GetHost(index, out host);
                 string handlerUniqueID;
                 ((MediaShareComLib.IHost)host).GetUniqueID(out handlerUniqueID);
 
@@ -114,7 +114,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             try
             {
                 // If the call fails, media stays null and the wrapper receives null.
-                _mediaShareManager.CreateMedia(ref media, "");
+                _mediaShareManager.CreateMedia(out media, "");
             }
             catch (Exception)
             {
@@ -154,7 +154,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             int count = 0;
             try
             {
-                _mediaShareManager.GetJobCount(ref count);
+                _mediaShareManager.GetJobCount(out count);
             }
             catch (Exception)
             {
@@ -169,7 +169,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             try
             {
                 // As with CreateMedia, a failed call wraps null.
-                _mediaShareManager.GetJob(index, ref job);
+                _mediaShareManager.GetJob(index, out job);
             }
             catch (Exception)
             {
@@ -199,7 +199,7 @@ namespace RenvoLix.Model.MediaShareAdapter
 
             try
             {
-                _mediaShareManager.RegistListener(listener, ref cookie);
+                _mediaShareManager.RegistListener(listener, out cookie);
             }
             catch (Exception)
             {
@@ -244,7 +244,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             int enabled = 0;
             try
             {
-                _mediaShareManager.IsLoggingEnabled(ref enabled);
+                _mediaShareManager.IsLoggingEnabled(out enabled);
             }
             catch (Exception)
             {
