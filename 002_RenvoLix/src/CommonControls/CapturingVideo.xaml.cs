@@ -72,28 +72,28 @@ namespace RenvoLix.CommonControls
         public void Play()
         {
             // Play also restarts the preview, which the other transport modes leave as it is.
-            _AxBCapture.MachineMode = _eSimpleAVCapture_MachineMode.eSimpleAVCapture_Machine_Play;
+            _AxBCapture.MachineMode = _eSimpleAVCapture_MachineMode.E_AVC_PLAY;
             _AxBCapture.RunPrev ();
         }
 
         public void Pause()
         {
-            _AxBCapture.MachineMode = _eSimpleAVCapture_MachineMode.eSimpleAVCapture_Machine_Pause;
+            _AxBCapture.MachineMode = _eSimpleAVCapture_MachineMode.E_AVC_PAUSE;
         }
 
         public void Stop()
         {
-            _AxBCapture.MachineMode = _eSimpleAVCapture_MachineMode.eSimpleAVCapture_Machine_Stop;
+            _AxBCapture.MachineMode = _eSimpleAVCapture_MachineMode.E_AVC_STOP;
         }
 
         public void FForward()
         {
-            _AxBCapture.MachineMode = _eSimpleAVCapture_MachineMode.eSimpleAVCapture_Machine_FF;
+            _AxBCapture.MachineMode = _eSimpleAVCapture_MachineMode.E_AVC_FFOR;
         }
 
         public void FRewind()
         {
-            _AxBCapture.MachineMode = _eSimpleAVCapture_MachineMode.eSimpleAVCapture_Machine_RW;
+            _AxBCapture.MachineMode = _eSimpleAVCapture_MachineMode.E_AVC_FREW;
         }
 
         public void BackHomeScreen()
@@ -213,7 +213,7 @@ namespace RenvoLix.CommonControls
                     DrawDeviceImage();
                     
                     // Show optional Capture parameters if it's a DV device
-                    if (_eSimpleAVCapture_DeviceType.eSimpleAVCapture_VidDevType_DV == _AxBCapture.get_EnumVidDeviceType(_selectedDevice))
+                    if (_eSimpleAVCapture_DeviceType.E_DeviceType_DVCam == _AxBCapture.get_EnumVidDeviceType(_selectedDevice))
                     {
                         CaptureVideoStackPanel_.Visibility = Visibility.Visible;
                     }
@@ -292,12 +292,12 @@ namespace RenvoLix.CommonControls
             _AxBCapture = new AxBuzzCaptureAtx();
             VideoHost.Child = _AxBCapture;
 
-            _AxBCapture.OnEvent += new _IBuzzCaptureAtxEvents_OnEventEventHandler(_AxBCapture_OnEvent);
-            _AxBCapture.SetElapsedTime += new _IBuzzCaptureAtxEvents_SetElapsedTimeEventHandler(_AxBCapture_SetElapsedTime);
-            _AxBCapture.UpdateMachButtonStates += new _IBuzzCaptureAtxEvents_UpdateMachButtonStatesEventHandler(_AxBCapture_UpdateMachButtonStates);
-            _AxBCapture.SetTimecode += new _IBuzzCaptureAtxEvents_SetTimecodeEventHandler(_AxBCapture_SetTimecode);
-            _AxBCapture.CaptureMessage += new _IBuzzCaptureAtxEvents_CaptureMessageEventHandler(_AxBCapture_CaptureMessage);
-            _AxBCapture.OnError += new _IBuzzCaptureAtxEvents_OnErrorEventHandler(_AxBCapture_OnError);
+            _AxBCapture.OnEvent += new AxBuzzCaptureModuleLib._IBuzzCaptureAtxEvents_OnEventEventHandler(_AxBCapture_OnEvent);
+            _AxBCapture.SetElapsedTime += new AxBuzzCaptureModuleLib._IBuzzCaptureAtxEvents_SetElapsedTimeEventHandler(_AxBCapture_SetElapsedTime);
+            _AxBCapture.UpdateMachButtonStates += new AxBuzzCaptureModuleLib._IBuzzCaptureAtxEvents_UpdateMachButtonStatesEventHandler(_AxBCapture_UpdateMachButtonStates);
+            _AxBCapture.SetTimecode += new AxBuzzCaptureModuleLib._IBuzzCaptureAtxEvents_SetTimecodeEventHandler(_AxBCapture_SetTimecode);
+            _AxBCapture.CaptureMessage += new AxBuzzCaptureModuleLib._IBuzzCaptureAtxEvents_CaptureMessageEventHandler(_AxBCapture_CaptureMessage);
+            _AxBCapture.OnError += new AxBuzzCaptureModuleLib._IBuzzCaptureAtxEvents_OnErrorEventHandler(_AxBCapture_OnError);
 
             // The period of 0 makes this a one-shot timer; RenderTimerProc delays InitAVCapture
             // until the ActiveX control has been hosted in VideoHost.
@@ -307,7 +307,7 @@ namespace RenvoLix.CommonControls
 
         /// <summary>
         /// Before the control exists the Record command stays available. Afterwards it is
-        /// unavailable while the source is an AVI file, which disables StartCaptureButton because
+        /// unavailable while the device holds no tape, which disables StartCaptureButton because
         /// it is bound to that command.
         /// </summary>
         private void CaptureBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -318,8 +318,8 @@ namespace RenvoLix.CommonControls
                 return;
             }
             
-            // Turn off the capture shortcut if current device is an avi file
-            e.CanExecute = (_AxBCapture.MachineMediaMode != _eSimpleAVCapture_MachineMediaMode.eSimpleAVCapture_Media_AVI);
+            // Turn off the capture shortcut if the current device holds no tape
+            e.CanExecute = (_AxBCapture.MachineMediaMode != _eSimpleAVCapture_MachineMediaMode.E_MEDIAMODE_VCR_NOMEDIA);
         }
 
         private void CopyCmdBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -871,7 +871,7 @@ namespace RenvoLix.CommonControls
                 device.dev_mode = o as string;
                 device.type     = _AxBCapture.get_EnumVidDeviceType(device.dev_mode);
                 // DV/MPEG device combination is taken care of
-                if (device.type == _eSimpleAVCapture_DeviceType.eSimpleAVCapture_VidDevType_DV)           
+                if (device.type == _eSimpleAVCapture_DeviceType.E_DeviceType_DVCam)           
                     device.audio_device_attached = true;
                 else
                     device.audio_device_attached = false;
@@ -927,7 +927,7 @@ namespace RenvoLix.CommonControls
             _eSimpleAVCapture_DeviceType vidDevType = _AxBCapture.get_EnumVidDeviceType (SelectedDevice);
             // On a DV device, "DV AVI" gives .avi; "MPEG", or neither radio checked, gives .mpg.
             // WDM devices always give .mpg, and any other type gives null.
-            if (_eSimpleAVCapture_DeviceType.eSimpleAVCapture_VidDevType_DV == vidDevType)
+            if (_eSimpleAVCapture_DeviceType.E_DeviceType_DVCam == vidDevType)
             {
                 if (DVAVIRadioButton.IsChecked == true)
                 {
@@ -938,7 +938,7 @@ namespace RenvoLix.CommonControls
                     result = ".mpg";
                 }
             }
-            else if (_eSimpleAVCapture_DeviceType.eSimpleAVCapture_VidDevType_WDM == vidDevType)
+            else if (_eSimpleAVCapture_DeviceType.E_DeviceType_WDM == vidDevType)
             {
                 result = ".mpg";
             }
@@ -1072,12 +1072,12 @@ namespace RenvoLix.CommonControls
             string imageAddr = System.Windows.Application.Current.Properties["TempPath"] as string;
 
             _eSimpleAVCapture_DeviceType vidDevType = _AxBCapture.get_EnumVidDeviceType(SelectedDevice);
-            if ((_eSimpleAVCapture_DeviceType.eSimpleAVCapture_VidDevType_DV == vidDevType))
+            if ((_eSimpleAVCapture_DeviceType.E_DeviceType_DVCam == vidDevType))
             {
                 imageAddr = Path.Combine( imageAddr, "dvcam.png");
                 UtilityFunctions.RestorePngFileFromRes(imageAddr, "assets/images/dv.png");
             }
-            else if ((_eSimpleAVCapture_DeviceType.eSimpleAVCapture_VidDevType_WDM == vidDevType))
+            else if ((_eSimpleAVCapture_DeviceType.E_DeviceType_WDM == vidDevType))
             {
                 imageAddr = Path.Combine( imageAddr, "wdm.png");
                 UtilityFunctions.RestorePngFileFromRes(imageAddr, "assets/images/webcam.png" );
@@ -1222,11 +1222,11 @@ namespace RenvoLix.CommonControls
 			// encoding quality setting, "avi" -> "DV", "mpg" -> "vcd"
 			if (CapturedFileNameExt == ".avi")
 			{
-				_AxBCapture.put_EncQuality(_eSimpleAVCapture_EncQuality.eSimpleAVCapture_Quality_DV);
+				_AxBCapture.put_EncQuality(_eSimpleAVCapture_EncQuality.E_QUALITY_DV);
 			}
 			else
 			{
-				_AxBCapture.put_EncQuality(_eSimpleAVCapture_EncQuality.eSimpleAVCapture_Quality_VCD);
+				_AxBCapture.put_EncQuality(_eSimpleAVCapture_EncQuality.E_QUALITY_GOOD);
 			}
 
 			// The extension and encoder quality are fixed before the name is resolved, so the

@@ -907,7 +907,7 @@ namespace RenvoLix.CommonControls
             // Animation_Completed.
             NameScope.SetNameScope(this, _NameScope);
 
-            if (type == _eSimpleAVCapture_DeviceType.eSimpleAVCapture_DeviceType_DV)
+            if (type == _eSimpleAVCapture_DeviceType.E_DeviceType_DVCam)
             {
                 // The DV branch drives the "vImage" copies and the webcam branch drives the
                 // "Image" copies. The names registered here must match what Animation_Completed
@@ -1016,7 +1016,7 @@ namespace RenvoLix.CommonControls
             this.UnregisterName("image");
             // This relies on _currentDevice still being the device that started the animation. The
             // disabled controller keeps a second selection from replacing it in the meantime.
-            if(GetCurrentDeviceType() == _eSimpleAVCapture_DeviceType.eSimpleAVCapture_DeviceType_DV)
+            if(GetCurrentDeviceType() == _eSimpleAVCapture_DeviceType.E_DeviceType_DVCam)
             {
                 this.UnregisterName("vImage1");
                 this.UnregisterName("vImage2");
@@ -1295,13 +1295,13 @@ namespace RenvoLix.CommonControls
 
             // The embedded image is written to a file under TempPath so that DeviceDesc can refer
             // to it by path.
-            if(_eSimpleAVCapture_DeviceType.eSimpleAVCapture_DeviceType_DV == type)
+            if(_eSimpleAVCapture_DeviceType.E_DeviceType_DVCam == type)
             {
                 imagepath = Path.Combine(imagepath, "dvcam.png");
                 UtilityFunctions.RestorePngFileFromRes(imagepath, "assets/images/dv.png");
             }
 
-            else if(_eSimpleAVCapture_DeviceType.eSimpleAVCapture_DeviceType_WDM
+            else if(_eSimpleAVCapture_DeviceType.E_DeviceType_WDM
                 == type)
             {
                 imagepath = Path.Combine(imagepath, "wdm.png");

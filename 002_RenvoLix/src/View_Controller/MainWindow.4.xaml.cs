@@ -225,7 +225,7 @@ namespace RenvoLix.View_Controller
                     // A MiniDV device switches to DV capture with the tape transport paused. Any
                     // other device uses webcam capture. Only the first device whose dev_mode
                     // matches the model name is used.
-                    if (BuzzCaptureModuleLib._eSimpleAVCapture_DeviceType.SimpleAVCapture_DeviceType_MiniDV == availableDevice.type)
+                    if (BuzzCaptureModuleLib._eSimpleAVCapture_DeviceType.E_DeviceType_DVCam == availableDevice.type)
                     {
                         Mode = UIMode.DVCaptureMode;
                         _PlayState = PlayState.Pause;
@@ -348,30 +348,30 @@ namespace RenvoLix.View_Controller
 
             string botNum = e.NewValue;
 
-            // The machine mode arrives as the name of the enum value. Stop and Record both count
+            // The machine mode arrives as the name of the enum value. Stop and Pause both count
             // as paused, and an unrecognised mode leaves the buttons and PlayState unchanged.
-            if (botNum.Equals(BuzzCaptureModuleLib._eSimpleAVCapture_MachineMode.SimpleAVCapture_MachineMode_Play.ToString()))
+            if (botNum.Equals(BuzzCaptureModuleLib._eSimpleAVCapture_MachineMode.E_AVC_PLAY.ToString()))
             {
                 this.playButton.IsChecked = true;
                 this.ffButton.IsChecked = false;
                 this.rwButton.IsChecked = false;
                 _PlayState = PlayState.Play;
             }
-            else if (botNum.Equals(BuzzCaptureModuleLib._eSimpleAVCapture_MachineMode.SimpleAVCapture_MachineMode_Stop.ToString()) || botNum.Equals(BuzzCaptureModuleLib._eSimpleAVCapture_MachineMode.SimpleAVCapture_MachineMode_Record.ToString()))
+            else if (botNum.Equals(BuzzCaptureModuleLib._eSimpleAVCapture_MachineMode.E_AVC_STOP.ToString()) || botNum.Equals(BuzzCaptureModuleLib._eSimpleAVCapture_MachineMode.E_AVC_PAUSE.ToString()))
             {
                 this.playButton.IsChecked = false;
                 this.ffButton.IsChecked = false;
                 this.rwButton.IsChecked = false;
                 _PlayState = PlayState.Pause;
             }
-            else if (botNum.Equals(BuzzCaptureModuleLib._eSimpleAVCapture_MachineMode.SimpleAVCapture_MachineMode_FF.ToString()))
+            else if (botNum.Equals(BuzzCaptureModuleLib._eSimpleAVCapture_MachineMode.E_AVC_FFOR.ToString()))
             {
                 this.ffButton.IsChecked = true;
                 this.playButton.IsChecked = false;
                 this.rwButton.IsChecked = false;
                 _PlayState = PlayState.FastForward;
             }
-            else if (botNum.Equals(BuzzCaptureModuleLib._eSimpleAVCapture_MachineMode.SimpleAVCapture_MachineMode_REW.ToString()))
+            else if (botNum.Equals(BuzzCaptureModuleLib._eSimpleAVCapture_MachineMode.E_AVC_FREW.ToString()))
             {
                 this.rwButton.IsChecked = true;
                 this.playButton.IsChecked = false;
