@@ -8,7 +8,6 @@ namespace RenvoLix.CommonControls
     using System.Windows.Input;
     using System.Windows.Media.Imaging;
     using System.Windows.Threading;
-    using RenvoLix.BLL;
     using RenvoLix.Utilities;
     using AxBuzzCaptureModuleLib;
     using System.Collections.Generic;

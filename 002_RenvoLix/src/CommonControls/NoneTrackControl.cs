@@ -2,7 +2,6 @@ namespace RenvoLix.CommonControls
 {
     using System.Windows.Media.Animation;
     using System.Windows.Controls;
-    using RenvoLix.View_Controller.ViewModel;
     using System.Windows;
     
     /// <summary>

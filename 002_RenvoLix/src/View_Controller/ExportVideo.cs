@@ -3,8 +3,6 @@ using System;
 using RenvoLix.Utilities;
 using RenvoLix.Model;
 using RenvoLix.Model.VideoCoreAdapter;
-using RenvoLix.Model.Brief;
-using RenvoLix.Model.Brief.Elements;
 
 using System.Windows.Media.Animation;
 using System.Xml.Serialization;

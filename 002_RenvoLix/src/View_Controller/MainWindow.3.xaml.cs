@@ -14,7 +14,6 @@ using System.Media;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 
-using BuzzResources = buzz_resource;
 using System.Windows.Threading;
 using RenvoLix.CommonControls;
 using RenvoLix.Model;

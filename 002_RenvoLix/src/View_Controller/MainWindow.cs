@@ -1,24 +1,18 @@
 using System;
 using System.IO;
-using System.Management;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Windows.Forms;
-using NetCastProxy;
 using System.Windows.Threading;
 using System.Runtime.InteropServices;
 using System.IO.Compression;
 using RenvoLix.Model;
 using RenvoLix.CommonControls;
 using RenvoLix.Utilities;
-using _SCM;
 using System.Windows.Interop;
-using RenvoLix.Template;
-using TordeRio.Talretec.Singleton;
 using System.Xml.Serialization;
-using VolumnControl.UserControls;
 
 namespace RenvoLix.View_Controller
 {

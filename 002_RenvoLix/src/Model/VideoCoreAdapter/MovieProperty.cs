@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 
-using PRODLib;
 
 namespace RenvoLix.Model.VideoCoreAdapter
 {

@@ -2,10 +2,6 @@ using System;
 using System.Windows.Controls;
 
 using RenvoLix.Model.MediaShareAdapter;
-using RenvoLix.Controller;
-using RenvoLix.View_Controller.Home;
-using RenvoLix.View_Controller.MyStories;
-using RenvoLix.PrimarySlideShow;
 using RenvoLix.Utilities;
 
 namespace RenvoLix.View_Controller.SignupWizard
