@@ -1,0 +1,113 @@
+// Stand-in for the media objects library of the video engine (RMFMediaObjectsLib): the file
+// player that previews one clip and the media file property reader. The renderer is not rebuilt:
+// the player keeps the file, window, range, position, state and volume it is given and answers
+// from them; it renders nothing and queues no graph event. The property reader reads no media, so
+// it leaves the caller's values as they are (frame size 0 means unknown).
+using System;
+using System.Runtime.InteropServices;
+using QuartzTypeLib;
+
+namespace RMFMediaObjectsLib
+{
+    public struct tagRECT
+    {
+        public int left;
+        public int top;
+        public int right;
+        public int bottom;
+    }
+
+    public struct _VWMediaFile_VideoInfo
+    {
+        public int lFrameWidth;
+        public int lFrameHeight;
+        public int lAspectRatioX;
+        public int lAspectRatioY;
+        public double dFrameRate;
+    }
+
+    public interface IMFGraphObjectBase
+    {
+        void SetDVDecodeSize(uint nSize);
+    }
+
+    public class VCGFilePlayerClass : IMFGraphObjectBase, IMediaControl, IMediaPosition, IBasicAudio, IMediaEvent
+    {
+        private const int State_Stopped = 0, State_Paused = 1, State_Running = 2;
+
+        private string m_File;
+        private uint m_DVDecodeSize;
+        private double m_Start, m_End, m_Position;
+        private int m_State = State_Stopped;
+
+        public int ParentWindowEx { get; set; }
+        public tagRECT DestinationRect { get; set; }
+        public int Volume { get; set; }
+
+        public void SetFile(string bstrFile) { m_File = bstrFile; }
+        public void SetDVDecodeSize(uint nSize) { m_DVDecodeSize = nSize; }
+        public void BuildSeekGraph(bool bAudioOnly) { m_State = State_Stopped; }
+        public void DestroyDetectionGraph() { m_State = State_Stopped; }
+
+        /// <summary>Playback is kept to start..end seconds of the file and starts at start.</summary>
+        public void SetActiveStartEndPos(double dStart, double dEnd)
+        {
+            m_Start = dStart;
+            m_End = dEnd;
+            m_Position = dStart;
+        }
+
+        /// <summary>The stand-in reads no media: a rate of 0 means unknown.</summary>
+        public void GetFrameRate(ref double pdFrameRate) { }
+
+        public void Play() { m_State = State_Running; }
+        public void PlayCue() { m_State = State_Running; }
+        public void PlayReview() { m_State = State_Running; }
+        public void Pause() { m_State = State_Paused; }
+        public void Stop() { m_State = State_Stopped; }
+
+        /// <summary>Seeks to pos seconds of the file, held within the active range.</summary>
+        public void Seek(uint nSeekType, double pos)
+        {
+            m_Position = m_End > m_Start ? Math.Min(Math.Max(pos, m_Start), m_End) : pos;
+        }
+
+        /// <summary>
+        /// The graph's interfaces (IMediaPosition, IMediaControl, IBasicAudio, IMediaEvent) are
+        /// this object's; the pointer is written into the caller's 32-bit slot.
+        /// </summary>
+        public void FindInterface(int lIndex, Guid riid, IntPtr ppv)
+        {
+            Marshal.WriteInt32(ppv, (int)Marshal.GetIUnknownForObject(this).ToInt64());
+        }
+
+        double IMediaPosition.CurrentPosition
+        {
+            get { return m_Position; }
+            set { Seek(0, value); }
+        }
+
+        void IMediaControl.GetState(int msTimeout, out int pfs) { pfs = m_State; }
+
+        void IMediaEvent.GetEvent(out int lEventCode, out int lParam1, out int lParam2, int msTimeout)
+        {
+            // Nothing is rendered, so no event is ever queued: the call fails as on an empty queue.
+            throw new COMException("No graph event queued", unchecked((int)0x80004004));
+        }
+
+        void IMediaEvent.FreeEventParams(int lEvCode, int lParam1, int lParam2) { }
+    }
+
+    public class VCGMediaFilePropClass
+    {
+        private string m_File;
+
+        public void SetFile(string bstrFile) { m_File = bstrFile; }
+
+        /// <summary>Leaves info as given: the stand-in reads no media.</summary>
+        public void GetVideoInfo(int nStream, ref _VWMediaFile_VideoInfo info) { }
+
+        /// <summary>Leaves the ratio as given: the stand-in reads no media.</summary>
+        public void GetVideoAspectRatio(ref double pdRatio) { }
+    }
+}
