@@ -84,9 +84,9 @@ namespace RenvoLix.Model
                 {
                     SimplePlayerCtrlLib.IMediaSupportObj player = new SimplePlayerCtrlLib.MediaSupportObjClass();
                     if (!player.IsTivoInstalled())
-                        return 0x7F000001;
+                        return 0x7F00FF01;
                     if (!player.IsTivoKeyValid(path))
-                        return 0x7F000002;
+                        return 0x7F00FF02;
                 }
                 catch (SystemException)
                 {
