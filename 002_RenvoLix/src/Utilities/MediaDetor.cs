@@ -11,7 +11,7 @@ namespace RenvoLix.Utilities
         /// <summary>
         /// FileName must be set before either GetThumbnail call.
         /// </summary>
-        private MediaDetectorClass _MediaDet = new MediaDetectorClass();
+        protected MediaDetectorClass _MediaDet = new MediaDetectorClass();
         
         public string FileName
         {
