@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using System.Text;
+using RenvoLix.Model;
+using RenvoLix.Utilities;
+using Xunit;
+
+namespace RenvoLix.Tests
+{
+    // The project list behind DocumentManager: which projects belong to a video, and which was open last.
+    public class ProjectListTests : IDisposable
+    {
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "i6_" + Guid.NewGuid().ToString("N"));
+        readonly string _list;
+
+        public ProjectListTests()
+        {
+            Directory.CreateDirectory(_dir);
+            _list = Path.Combine(_dir, "list.xml");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        [Fact]
+        public void VideoWithTwoProjectsRenamedDeletedSavedAndLoaded()
+        {
+            DocumentManagement.CreateTemplateXML(_list);
+            DocumentManagement dm = new DocumentManagement();
+            Assert.True(dm.Load(_list));
+            Assert.False(dm.IsSourceExisting(@"C:\v\trip.avi"));
+            Assert.Null(dm.GetAssociatedProjects(@"C:\v\trip.avi"));
+            Assert.Equal(string.Empty, dm.GetLastProject(@"C:\v\trip.avi"));
+
+            dm.AddSourceAndAssociatedProject(@"C:\v\trip.avi", @"C:\p\A.bzp");
+            dm.AddSourceAndAssociatedProject(@"C:\v\trip.avi", @"C:\p\B.bzp");
+            dm.SetLastProject(@"C:\v\trip.avi", @"C:\p\B.bzp");
+            dm.RenameAssociatedProject(@"C:\v\trip.avi", @"C:\p\B.bzp", @"C:\p\C.bzp");
+            dm.SetLastProject(@"C:\v\trip.avi", @"C:\p\C.bzp");
+            dm.DeleteAssociatedProject(@"C:\v\trip.avi", @"C:\p\A.bzp");
+            dm.DeleteMetadata(@"C:\v\trip.avi");
+            dm.AddMetadata(@"C:\v\trip.avi", "<Tag>beach</Tag>");
+            dm.Save();
+
+            DocumentManagement loaded = new DocumentManagement();
+            Assert.True(loaded.Load(_list));
+            Assert.True(loaded.IsSourceExisting(@"c:\V\TRIP.avi"));
+            Assert.Equal(new[] { @"C:\p\C.bzp" }, loaded.GetAssociatedProjects(@"C:\v\trip.avi"));
+            Assert.Equal(@"C:\p\C.bzp", loaded.GetLastProject(@"C:\v\trip.avi"));
+            Assert.Equal("<Tag>beach</Tag>", loaded.GetMetadata(@"C:\v\trip.avi"));
+
+            loaded.DeleteSourceAndAssociatedProjects(@"C:\v\trip.avi");
+            Assert.False(loaded.IsSourceExisting(@"C:\v\trip.avi"));
+        }
+
+        [Fact]
+        public void MetadataIsReplacedNotAppended()
+        {
+            DocumentManagement.CreateTemplateXML(_list);
+            DocumentManagement dm = new DocumentManagement();
+            dm.Load(_list);
+            dm.AddMetadata(@"C:\v\a.avi", "one");
+            dm.DeleteMetadata(@"C:\v\a.avi");
+            dm.AddMetadata(@"C:\v\a.avi", "two");
+            Assert.Equal("two", dm.GetMetadata(@"C:\v\a.avi"));
+            Assert.Equal(new string[0], dm.GetAssociatedProjects(@"C:\v\a.avi"));
+        }
+
+        [Fact]
+        public void BrokenOrForeignListDoesNotLoad()
+        {
+            DocumentManagement dm = new DocumentManagement();
+            Assert.False(dm.Load(_list));
+            File.WriteAllText(_list, "<not closed");
+            Assert.False(dm.Load(_list));
+            File.WriteAllText(_list, "<Settings/>");
+            Assert.False(dm.Load(_list));
+        }
+    }
+
+    // The slide show orders photos by the EXIF date they were taken.
+    public class ExifTests
+    {
+        [Fact]
+        public void DateTakenIsReadFromTheExifIfdOfAJpeg()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "i6_" + Guid.NewGuid().ToString("N") + ".jpg");
+            try
+            {
+                File.WriteAllBytes(file, JpegWithDateTaken("2009:07:14 18:30:05"));
+                EXIFPropertyItem item = new ExifTags(file).GetExifItem(KnownEXIFIDCodes.DateTimeOriginal);
+                Assert.Equal(new DateTime(2009, 7, 14, 18, 30, 5), item.ParsedDate);
+
+                File.WriteAllBytes(file, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+                Assert.Null(new ExifTags(file).GetExifItem(KnownEXIFIDCodes.DateTimeOriginal));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        // SOI, APP1 "Exif" with a little-endian TIFF: IFD0 points to the EXIF IFD, which holds DateTimeOriginal; EOI.
+        static byte[] JpegWithDateTaken(string date)
+        {
+            MemoryStream tiff = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(tiff);
+            w.Write(Encoding.ASCII.GetBytes("II")); w.Write((short)42); w.Write(8);
+            w.Write((short)1); w.Write((ushort)0x8769); w.Write((short)4); w.Write(1); w.Write(26); w.Write(0);
+            w.Write((short)1); w.Write((ushort)0x9003); w.Write((short)2); w.Write(20); w.Write(44); w.Write(0);
+            w.Write(Encoding.ASCII.GetBytes(date + "\0"));
+            byte[] body = tiff.ToArray();
+
+            MemoryStream jpeg = new MemoryStream();
+            jpeg.Write(new byte[] { 0xFF, 0xD8, 0xFF, 0xE1, 0, (byte)(2 + 6 + body.Length) }, 0, 6);
+            jpeg.Write(Encoding.ASCII.GetBytes("Exif\0\0"), 0, 6);
+            jpeg.Write(body, 0, body.Length);
+            jpeg.Write(new byte[] { 0xFF, 0xD9 }, 0, 2);
+            return jpeg.ToArray();
+        }
+    }
+}
