@@ -4,6 +4,8 @@ namespace RenvoLix.CommonControls
     using System.Windows.Shapes;
     using System.IO;
     
+    public enum WorkItemAction { ADD, REMOVE, RENAME }
+
     /// <summary>
     /// Record of one file change. oldfilename is set only by the rename constructor and is null
     /// otherwise.

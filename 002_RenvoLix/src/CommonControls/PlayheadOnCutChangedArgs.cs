@@ -2,6 +2,12 @@ using System.Windows;
 
 namespace RenvoLix.CommonControls
 {
+    public enum ExceedDirection { None, ExceedLeftEdge, ExceedRightEdge }
+
+    public delegate void PlayheadOnCutChangedEventHandler(object sender, PlayheadOnCutChangedArgs e);
+
+    public delegate void PlayheadExceedCutRangeEventHandler(object sender, PlayheadExceedCutRangeArgs e);
+
     /// <summary>
     /// Carries the playhead's on-cut state before and after the change.
     /// </summary>

@@ -31,4 +31,6 @@ namespace RenvoLix.CommonControls
         }
 
     }//RangeChangedEventArgs
+
+    public delegate void RangeChangedEventHandler(object sender, RangeChangedEventArgs e);
 }

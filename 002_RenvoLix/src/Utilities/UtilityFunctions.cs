@@ -180,6 +180,11 @@ namespace RenvoLix.Utilities
             return retButton;
         }
 
+        public static AlertDialog.ReturnButton ShowAlertDialog(Window parentWindow, String title, string message)
+        {
+            return ShowAlertDialog(parentWindow, title, message, AlertDialog.AlertButtons.AB_OK);
+        }
+
         public static bool IsArrayNullOrEmpty(Array arr)
         {
             return (arr == null || arr.Length == 0);

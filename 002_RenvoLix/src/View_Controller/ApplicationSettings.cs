@@ -24,6 +24,7 @@ namespace RenvoLix.View_Controller
             SpliceMode = 0,
             KeepMode = 1,
             DeleteMode = 2,
+            CutMode = DeleteMode,
         };
 
         private const string fileName = "Settings.xml";

@@ -12,6 +12,7 @@ namespace RenvoLix.View_Controller
         SlideshowMode = 0x8,
         DVCaptureMode = 0x10,
         WebCamCaptureMode = 0x20,
-        WelcomeMode = 0x40
+        WelcomeMode = 0x40,
+        OpenFileMode = 0x80
     }
 }

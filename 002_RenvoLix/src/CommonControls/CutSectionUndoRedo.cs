@@ -1,0 +1,165 @@
+using System.Collections.Generic;
+using RenvoLix.Model;
+using RenvoLix.Utilities;
+
+namespace RenvoLix.CommonControls
+{
+    /// <summary>
+    /// Adds or deletes a cut section of a type on the track, without recording it; true when done.
+    /// </summary>
+    public delegate bool OperCutSection(CutSectionValue cutSection, ScreenMaskType type);
+
+    /// <summary>
+    /// Undo and redo stacks of the track's cut-section edits. A new edit drops the redo stack;
+    /// Undo and Redo move the step to the other stack and return what the step returns.
+    /// </summary>
+    public class CutSectionUndoRedoManager
+    {
+        private Stack<IUndoRedo> _UndoStack = new Stack<IUndoRedo>();
+        private Stack<IUndoRedo> _RedoStack = new Stack<IUndoRedo>();
+
+        public void AddUndoRedo(IUndoRedo undoRedo)
+        {
+            _UndoStack.Push(undoRedo);
+            _RedoStack.Clear();
+        }
+
+        public bool CanUndo
+        {
+            get { return _UndoStack.Count > 0; }
+        }
+
+        public bool CanRedo
+        {
+            get { return _RedoStack.Count > 0; }
+        }
+
+        public bool Undo()
+        {
+            if (!CanUndo)
+                return false;
+            IUndoRedo undoRedo = _UndoStack.Pop();
+            _RedoStack.Push(undoRedo);
+            return undoRedo.Undo();
+        }
+
+        public bool Redo()
+        {
+            if (!CanRedo)
+                return false;
+            IUndoRedo undoRedo = _RedoStack.Pop();
+            _UndoStack.Push(undoRedo);
+            return undoRedo.Redo();
+        }
+    }
+
+    /// <summary>
+    /// Several edits taken as one step: undone last first, redone first first.
+    /// </summary>
+    public class BatchUndoRedo : IUndoRedo
+    {
+        private List<IUndoRedo> _UndoRedos = new List<IUndoRedo>();
+
+        public void AddUndoRedo(IUndoRedo undoRedo)
+        {
+            _UndoRedos.Add(undoRedo);
+        }
+
+        public bool CanUndo
+        {
+            get { return _UndoRedos.Count > 0; }
+        }
+
+        public bool Undo()
+        {
+            bool result = true;
+            for (int i = _UndoRedos.Count - 1; i >= 0; i--)
+                result &= _UndoRedos[i].Undo();
+            return result;
+        }
+
+        public bool Redo()
+        {
+            bool result = true;
+            foreach (IUndoRedo undoRedo in _UndoRedos)
+                result &= undoRedo.Redo();
+            return result;
+        }
+    }
+
+    /// <summary>
+    /// A cut section that was added: undo deletes it, redo adds it again.
+    /// </summary>
+    public class AppendCutSectionUndoRedo : IUndoRedo
+    {
+        protected CutSectionValue _CutSection;
+        protected ScreenMaskType _Type;
+        protected OperCutSection _Add;
+        protected OperCutSection _Delete;
+
+        public AppendCutSectionUndoRedo(CutSectionValue cutSection, ScreenMaskType type, OperCutSection add, OperCutSection delete)
+        {
+            _CutSection = cutSection;
+            _Type = type;
+            _Add = add;
+            _Delete = delete;
+        }
+
+        public virtual bool Undo()
+        {
+            return _Delete(_CutSection, _Type);
+        }
+
+        public virtual bool Redo()
+        {
+            return _Add(_CutSection, _Type);
+        }
+    }
+
+    /// <summary>
+    /// A cut section that was deleted: undo adds it back, redo deletes it again.
+    /// </summary>
+    public class DeleteCutSectionUndoRedo : AppendCutSectionUndoRedo
+    {
+        public DeleteCutSectionUndoRedo(CutSectionValue cutSection, ScreenMaskType type, OperCutSection add, OperCutSection delete)
+            : base(cutSection, type, add, delete)
+        {
+        }
+
+        public override bool Undo()
+        {
+            return base.Redo();
+        }
+
+        public override bool Redo()
+        {
+            return base.Undo();
+        }
+    }
+
+    /// <summary>
+    /// A cut section whose range changed: undo puts the old range back in place of the new one,
+    /// redo the new in place of the old.
+    /// </summary>
+    public class ModifyCutSectionUndoRedo : IUndoRedo
+    {
+        private AppendCutSectionUndoRedo _Old;
+        private AppendCutSectionUndoRedo _New;
+
+        public ModifyCutSectionUndoRedo(CutSectionValue oldCutSection, CutSectionValue newCutSection, ScreenMaskType type, OperCutSection add, OperCutSection delete)
+        {
+            _Old = new DeleteCutSectionUndoRedo(oldCutSection, type, add, delete);
+            _New = new AppendCutSectionUndoRedo(newCutSection, type, add, delete);
+        }
+
+        public bool Undo()
+        {
+            return _New.Undo() && _Old.Undo();
+        }
+
+        public bool Redo()
+        {
+            return _Old.Redo() && _New.Redo();
+        }
+    }
+}
