@@ -122,7 +122,7 @@ namespace RenvoLix.CommonControls
             }
             else
             {
-                throw new InvalidTrackControlSwitchException(Application.Current.Resources[""] as string, typeof(SlideShowTrackControl), trackControlType);
+                throw new InvalidTrackControlSwitchException(Application.Current.Resources["InvalidTrackControlSwitchException"] as string, typeof(SlideShowTrackControl), trackControlType);
             }
         }
     }
