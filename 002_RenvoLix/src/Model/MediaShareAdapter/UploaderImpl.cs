@@ -543,13 +543,13 @@ namespace RenvoLix.Model.MediaShareAdapter
                         btnTxts = new String[] { Application.Current.Resources["EditNow"] as String };
                     }
 
-                    AlertDialog.AlertButtonsResult ret = UtilityFunctions.ShowAlertDialog(Application.Current.MainWindow,
+                    AlertDialog.ReturnButton ret = UtilityFunctions.ShowAlertDialog(Application.Current.MainWindow,
                         Application.Current.Resources["ApplicationName"] as String,
                         sMsg,
-                        btnTxts.Length == 1 ? AlertDialog.AlertButtons.AB_OK : AlertDialog.AlertButtons.AB_OKCancel,
+                        btnTxts.Length == 1 ? AlertDialog.AlertButtons.AB_OK : AlertDialog.AlertButtons.AB_OKCANCEL,
                         btnTxts);
-                    // ABR_OK2 maps to SEL; every other result maps to EDIT.
-                    if (AlertDialog.AlertButtonsResult.ABR_OK2 == ret)
+                    // OK of the two-button dialog maps to SEL; every other result maps to EDIT.
+                    if (btnTxts.Length == 2 && AlertDialog.ReturnButton.RB_OK == ret)
                     {
                         enRet = eUploadLimitCheckResult.SEL;
                         return enRet;
