@@ -13,10 +13,9 @@ using System.IO;
 using RenvoLix;
 using RenvoLix.Model;
 using RenvoLix.Utilities;
-using RenvoLix.Properties;
 using RenvoLix.CommonControls;
 using RenvoLix.Model.MediaShareAdapter;
-using RenvoLix.ViewModel;
+using MediaShareAdapter = RenvoLix.Model.MediaShareAdapter;
 
 namespace RenvoLix.View_Controller
 {

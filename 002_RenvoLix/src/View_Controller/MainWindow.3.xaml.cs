@@ -14,10 +14,10 @@ using System.Media;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 
-using BuzzResources = buzz_resource;
 using System.Windows.Threading;
 using RenvoLix.CommonControls;
 using RenvoLix.Model;
+using VideoCoreAdapter = RenvoLix.Model.VideoCoreAdapter;
 using RenvoLix.Utilities;
 using TorneRo.CommonControls;
 

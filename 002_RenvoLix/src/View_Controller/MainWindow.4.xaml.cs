@@ -866,6 +866,20 @@ namespace RenvoLix.View_Controller
 
         private void ShowScissorsWindow(bool show)
         {
+            if (show && _ScissorsWindow == null)
+            {
+                _ScissorsWindow = new ScissorsWindow();
+                _ScissorsWindow.Owner = this;
+            }
+            if (_ScissorsWindow == null)
+                return;
+            if (show)
+            {
+                _ScissorsWindow.Show();
+                SetScissorsWindowPosition();
+            }
+            else
+                _ScissorsWindow.Hide();
         }
 
         #endregion

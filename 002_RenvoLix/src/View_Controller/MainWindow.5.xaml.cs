@@ -14,21 +14,12 @@ using System.IO;
 using System.Web;
 using System.Diagnostics;
 
-using ReelDeveloper;
-using MediaShare.ARC;
-using MediaShare.ProElement;
-using ElevationServerObject;
 
-using MediaShare.Camera;
 
-using RenvoLix.BuzzCore;
 using RenvoLix.Utilities;
-using RenvoLix.Triggers;
-using RenvoLix.CustomControls;
 using RenvoLix.Model;
-using RenvoLix.Core;
+using VideoCoreAdapter = RenvoLix.Model.VideoCoreAdapter;
 using RenvoLix.CommonControls;
-using Buzz.Common;
 
 namespace RenvoLix.View_Controller
 {

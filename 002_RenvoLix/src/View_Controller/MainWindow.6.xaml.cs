@@ -19,10 +19,8 @@ using System.Windows.Forms.Integration;
 
 using RenvoLix.CommonControls;
 using RenvoLix.Model;
-using RenvoLix.Model.VideoEffects;
 using RenvoLix.Model.VideoCoreAdapter;
 using RenvoLix.Model.MediaShareAdapter;
-using RenvoLix.Model.MetadataAdapter;
 using RenvoLix.View_Controller.SignupWizard;
 using RenvoLix.Utilities;
 // Buzz Core Libraries

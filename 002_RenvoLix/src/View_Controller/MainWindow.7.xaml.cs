@@ -18,7 +18,6 @@ using System.Windows.Threading;
 using Microsoft.Win32;
 using RMFMediaObjectsLib;                          // RMF
 using RenvoLix.CommonControls;
-using RenvoLix.Ctrls;
 using RenvoLix.Model;
 using RenvoLix.Model.MediaShareAdapter;
 using RenvoLix.Model.VideoCoreAdapter;

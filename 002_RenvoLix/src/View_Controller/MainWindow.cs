@@ -1,24 +1,19 @@
 using System;
 using System.IO;
-using System.Management;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Windows.Forms;
-using NetCastProxy;
 using System.Windows.Threading;
 using System.Runtime.InteropServices;
 using System.IO.Compression;
 using RenvoLix.Model;
 using RenvoLix.CommonControls;
 using RenvoLix.Utilities;
-using _SCM;
+using VideoCoreAdapter = RenvoLix.Model.VideoCoreAdapter;
 using System.Windows.Interop;
-using RenvoLix.Template;
-using TordeRio.Talretec.Singleton;
 using System.Xml.Serialization;
-using VolumnControl.UserControls;
 
 namespace RenvoLix.View_Controller
 {
@@ -1171,13 +1166,6 @@ namespace RenvoLix.View_Controller
             else
                 ResolveMedia(mediaAnalyser);
         }
-
-        #region Display Changing Handling
-        /// <summary>
-        /// Used to queue DisplayChanging from WndProc.
-        /// </summary>
-        private delegate void NoParamDel();
-        #endregion
 
     }
 }

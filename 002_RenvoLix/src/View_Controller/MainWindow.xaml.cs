@@ -1,17 +1,19 @@
+using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media;
+using System.Windows.Media.Animation;
+using System.Windows.Media.Imaging;
 using BuzzCaptureModuleLib;
 using MediaShareComLib;
 using MSXML2;
-using CPS_COMMON_INTERFACESLib;
 using RenvoLix.Model;
 using RenvoLix.CommonControls;
 using RenvoLix.Model.MediaShareAdapter;
-using WMProfileAgentLib;
 using TorneRo.CommonControls;
 using System.Windows.Threading;
 using System.Diagnostics.CodeAnalysis;
@@ -54,6 +56,52 @@ namespace RenvoLix.View_Controller
 
 		private TranscodingDialog _TranscodingDlg;
 
+		internal DocumentManager _DocumentManager;
+		private UIMode _Mode;
+		private PlayState _PlayState;
+		private ApplicationSettings.EditMode _editMode;
+		private Type _CurEditTrackControlType;
+		private TrackControlSwitchManager _TrackControlSwitchManager;
+		private MediaFilesAnalyser _MediaFilesAnalyser;
+		private CustomPlacement _CustomPlacement;
+		private ScissorsWindow _ScissorsWindow;
+		private Window _CurDialog;
+
+		private System.Threading.Thread _SlideShowThread;
+		private System.Threading.Thread _OpenVideoThread;
+		private List<DispatcherOperation> _EditNotifyOpers = new List<DispatcherOperation>();
+		private DispatcherTimer _HideLoopVideoTimer = new DispatcherTimer();
+		private SimplePlayerCtrlLib.SimplePlayerModClass m_SimplePlayer = new SimplePlayerCtrlLib.SimplePlayerModClass();
+
+		private string[] _Photos;
+		private string _Audio;
+		private Model.VideoCoreAdapter.SLIDESHOW_MODE _SlideMode = Model.VideoCoreAdapter.SLIDESHOW_MODE.SLIDE_DATE;
+
+		private Storyboard _Storyboard;
+		private ClockGroup _ClockGroup;
+		private DoubleAnimation _Animation;
+		private AnimationClock _AnimationClock;
+		private BitmapSource _BitmapSource;
+		private System.Windows.Media.Brush _NewBrush;
+		private System.Windows.Media.Brush _OldBrush;
+		private System.Windows.Media.Brush _RectNewBrush;
+		private System.Windows.Media.Brush _RectOldBrush;
+		private System.Windows.Input.Cursor _OldCursor;
+
+		// Commands need both animations finished; until one starts there is none to wait for.
+		private bool _FadingInCompleted = true;
+		private bool _TrackAnimationCompleted = true;
+		private bool _EditNodifyPositon;
+		private bool _PreviewNodifyPositon;
+		private bool _InitPreviewWnd;
+		private bool _IsDVControlEnabled;
+		private bool _IsUserLoggedOff;
+		private bool _LoadingAVIRunning;
+		private bool _ShowToolTip;
+		private bool _TempPause;
+		private bool autoPlayVideo;
+		private bool m_bSessionRegistered;
+
 		#region AddinRelated
 
 		private string rssURL;
@@ -64,5 +112,21 @@ namespace RenvoLix.View_Controller
 		#endregion AddinRelated
 
 		#endregion Fields
+
+		public MainWindow()
+		{
+			currentApp = Application.Current as MainApplication;
+			InitializeComponent();
+			_DocumentManager = new DocumentManager();
+			CommandHandling();
+		}
+
+		/// <summary>
+		/// The busy layer, under the name the dialogs use.
+		/// </summary>
+		internal BusyIndicator BusyIndicator
+		{
+			get { return _busyIndicator; }
+		}
 	}
 }
