@@ -420,12 +420,12 @@ namespace RenvoLix.View_Controller
         private void visitWebSiteBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             // Process.Start hands the URL to the system's default handler.
-            System.Diagnostics.Process.Start(this.valletraLogoURL);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(this.valletraLogoURL) { UseShellExecute = true });
         }
 
         private void tudoulogo_Clicked(object sender, RoutedEventArgs e)
         {
-            System.Diagnostics.Process.Start(App.Current.Resources["AllanorLoginURL"] as string);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(App.Current.Resources["AllanorLoginURL"] as string) { UseShellExecute = true });
         }
         #endregion
 
@@ -563,7 +563,7 @@ namespace RenvoLix.View_Controller
             }
 
             String helpURL = UtilityFunctions.ComposeRedirectURL("0118");
-            System.Diagnostics.Process.Start(helpURL);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(helpURL) { UseShellExecute = true });
         }
         #endregion
 

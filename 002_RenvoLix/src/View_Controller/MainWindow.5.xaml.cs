@@ -1153,7 +1153,7 @@ namespace RenvoLix.View_Controller
                 String redirectString = UtilityFunctions.ComposeRedirectURL("0118");
                 // Process.Start with a URL opens it in the default handler. Any failure is shown
                 // to the user rather than thrown.
-                Process.Start(redirectString);
+                Process.Start(new ProcessStartInfo(redirectString) { UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -47,7 +47,7 @@ namespace RenvoLix.View_Controller
             try
             {
                 url = UtilityFunctions.ComposeRedirectURL("0114");
-                System.Diagnostics.Process.Start(url);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch (System.Exception)
             {
@@ -69,7 +69,7 @@ namespace RenvoLix.View_Controller
             try
             {
                 url = UtilityFunctions.ComposeRedirectURL("0216");
-                System.Diagnostics.Process.Start(url);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch (System.Exception err)
             {
