@@ -15,6 +15,7 @@ using RenvoLix.Model;
 using RenvoLix.Utilities;
 using RenvoLix.CommonControls;
 using RenvoLix.Model.MediaShareAdapter;
+using MediaShareAdapter = RenvoLix.Model.MediaShareAdapter;
 
 namespace RenvoLix.View_Controller
 {

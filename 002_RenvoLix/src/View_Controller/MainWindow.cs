@@ -11,6 +11,7 @@ using System.IO.Compression;
 using RenvoLix.Model;
 using RenvoLix.CommonControls;
 using RenvoLix.Utilities;
+using VideoCoreAdapter = RenvoLix.Model.VideoCoreAdapter;
 using System.Windows.Interop;
 using System.Xml.Serialization;
 
@@ -1165,13 +1166,6 @@ namespace RenvoLix.View_Controller
             else
                 ResolveMedia(mediaAnalyser);
         }
-
-        #region Display Changing Handling
-        /// <summary>
-        /// Used to queue DisplayChanging from WndProc.
-        /// </summary>
-        private delegate void NoParamDel();
-        #endregion
 
     }
 }
