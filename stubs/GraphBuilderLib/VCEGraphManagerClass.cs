@@ -17,9 +17,9 @@ namespace GraphBuilderLib
         public const uint STATE_STOPPED = 0, STATE_PAUSED = 1, STATE_RUNNING = 2;
 
         /// <summary>
-        /// Seek types: to dPos, to the beginning, dPos forward, dPos back.
+        /// Seek types: to the beginning, to dPos, dPos back, dPos forward.
         /// </summary>
-        public const uint SEEK_POS = 0, SEEK_BEGIN = 1, SEEK_NEXT = 2, SEEK_PREV = 3;
+        public const uint SEEK_BEGIN = 0, SEEK_POS = 1, SEEK_PREV = 2, SEEK_NEXT = 3;
 
         const int TickMilliseconds = 100;
         const double CueRate = 4, ProduceRate = 8;
