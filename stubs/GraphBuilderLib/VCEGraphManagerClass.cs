@@ -175,11 +175,22 @@ namespace GraphBuilderLib
             {
                 if (m_Rate == 0)
                     return;
+                double duration;
+                try
+                {
+                    duration = Duration();
+                }
+                catch (InvalidOperationException)
+                {
+                    // The production is being edited on another thread; the next tick catches up.
+                    return;
+                }
                 DateTime now = DateTime.UtcNow;
-                double duration = Duration();
                 m_Time = Math.Max(0, Math.Min(duration, m_Time + (now - m_LastTick).TotalSeconds * m_Rate));
                 m_LastTick = now;
                 complete = m_Rate > 0 ? m_Time >= duration : m_Time <= 0;
+                if (complete)
+                    m_Rate = 0;
             }
             NotifyGraphPosition?.Invoke((uint)m_GraphType, m_Time);
             if (!complete)
