@@ -49,7 +49,7 @@ namespace RenvoLix.Model.MediaShareAdapter
 			int cnt = 0;
 			try
 			{
-				_host.GetAccountCount(ref cnt);
+				_host.GetAccountCount(out cnt);
 			}
 			catch(Exception) { }
 			return cnt;
@@ -60,7 +60,7 @@ namespace RenvoLix.Model.MediaShareAdapter
 			AccountClass a = null;
 			try
 			{
-				_host.GetAccount(index, ref a);
+				_host.GetAccount(index, out a);
 			}
 			catch(Exception) { }
 			// An account is wrapped even when the host returned none.
@@ -72,7 +72,7 @@ namespace RenvoLix.Model.MediaShareAdapter
 			try
 			{
 				string url = "";
-				_host.GetNewAccountUrl(ref url);
+				_host.GetNewAccountUrl(out url);
 				Process.Start(url);
 			}
 			catch(Exception) { }
@@ -107,7 +107,7 @@ namespace RenvoLix.Model.MediaShareAdapter
 			string str = "";
 			try
 			{
-				_host.GetDisplayName(ref str);
+				_host.GetDisplayName(out str);
 			}
 			catch(Exception) { }
 			return str;
@@ -146,7 +146,7 @@ namespace RenvoLix.Model.MediaShareAdapter
 
 			try
 			{
-				_host.GoFishAuthenticate(preAuth[0] as string, preAuth[1] as string, "", ref a);
+				_host.GoFishAuthenticate(preAuth[0] as string, preAuth[1] as string, "", out a);
 			}
 			catch(Exception e)
 			{

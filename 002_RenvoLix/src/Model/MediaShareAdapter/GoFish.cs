@@ -65,7 +65,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             // Any exception from the host is swallowed, so callers see 0 accounts.
             try
             {
-                _host.GetAccountCount(ref count);
+                _host.GetAccountCount(out count);
             }
             catch (Exception)
             {
@@ -81,7 +81,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             // If the call throws, account stays null and is still wrapped in an AccountImpl.
             try
             {
-                _host.GetAccount(index, ref account);
+                _host.GetAccount(index, out account);
             }
             catch (Exception)
             {
@@ -99,7 +99,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             {
                 string url = "";
                 // The returned address is opened with the shell's default handler.
-                _host.GetNewAccountUrl(ref url);
+                _host.GetNewAccountUrl(out url);
 
                 System.Diagnostics.Process.Start(url);
                 
@@ -136,7 +136,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             string name = "";
             try
             {
-                _host.GetDisplayName(ref name);
+                _host.GetDisplayName(out name);
             }
             catch (Exception) { }
             return name;
@@ -171,7 +171,7 @@ namespace RenvoLix.Model.MediaShareAdapter
 
             try
             {
-                _host.GoFishAuthenticate(preAuth[0] as string, preAuth[1] as string, "", ref account);
+                _host.GoFishAuthenticate(preAuth[0] as string, preAuth[1] as string, "", out account);
             }
             catch (Exception e)
             {

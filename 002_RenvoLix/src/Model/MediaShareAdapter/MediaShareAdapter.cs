@@ -34,7 +34,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             path = "";
             try
             {
-                _media.GetFilePath(ref path);
+                _media.GetFilePath(out path);
             }
             catch (Exception) { return false; }
 
@@ -55,7 +55,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             title = "";
             try
             {
-                _media.GetTitle(ref title);
+                _media.GetTitle(out title);
             }
             catch (Exception) { return false; }
 
@@ -76,7 +76,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             description = "";
             try
             {
-                _media.GetDescription(ref description);
+                _media.GetDescription(out description);
             }
             catch (Exception) { return false; }
 
@@ -127,7 +127,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             tags = "";
             try
             {
-                _media.GetTags(ref tags);
+                _media.GetTags(out tags);
             }
             catch (Exception) { return false; }
 
@@ -173,7 +173,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             string strResult = "";
             try
             {
-                _media.ToXml(ref strResult);
+                _media.ToXml(out strResult);
             }
             catch (Exception) { }
 
@@ -210,7 +210,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             error = "";
             try
             {
-                this.Self().IsValidAllaNorMedia(ref nResult, ref error);
+                this.Self().IsValidAllaNorMedia(out nResult, out error);
             }
             catch (Exception) { return false; }
 
@@ -225,7 +225,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             error = "";
             try
             {
-                Self().CheckYouTubeFileLimitation(ref nResult, ref error, duration);
+                Self().CheckYouTubeFileLimitation(out nResult, out error, duration);
             }
             catch (Exception) { return false; }
 
@@ -246,7 +246,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             error = "";
             try
             {
-                this.Self().IsValidSilverlightMedia(ref nResult, ref error);
+                this.Self().IsValidSilverlightMedia(out nResult, out error);
             }
             catch (System.Runtime.InteropServices.COMException) { return false; }
 
@@ -259,9 +259,51 @@ namespace RenvoLix.Model.MediaShareAdapter
             error = "";
             try
             {
-                Self().CheckSilverlightFileLimitation(ref nResult, ref error);
+                Self().CheckSilverlightFileLimitation(out nResult, out error);
             }
             catch (System.Runtime.InteropServices.COMException) { return false; }
+
+            return (1 == nResult);
+        }
+    }
+
+    class YouTubeMedia : MediaImpl
+    {
+        public YouTubeMedia(IMedia media)
+            : base(media.Self())
+        {
+        }
+
+        public override bool IsValidMedia(out string error)
+        {
+            int nResult = 0;
+            error = "";
+            try
+            {
+                this.Self().IsValidYouTubeMedia(out nResult, out error);
+            }
+            catch (Exception) { return false; }
+
+            return (1 == nResult);
+        }
+    }
+
+    class GoFishMedia : MediaImpl
+    {
+        public GoFishMedia(IMedia media)
+            : base(media.Self())
+        {
+        }
+
+        public override bool IsValidMedia(out string error)
+        {
+            int nResult = 0;
+            error = "";
+            try
+            {
+                this.Self().IsValidGoFishMedia(out nResult, out error);
+            }
+            catch (Exception) { return false; }
 
             return (1 == nResult);
         }
@@ -301,7 +343,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             int count = 0;
             try
             {
-                _host.GetAccountCount(ref count);
+                _host.GetAccountCount(out count);
             }
             catch (Exception) { }
 
@@ -313,7 +355,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             MediaShareComLib.AccountClass account = null;
             try
             {
-                _host.GetAccount(index, ref account);
+                _host.GetAccount(index, out account);
             }
             catch (Exception) { }
 
@@ -358,7 +400,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             string strResult = "";
             try
             {
-                _host.GetDisplayName(ref strResult);
+                _host.GetDisplayName(out strResult);
             }
             catch (Exception) { }
 
@@ -394,7 +436,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             MediaShareComLib.AccountClass account = null;
             // Unlike the other methods, errors from this COM call are not caught and reach the
             // caller.
-            this.Self().GoFishAuthenticate(preAuth[0] as string, preAuth[1] as string, "", ref account);
+            this.Self().GoFishAuthenticate(preAuth[0] as string, preAuth[1] as string, "", out account);
             if (null == account)
             {
                 throw new InvalidOperationException("Couldn't be authenticated ");
@@ -456,7 +498,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             string strResult = "";
             try
             {
-                _job.GetOwner(ref strResult);
+                _job.GetOwner(out strResult);
             }
             catch (Exception) { }
 
@@ -468,7 +510,7 @@ namespace RenvoLix.Model.MediaShareAdapter
             int nProgress = 0;
             try
             {
-                _job.GetProgress(ref nProgress);
+                _job.GetProgress(out nProgress);
             }
             catch (Exception) { }
 
@@ -482,6 +524,99 @@ namespace RenvoLix.Model.MediaShareAdapter
                 _job.Run();
             }
             catch (Exception) { }
+        }
+    }
+
+    /// <summary>
+    /// Account wrapper. The user name and the media links swallow COM failures; the two info reads
+    /// pass them on, since the upload checks report a failed read. The label and the limits are
+    /// those of the last info read: GetUserInfo for an e-mail transfer account, GetTDUserInfo for an
+    /// ALLANOR one.
+    /// </summary>
+    class AccountImpl : IAccount
+    {
+        MediaShareComLib.AccountClass _account;
+        private string _AccountTypeLabel;
+        private long _MaxFileSize;
+        private int _MaxRecipients;
+        private int _MaxDuration;
+
+        public AccountImpl(MediaShareComLib.AccountClass account)
+        {
+            _account = account;
+        }
+
+        public MediaShareComLib.AccountClass Self()
+        {
+            return _account;
+        }
+
+        public string GetUserName()
+        {
+            string strResult = "";
+            try
+            {
+                _account.GetUserName(out strResult);
+            }
+            catch (Exception) { }
+
+            return strResult;
+        }
+
+        public void GetUserInfo()
+        {
+            string accountType;
+            int maxFileSize, batchCapacity, topUser;
+            _account.GetYsiInfo(out accountType, out _AccountTypeLabel, out maxFileSize, out batchCapacity, out _MaxRecipients, out topUser);
+            _MaxFileSize = maxFileSize;
+        }
+
+        public string GetTDUserInfo()
+        {
+            int maxFileSize;
+            _account.GetAllanorInfo(out maxFileSize, out _MaxDuration);
+            _MaxFileSize = maxFileSize;
+
+            return GetUserName();
+        }
+
+        public void GetMediaLinks(string mediaCookie, out string playUrl, out string thumbnailUrl, out string[] embedInstructions)
+        {
+            playUrl = "";
+            thumbnailUrl = "";
+            embedInstructions = null;
+            try
+            {
+                // The instructions arrive as an array of strings in a VARIANT.
+                object varInstructions;
+                _account.GetMediaLinks(mediaCookie, out playUrl, out thumbnailUrl, out varInstructions);
+                object[] list = varInstructions as object[];
+                if (null != list)
+                {
+                    embedInstructions = Array.ConvertAll(list, item => item as string);
+                }
+            }
+            catch (Exception) { }
+        }
+
+        public string AccountTypeLabel
+        {
+            get { return _AccountTypeLabel; }
+        }
+
+        public long MaxFileSize
+        {
+            get { return _MaxFileSize; }
+        }
+
+        public int MaxRecipients
+        {
+            get { return _MaxRecipients; }
+        }
+
+        public int MaxDuration
+        {
+            get { return _MaxDuration; }
         }
     }
 }

@@ -8,7 +8,7 @@ using System.Windows.Media.Animation;
 using System.Xml;
 using MediaShareComLib;
 using RenvoLix.View_Controller;
-using RenvoLix.CommonControls.AlertDialog;
+using RenvoLix.CommonControls;
 using RenvoLix.Model.VideoCoreAdapter;
 using RenvoLix.Utilities;
 
