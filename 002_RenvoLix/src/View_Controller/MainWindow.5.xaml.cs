@@ -14,21 +14,12 @@ using System.IO;
 using System.Web;
 using System.Diagnostics;
 
-using ReelDeveloper;
-using MediaShare.ARC;
-using MediaShare.ProElement;
-using ElevationServerObject;
 
-using MediaShare.Camera;
 
-using RenvoLix.BuzzCore;
 using RenvoLix.Utilities;
-using RenvoLix.Triggers;
-using RenvoLix.CustomControls;
 using RenvoLix.Model;
-using RenvoLix.Core;
+using VideoCoreAdapter = RenvoLix.Model.VideoCoreAdapter;
 using RenvoLix.CommonControls;
-using Buzz.Common;
 
 namespace RenvoLix.View_Controller
 {
@@ -1162,7 +1153,7 @@ namespace RenvoLix.View_Controller
                 String redirectString = UtilityFunctions.ComposeRedirectURL("0118");
                 // Process.Start with a URL opens it in the default handler. Any failure is shown
                 // to the user rather than thrown.
-                Process.Start(redirectString);
+                Process.Start(new ProcessStartInfo(redirectString) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
