@@ -19,10 +19,8 @@ using System.Windows.Forms.Integration;
 
 using RenvoLix.CommonControls;
 using RenvoLix.Model;
-using RenvoLix.Model.VideoEffects;
 using RenvoLix.Model.VideoCoreAdapter;
 using RenvoLix.Model.MediaShareAdapter;
-using RenvoLix.Model.MetadataAdapter;
 using RenvoLix.View_Controller.SignupWizard;
 using RenvoLix.Utilities;
 // Buzz Core Libraries
@@ -49,7 +47,7 @@ namespace RenvoLix.View_Controller
             try
             {
                 url = UtilityFunctions.ComposeRedirectURL("0114");
-                System.Diagnostics.Process.Start(url);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch (System.Exception)
             {
@@ -71,7 +69,7 @@ namespace RenvoLix.View_Controller
             try
             {
                 url = UtilityFunctions.ComposeRedirectURL("0216");
-                System.Diagnostics.Process.Start(url);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch (System.Exception err)
             {
