@@ -70,7 +70,7 @@ namespace RenvoLix.View_Controller
         {
             COPYDATASTRUCT cds = new COPYDATASTRUCT();
             cds.lpData = filePath;
-            cds.cbData = (filePath.Length + 1) * Marshal.SystemDefaultCharSize;
+            cds.cbData = (filePath.Length + 1) * 2; // lpData goes as UTF-16 with its terminator
             IntPtr lParam = Marshal.AllocHGlobal(Marshal.SizeOf(cds));
             try
             {
