@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows;
+using Microsoft.Win32;
 
 using RenvoLix.Utilities;
 
@@ -59,6 +60,12 @@ namespace RenvoLix.View_Controller
             Properties["ListXmlPath"] = Path.Combine(appData, "List.xml");
 
             settings = new ApplicationSettings();
+            // The file types OptionsDialog makes ours point at this ProgID; its open command starts
+            // this program with the file, which then arrives as OpenFilePath or by WM_COPYDATA.
+            using (RegistryKey command = Registry.CurrentUser.CreateSubKey(@"Software\Classes\" + ApplicationSettings.regHKCRProgid + @"\shell\open\command"))
+            {
+                command.SetValue("", "\"" + Environment.ProcessPath + "\" \"%1\"");
+            }
             Logger.Instance.Path = Path.Combine(appData, "Log.txt");
             Logger.Instance.IsLogging = settings.isLoggingEnabled;
 
