@@ -45,8 +45,11 @@ namespace MSXML2
         bool loadXML(string bstrXML);
     }
 
-    /// <summary>A DOM node over the System.Xml node that holds it.</summary>
-    public class XMLDOMNode : IXMLDOMNode
+    /// <summary>
+    /// A DOM node over the System.Xml node that holds it. It is also the production library's
+    /// copy of the node interface, as the one COM node answers both.
+    /// </summary>
+    public class XMLDOMNode : IXMLDOMNode, PRODUCTIONDATALib.IXMLDOMNode
     {
         internal XmlNode m_Node;
 

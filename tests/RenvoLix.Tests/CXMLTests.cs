@@ -5,8 +5,8 @@ namespace RenvoLix.Tests
 {
     public class CXMLTests
     {
-        // Project parses its <MovieProperty> metadata through CXMLDocument and hands on the root
-        // node, whose xml is what is stored and read back.
+        // Project parses its <MovieProperty> metadata through CXMLDocument and hands the root
+        // node on to the production library, which stores its xml.
         [Fact]
         public void MoviePropertyIsReadAndWrittenThroughTheWrapper()
         {
@@ -20,7 +20,7 @@ namespace RenvoLix.Tests
             root.NewChild("Name").NodeValue = "trip";
             Assert.Equal("b", root.AddXMLChild("<Extra a=\"b\"/>").GetAttribute("a"));
             Assert.Equal("<MovieProperty version=\"1\"><VideoSize width=\"1280\" height=\"480\" />"
-                + "<Name>trip</Name><Extra a=\"b\" /></MovieProperty>", root.m_node.xml);
+                + "<Name>trip</Name><Extra a=\"b\" /></MovieProperty>", ((PRODUCTIONDATALib.IXMLDOMNode)root.m_node).xml);
         }
     }
 }
