@@ -66,9 +66,14 @@ namespace RMFMediaObjectsLib
         public void Pause() { m_State = State_Paused; }
         public void Stop() { m_State = State_Stopped; }
 
-        /// <summary>Seeks to pos seconds of the file, held within the active range.</summary>
+        /// <summary>
+        /// Seeks to the start of the active range (type 0) or else to pos seconds of the file, held
+        /// within the active range.
+        /// </summary>
         public void Seek(uint nSeekType, double pos)
         {
+            if (nSeekType == 0)
+                pos = m_Start;
             m_Position = m_End > m_Start ? Math.Min(Math.Max(pos, m_Start), m_End) : pos;
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the encoder's template manager (VCGTEMPLATEMNGRLib). The encoder is not rebuilt:
-// load keeps the templates named in the given profile files (each element with a Name
-// attribute is one template), the filter set is kept as given, and the iterator answers the
+// load keeps the templates named in the given profile files (each Template element with a Name
+// attribute, as in BuzzEncoder.xml), the filter set is kept as given, and the iterator answers the
 // loaded templates in file order.
 using System;
 using System.Collections.Generic;
@@ -50,7 +50,7 @@ namespace VCGTEMPLATEMNGRLib
                 XmlDocument profile = new XmlDocument();
                 profile.XmlResolver = null;
                 profile.Load(path);
-                foreach (XmlAttribute name in profile.SelectNodes("//*/@Name"))
+                foreach (XmlAttribute name in profile.SelectNodes("//Template/@Name"))
                     m_Templates.Add(new VCGTemplate { Name = name.Value });
             }
             ResetIterator();
