@@ -40,7 +40,9 @@ namespace RenvoLix.Model.VideoCoreAdapter
             m_GraphManager.NotifyGraphPosition -= new IVCEGraphManagerEvents_NotifyGraphPositionEventHandler(VCEGraphMngrClass_NotifyGraphPosition);
             m_GraphManager.NotifyPlaybackError -= new IVCEGraphManagerEvents_NotifyPlaybackErrorEventHandler(VCEGraphMngrClass_NotifyPlaybackError);
             m_GraphManager.Terminate();
-            Marshal.ReleaseComObject(m_GraphManager);
+            // Only a COM engine holds a reference to release; a managed graph manager has none.
+            if (Marshal.IsComObject(m_GraphManager))
+                Marshal.ReleaseComObject(m_GraphManager);
             m_GraphManager = null;
             GC.SuppressFinalize(this);
         }

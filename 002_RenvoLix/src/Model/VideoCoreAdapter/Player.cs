@@ -117,7 +117,9 @@ namespace RenvoLix.Model.VideoCoreAdapter
             _AlreadyDisposed = true;
             UnAdviseEvent();
             this.m_GraphManager.Terminate();
-            Marshal.ReleaseComObject(m_GraphManager);
+            // Only a COM engine holds a reference to release; a managed graph manager has none.
+            if (Marshal.IsComObject(m_GraphManager))
+                Marshal.ReleaseComObject(m_GraphManager);
             m_GraphManager = null;
             GC.SuppressFinalize(this);
         }
