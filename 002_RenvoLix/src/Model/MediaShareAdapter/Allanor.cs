@@ -73,7 +73,7 @@ namespace RenvoLix.Model.MediaShareAdapter
 			{
 				string url = "";
 				_host.GetNewAccountUrl(out url);
-				Process.Start(url);
+				Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
 			}
 			catch(Exception) { }
 		}

@@ -101,7 +101,7 @@ namespace RenvoLix.Model.MediaShareAdapter
                 // The returned address is opened with the shell's default handler.
                 _host.GetNewAccountUrl(out url);
 
-                System.Diagnostics.Process.Start(url);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
                 
             }
             catch (Exception) { }

@@ -367,7 +367,7 @@ namespace RenvoLix.Model.MediaShareAdapter
         {
             // Opens the page named by the "SilverlightURL" application resource through the shell.
             string url      =   System.Windows.Application.Current.Resources["SilverlightURL"] as string;
-            System.Diagnostics.Process.Start(url);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
 
         }
            
