@@ -601,6 +601,10 @@ namespace RenvoLix.Model.MediaShareAdapter
                         FileInfo fi = new FileInfo(path);
                         if (fi.Length <= maxFileSize)
                         {
+                            // An e-mail transfer destination has no media until SetMediaPath or
+                            // this reuse gives it one.
+                            if (null == ut.plugin.media)
+                                ut.plugin.media = new YouSendItMedia(CreateMedia(String.Empty));
                             ut.plugin.media.SetFilePath(path);
                             _UploadDest[i] = ut;
                             continue;
