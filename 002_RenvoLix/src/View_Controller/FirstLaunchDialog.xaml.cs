@@ -104,7 +104,7 @@ namespace RenvoLix.View_Controller
 
             try
             {
-                Process.Start(url);
+                Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
@@ -121,7 +121,7 @@ namespace RenvoLix.View_Controller
 
             try
             {
-                Process.Start(url);
+                Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch (Exception ex)
             {

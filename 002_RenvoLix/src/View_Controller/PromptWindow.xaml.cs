@@ -103,7 +103,7 @@ namespace RenvoLix.View_Controller
 
         private void Decoderlink_Click(object sender, EventArgs e)
         {
-            Process.Start(_LinkURL);
+            Process.Start(new System.Diagnostics.ProcessStartInfo(_LinkURL) { UseShellExecute = true });
             // Reached only if Process.Start returned without throwing. Setting DialogResult closes
             // the window and is valid only when it was opened with ShowDialog.
             this.DialogResult = true;

@@ -531,7 +531,7 @@ namespace RenvoLix.View_Controller
                 string website = Application.Current.Resources["YouSendItURL"] as string;
                 // Opens the resource URL with the shell's default handler. Any failure is shown as
                 // an alert instead of propagating.
-                System.Diagnostics.Process.Start(website);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(website) { UseShellExecute = true });
             }
             catch (Exception error)
             {

@@ -552,7 +552,7 @@ namespace RenvoLix.View_Controller
                 string uri = Application.Current.Resources["TermsOfUseURL"] as string;
                 // Opens the link with the shell's default handler. Any exception is shown as an
                 // alert, and the dialog stays open.
-                System.Diagnostics.Process.Start(uri);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(uri) { UseShellExecute = true });
             }
             catch (Exception ex)
             {               
@@ -567,7 +567,7 @@ namespace RenvoLix.View_Controller
             try
             {
                 string uri = Application.Current.Resources["CopyrightTipsURL"] as string;
-                System.Diagnostics.Process.Start(uri);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(uri) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
@@ -581,7 +581,7 @@ namespace RenvoLix.View_Controller
             try
             {
                 string uri = Application.Current.Resources["TermsOfUseGFTURL"] as string;
-                System.Diagnostics.Process.Start(uri);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(uri) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
@@ -594,7 +594,7 @@ namespace RenvoLix.View_Controller
             try
             {
                 string uri = Application.Current.Resources["TermsOfUseYouSendItURL"] as string;
-                System.Diagnostics.Process.Start(uri);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(uri) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
@@ -607,7 +607,7 @@ namespace RenvoLix.View_Controller
             try
             {
                 string uri = Application.Current.Resources["AllanorTermsOfUseURL"] as string;
-                System.Diagnostics.Process.Start(uri);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(uri) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
@@ -621,7 +621,7 @@ namespace RenvoLix.View_Controller
             try
             {
                 string uri = Application.Current.Resources["AllanorCopyrightTipsURL"] as string;
-                System.Diagnostics.Process.Start(uri);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(uri) { UseShellExecute = true });
             }
             catch (Exception ex)
             {

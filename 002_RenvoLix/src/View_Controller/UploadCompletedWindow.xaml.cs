@@ -140,7 +140,7 @@ namespace RenvoLix.View_Controller
             try
             {
                 string accessURL = Application.Current.Resources["AllanorLoginURL"] as string;
-                System.Diagnostics.Process.Start(accessURL);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(accessURL) { UseShellExecute = true });
             }
             catch (Exception exc)
             {
@@ -163,7 +163,7 @@ namespace RenvoLix.View_Controller
                 {
                     
                     string textBlockText = currentTextBlock.Text;
-                    System.Diagnostics.Process.Start(textBlockText);
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(textBlockText) { UseShellExecute = true });
             }
                 catch (Exception exc)
                 {

@@ -39,7 +39,7 @@ namespace RenvoLix.View_Controller
         private void LiteUpgrade_Click(object sender, EventArgs e)
         {
             string targetUrl = UtilityFunctions.ComposeRedirectURL(@"0309");
-            Process.Start(targetUrl);
+            Process.Start(new System.Diagnostics.ProcessStartInfo(targetUrl) { UseShellExecute = true });
         }
     }
 }

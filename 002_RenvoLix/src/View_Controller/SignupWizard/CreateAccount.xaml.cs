@@ -593,7 +593,7 @@ namespace RenvoLix.View_Controller.SignupWizard
         private void RoxioeWire_Click(object sender, EventArgs e)
         {
             String url = UtilityFunctions.ComposeRedirectURL("0215");
-            System.Diagnostics.Process.Start(url);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
         }
         /// <summary>
         /// A failure to open the terms page is only logged, and the user sees nothing.
@@ -603,7 +603,7 @@ namespace RenvoLix.View_Controller.SignupWizard
             try
             {
                 String url = App.Current.Resources["TermsOfUseYouSendItURL"] as string;
-                System.Diagnostics.Process.Start(url);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -241,7 +241,7 @@ namespace RenvoLix.View_Controller.SignupWizard
 					controller._PreAuth = auth;
 					controller._AuthUrl = url;
 					// Opens the grant page in the default browser.
-					System.Diagnostics.Process proc = System.Diagnostics.Process.Start(url);
+					System.Diagnostics.Process proc = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
 				}
 			}
 			catch (System.Runtime.InteropServices.COMException ex)
@@ -271,17 +271,17 @@ namespace RenvoLix.View_Controller.SignupWizard
 				if (eHostIdentity.YOUTUBE == WizardController.WizardCategory)
 				{
 					string url = Application.Current.Resources["YouTubeURL"] as string;
-					System.Diagnostics.Process proc = System.Diagnostics.Process.Start(url);
+					System.Diagnostics.Process proc = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
 				}
 				else if (eHostIdentity.GOFISH == WizardController.WizardCategory)
 				{
 					string url = Application.Current.Resources["GoFishURL"] as string;
-					System.Diagnostics.Process proc = System.Diagnostics.Process.Start(url);
+					System.Diagnostics.Process proc = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
 				}
 				else if (eHostIdentity.MICROSOFT == WizardController.WizardCategory)
 				{
 					string url = Application.Current.Resources["SilverlightURL"] as string;
-					System.Diagnostics.Process proc = System.Diagnostics.Process.Start(url);
+					System.Diagnostics.Process proc = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
 				}
 				else if (eHostIdentity.YOUSENDIT == WizardController.WizardCategory)
 				{
@@ -293,7 +293,7 @@ namespace RenvoLix.View_Controller.SignupWizard
 				else if (eHostIdentity.ALLANOR == WizardController.WizardCategory)
 				{
 					string url = Application.Current.Resources["AllanorURL"] as string;
-					System.Diagnostics.Process proc = System.Diagnostics.Process.Start(url);
+					System.Diagnostics.Process proc = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
 				}
 
 
