@@ -565,6 +565,39 @@ namespace RenvoLix.View_Controller
             ShowUploadProgressIndicator(true);
         }
 
+        /// <summary>
+        /// MediaShare::OnJobComplete abstraction method: records the result of the current upload
+        /// </summary>
+        public void OnJobCompleteHandler(int succeeded, string mediaCookie, string details, string error, int errorCode)
+        {
+            _DocumentManager._UploaderImpl.FinalizeStatistics(succeeded, mediaCookie);
+            ResolveNextUpload();
+        }
+
+        /// <summary>
+        /// MediaShare::OnJobCancel abstraction method: drops the current upload
+        /// </summary>
+        public void OnJobCancelHandler()
+        {
+            _DocumentManager._UploaderImpl.AbortCurrentUpload();
+            ResolveNextUpload();
+        }
+
+        /// <summary>
+        /// Starts the next queued upload; once none is left, hides the indicator and shows the
+        /// results.
+        /// </summary>
+        private void ResolveNextUpload()
+        {
+            if (0 != _DocumentManager._UploaderImpl.CurrentPublishQueueSize)
+            {
+                _DocumentManager._UploaderImpl.ResolveNext();
+                return;
+            }
+            ShowUploadProgressIndicator(false);
+            ShowSuccessUploadStatistics();
+        }
+
         #endregion
         #endregion
 
