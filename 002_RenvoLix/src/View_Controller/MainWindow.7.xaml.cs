@@ -522,12 +522,15 @@ namespace RenvoLix.View_Controller
         {
         }
 
+        /// <summary>
+        /// .NET cannot abort a thread (Thread.Abort throws), so a live worker is waited for.
+        /// </summary>
         private void AbortCurrentAliveThreads()
         {
             if (null != _SlideShowThread && _SlideShowThread.IsAlive)
-                _SlideShowThread.Abort();
+                _SlideShowThread.Join();
             if (null != _OpenVideoThread && _OpenVideoThread.IsAlive)
-                _OpenVideoThread.Abort();
+                _OpenVideoThread.Join();
         }
 
         /// <summary>
