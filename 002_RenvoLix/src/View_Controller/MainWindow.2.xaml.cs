@@ -168,6 +168,7 @@ namespace RenvoLix.View_Controller
             SplashWindow process = ((MainApplication)Application.Current).SplashWnd; 
             if (null != process) 
             { 
+                ((MainApplication)Application.Current).SplashWnd = null;
                 process.Close();
             } 
         }
