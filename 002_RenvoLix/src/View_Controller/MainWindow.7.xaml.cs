@@ -379,7 +379,8 @@ namespace RenvoLix.View_Controller
             if (null != currentApp)
                 currentApp.AddLog("MainWindow::CheckVideoSupported");
 
-            long ret = Document.IsEditable(videoPath);
+            // The engine's codes are unsigned: 0xC2000003 arrives as a negative int.
+            long ret = (uint)Document.IsEditable(videoPath);
             if (ret != 0)
             {
                 string name = new FileInfo(videoPath).Name;
@@ -387,9 +388,6 @@ namespace RenvoLix.View_Controller
                 PromptWindow PromptWindow;
                 switch (ret)
                 {
-                    // These case labels are compared as long values. A code only matches when ret
-                    // holds it as a positive 64-bit number; a sign-extended negative value falls
-                    // through to default.
                     case 0xC2000003:
                         _busyIndicator.IsBusy = true;
                         UtilityFunctions.ShowAlertDialog(
