@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using RenvoLix.Model;
+using RenvoLix.Model.VideoCoreAdapter;
 using RenvoLix.Utilities;
 using Xunit;
 
@@ -90,11 +92,13 @@ namespace RenvoLix.Tests
             try
             {
                 File.WriteAllBytes(file, JpegWithDateTaken("2009:07:14 18:30:05"));
-                EXIFPropertyItem item = new ExifTags(file).GetExifItem(KnownEXIFIDCodes.DateTimeOriginal);
-                Assert.Equal(new DateTime(2009, 7, 14, 18, 30, 5), item.ParsedDate);
+                Assert.Equal(new DateTime(2009, 7, 14, 18, 30, 5), Movie.GetPhotoTime(file));
 
+                // Without EXIF the photo is dated by its file.
                 File.WriteAllBytes(file, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+                File.SetLastWriteTime(file, new DateTime(2001, 2, 3, 4, 5, 6));
                 Assert.Null(new ExifTags(file).GetExifItem(KnownEXIFIDCodes.DateTimeOriginal));
+                Assert.Equal(new DateTime(2001, 2, 3, 4, 5, 6), Movie.GetPhotoTime(file));
             }
             finally
             {
@@ -119,6 +123,78 @@ namespace RenvoLix.Tests
             jpeg.Write(body, 0, body.Length);
             jpeg.Write(new byte[] { 0xFF, 0xD9 }, 0, 2);
             return jpeg.ToArray();
+        }
+    }
+
+    // The undo/redo stacks of a slide show (Document is an UndoRedoManager) and the cut scenes (masks) of a video.
+    public class EditingTests
+    {
+        class Step : IUndoRedo
+        {
+            public List<string> Log;
+            public string Name;
+            public bool Result = true;
+            public bool Undo() { Log.Add("undo " + Name); return Result; }
+            public bool Redo() { Log.Add("redo " + Name); return Result; }
+        }
+
+        [Fact]
+        public void UndoAndRedoWalkTheStacksAndANewEditDropsTheRedos()
+        {
+            List<string> log = new List<string>();
+            UndoRedoManager m = new UndoRedoManager();
+            Assert.False(m.UndoLast());
+            m.Operate(new Step { Log = log, Name = "a" });
+            m.Operate(new Step { Log = log, Name = "b" });
+            Assert.True(m.UndoLast());
+            Assert.True(m.UndoLast());
+            Assert.False(m.CanUndo);
+            Assert.True(m.RedoLast());
+            Assert.Equal(new[] { "undo b", "undo a", "redo a" }, log);
+            Assert.True(m.CanRedo);
+            m.Operate(new Step { Log = log, Name = "c" });
+            Assert.False(m.CanRedo);
+            m.ClearOperations();
+            Assert.False(m.CanUndo);
+        }
+
+        [Fact]
+        public void AFailedUndoStillMovesTheStepToRedo()
+        {
+            List<string> log = new List<string>();
+            UndoRedoManager m = new UndoRedoManager();
+            m.Operate(new Step { Log = log, Name = "a", Result = false });
+            Assert.False(m.UndoLast());
+            Assert.False(m.CanUndo);
+            Assert.True(m.CanRedo);
+        }
+
+        static Mask Cut(double start, double end)
+        {
+            return new Mask { StartTime = new Time(start, 25), EndTime = new Time(end, 25) };
+        }
+
+        [Fact]
+        public void MasksAreFoundByTimeAndSortedLastFirstForCutting()
+        {
+            Document doc = new Document();
+            MaskArray masks = new MaskArray();
+            masks.SetDocument(doc);
+            Mask early = Cut(10, 20), late = Cut(40, 50), first = Cut(0, 5);
+            masks.AddMask(early);
+            masks.AddMask(late);
+            masks.AddMask(first);
+            masks.AddMask(late);
+            Assert.Equal(3, masks.Count);
+
+            Assert.Equal(1, masks.IndexOfMaskArray(new Time(50, 25)));
+            Assert.Equal(0, masks.IndexOfMaskArray(new Time(10, 25)));
+            Assert.Equal(-1, masks.IndexOfMaskArray(new Time(30, 25)));
+
+            masks.ReserverSort();
+            Assert.Same(late, masks.GetMask(0));
+            Assert.Same(early, masks.GetMask(1));
+            Assert.Same(first, masks.GetMask(2));
         }
     }
 }
