@@ -51,7 +51,7 @@ namespace PRODUCTIONDATALib
         public static void Check(string file)
         {
             if (!File.Exists(file))
-                throw new COMException(file + ": file not found", unchecked((int)0x80070002));
+                throw new COMException(file + ": file not found", unchecked((int)0xC2000003));
             if (KindOf(file) != Still)
                 Duration(file);
         }
