@@ -389,7 +389,8 @@ namespace RenvoLix.Model
 
             SHDelFileDir.wFunc = 0x0003;
             SHDelFileDir.fFlags = (ushort)(0x0010 | 0x0040);
-            SHDelFileDir.pFrom = videoPath;
+            // The shell reads a list of paths ended by two nulls; the marshaller adds only one.
+            SHDelFileDir.pFrom = videoPath + "\0";
 
             int exeRet = RenvoLix.Utilities.Win32Functions.SHFileOperation(ref SHDelFileDir);
             // A failed shell delete does not stop the projects and list entries below from being

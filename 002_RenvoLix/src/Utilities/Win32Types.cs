@@ -52,9 +52,6 @@ namespace RenvoLix.Utilities
     {
         public IntPtr hwnd;
         public UInt32 wFunc;
-        /// <summary>
-        /// The shell reads a list ended by two nulls; the marshaller adds only one.
-        /// </summary>
         [MarshalAs(UnmanagedType.LPTStr)]
         public string pFrom;
         [MarshalAs(UnmanagedType.LPTStr)]
