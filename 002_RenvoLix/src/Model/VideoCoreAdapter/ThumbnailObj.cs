@@ -48,7 +48,7 @@ namespace RenvoLix.Model.VideoCoreAdapter
 
         public ImageSource GetThumbnail(double dTime, int cx, int cy)
         {
-            return GetThumbnail(dTime, (short)cx, (short)cy);
+            return base.GetThumbnail(dTime, (short)cx, (short)cy);
         }
 
         public void Close()
