@@ -197,4 +197,37 @@ namespace RenvoLix.Tests
             Assert.Same(first, masks.GetMask(2));
         }
     }
+
+    // Before an upload export, the shipped encoder template is fitted to the host's size limit.
+    public class TranscodingProfileTests
+    {
+        class Movie60s : IMovie
+        {
+            public Time Duration { get { return new Time(60, 25); } }
+            public IMovieProperty MovieProperty { get { return null; } }
+            public IClip GetClip(int index) { return null; }
+            public IPlayer CreatePlayer() { return null; }
+            public event NotifyMovieModifiedHandler NotifyModified { add { } remove { } }
+        }
+
+        [Fact]
+        public void UploadTemplateIsLoweredToFitTheSizeLimit()
+        {
+            string profile = Path.Combine(Path.GetTempPath(), "i6_" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                File.Copy(Path.Combine(AppContext.BaseDirectory, "BuzzEncoder.xml"), profile);
+                new TranscodingProfile(new Movie60s(), null).OptimizeProfile(profile);
+                Assert.Contains("Profile=\"wmv9_local.prx\" Bitrate=\"2000000\"", File.ReadAllText(profile));
+
+                // 7,500,000 bytes over 60 s allow 1,000,000 bits per second.
+                new TranscodingProfile(new Movie60s(), new LimitedCondition(7500000, -1)).OptimizeProfile(profile);
+                Assert.Contains("Profile=\"wmv9_upload.prx\" Bitrate=\"1000000\"", File.ReadAllText(profile));
+            }
+            finally
+            {
+                File.Delete(profile);
+            }
+        }
+    }
 }
