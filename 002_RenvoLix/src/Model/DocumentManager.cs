@@ -369,6 +369,8 @@ namespace RenvoLix.Model
 			{
 				OpenDocument(documentPath);
 			}
+            // The open video is locked and watched until CloseVideo.
+            StartFileWatcher();
         }
 
         string GetValidDocumentToOpen(string videoPath)
@@ -419,6 +421,8 @@ namespace RenvoLix.Model
             {
                 return;
             }
+            // The lock taken by OpenVideo would keep the shell from deleting the file.
+            StopFileWatcher();
             DeleteVideo(_CurVideoPath);
             CloseVideo();
         }
