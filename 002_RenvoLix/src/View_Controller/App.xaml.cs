@@ -1,6 +1,3 @@
-// App.Current (CreateAccount, MainWindow.3) names this same class.
-global using App = RenvoLix.View_Controller.MainApplication;
-
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
