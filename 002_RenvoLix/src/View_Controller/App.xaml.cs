@@ -57,6 +57,7 @@ namespace RenvoLix.View_Controller
             Properties["ListXmlPath"] = Path.Combine(appData, "List.xml");
 
             settings = new ApplicationSettings();
+            Model.VideoCoreAdapter.VideoWaveHelper.Initialize(Model.VideoCoreAdapter.ConstDefine.c_RegBuzz);
             // The file types OptionsDialog makes ours point at this ProgID; its open command starts
             // this program with the file, which then arrives as OpenFilePath or by WM_COPYDATA.
             using (RegistryKey command = Registry.CurrentUser.CreateSubKey(@"Software\Classes\" + ApplicationSettings.regHKCRProgid + @"\shell\open\command"))
@@ -68,6 +69,14 @@ namespace RenvoLix.View_Controller
 
             SplashWnd = new SplashWindow(3);
             SplashWnd.Show();
+        }
+
+        protected override void OnExit(ExitEventArgs e)
+        {
+            // The engine's file server is stopped at the end of the application.
+            if (settings != null)
+                Model.VideoCoreAdapter.VideoWaveHelper.Terminate();
+            base.OnExit(e);
         }
 
         private static void SendFilePath(IntPtr hwnd, string filePath)
