@@ -40,7 +40,10 @@ namespace GraphBuilderLib
 
         public VCEGraphManagerClass()
         {
-            m_Clock = new Timer(_ => Tick());
+            // As an apartment-threaded engine does, the clock's events reach the thread that
+            // created the graph (the window's), where its handlers expect them.
+            SynchronizationContext owner = SynchronizationContext.Current;
+            m_Clock = new Timer(_ => { if (owner != null) owner.Post(__ => Tick(), null); else Tick(); });
         }
 
         public event IVCEGraphManagerEvents_NotifyGraphStateEventHandler NotifyGraphState;
