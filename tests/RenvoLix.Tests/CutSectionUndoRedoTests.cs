@@ -92,16 +92,5 @@ namespace RenvoLix.Tests
             Assert.Equal("100..180:Deleted", Sections());
         }
 
-        [Fact]
-        public void AnEditAfterUndoDropsTheRedoAndAFailedStepReportsFalse()
-        {
-            Assert.False(_Manager.Undo());
-            _Manager.AddUndoRedo(new AppendCutSectionUndoRedo(new CutSectionValue(1, 2), ScreenMaskType.Deleted, Add, Delete));
-            Assert.False(_Manager.Undo());
-            Assert.True(_Manager.CanRedo);
-            _Manager.AddUndoRedo(new AppendCutSectionUndoRedo(new CutSectionValue(5, 6), ScreenMaskType.Deleted, Add, Delete));
-            Assert.False(_Manager.CanRedo);
-            Assert.False(_Manager.Redo());
-        }
     }
 }

@@ -10,46 +10,24 @@ namespace RenvoLix.CommonControls
     public delegate bool OperCutSection(CutSectionValue cutSection, ScreenMaskType type);
 
     /// <summary>
-    /// Undo and redo stacks of the track's cut-section edits. A new edit drops the redo stack;
-    /// Undo and Redo move the step to the other stack and return what the step returns.
+    /// The track's undo and redo of cut-section edits: the model's UndoRedoManager under the names
+    /// the edit track calls.
     /// </summary>
-    public class CutSectionUndoRedoManager
+    public class CutSectionUndoRedoManager : UndoRedoManager
     {
-        private Stack<IUndoRedo> _UndoStack = new Stack<IUndoRedo>();
-        private Stack<IUndoRedo> _RedoStack = new Stack<IUndoRedo>();
-
         public void AddUndoRedo(IUndoRedo undoRedo)
         {
-            _UndoStack.Push(undoRedo);
-            _RedoStack.Clear();
-        }
-
-        public bool CanUndo
-        {
-            get { return _UndoStack.Count > 0; }
-        }
-
-        public bool CanRedo
-        {
-            get { return _RedoStack.Count > 0; }
+            Operate(undoRedo);
         }
 
         public bool Undo()
         {
-            if (!CanUndo)
-                return false;
-            IUndoRedo undoRedo = _UndoStack.Pop();
-            _RedoStack.Push(undoRedo);
-            return undoRedo.Undo();
+            return UndoLast();
         }
 
         public bool Redo()
         {
-            if (!CanRedo)
-                return false;
-            IUndoRedo undoRedo = _RedoStack.Pop();
-            _UndoStack.Push(undoRedo);
-            return undoRedo.Redo();
+            return RedoLast();
         }
     }
 
