@@ -91,6 +91,5 @@ namespace RenvoLix.Tests
             Assert.True(_Manager.Redo());
             Assert.Equal("100..180:Deleted", Sections());
         }
-
     }
 }
