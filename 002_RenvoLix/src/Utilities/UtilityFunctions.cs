@@ -223,8 +223,8 @@ namespace RenvoLix.Utilities
         }
 
         /// <summary>
-        /// Returns "" for an empty extension, non-NT platforms and any major version other than 5
-        /// or 6. The extension is used as given, so it needs its leading dot. On major 6, ".mp4"
+        /// Returns "" for an empty extension, non-NT platforms and any major version below 5.
+        /// The extension is used as given, so it needs its leading dot. From major 6, ".mp4"
         /// gives "...\FileExts\.mp4\UserChoice".
         /// </summary>
         public static string GetArbitraryFileAssociationRegEntry(string ext)
@@ -241,7 +241,7 @@ namespace RenvoLix.Utilities
                     {
                         if (5 == os.Version.Major)
                             regPath = String.Format("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\FileExts\\{0}", ext);
-                        else if (6 == os.Version.Major)
+                        else if (6 <= os.Version.Major)
                             regPath = String.Format("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\FileExts\\{0}\\UserChoice", ext);
                     }
                     break;
@@ -269,14 +269,14 @@ namespace RenvoLix.Utilities
             }
         }
         /// <summary>
-        /// Must agree with GetArbitraryFileAssociationRegEntry: major 6 reads "Progid" under
-        /// UserChoice, major 5 reads "Application" under FileExts. Other versions throw, and
+        /// Must agree with GetArbitraryFileAssociationRegEntry: major 6 and later read "Progid"
+        /// under UserChoice, major 5 reads "Application" under FileExts. Older versions throw, and
         /// CheckArbitraryFileAssociation turns that into false.
         /// </summary>
         public static string GetArbitraryFileAssocValueName()
         {
             if (PlatformID.Win32NT == System.Environment.OSVersion.Platform &&
-                 6 == System.Environment.OSVersion.Version.Major)
+                 6 <= System.Environment.OSVersion.Version.Major)
                 return "Progid";
             else
                 if (PlatformID.Win32NT == System.Environment.OSVersion.Platform &&
@@ -310,11 +310,11 @@ namespace RenvoLix.Utilities
 
                 if (val.Contains(exeName))
                 {
-                    // On major 6, UserChoice is rewritten through the elevated COM object. If that
+                    // From major 6, UserChoice is rewritten through the elevated COM object. If that
                     // object cannot be created, for instance when elevation is refused, nothing is
                     // rewritten, but the shell is still notified and true is returned.
                     if (System.Environment.OSVersion.Platform == PlatformID.Win32NT &&
-                       6 == System.Environment.OSVersion.Version.Major)
+                       6 <= System.Environment.OSVersion.Version.Major)
                     {
                         ElevationObjectLib.IElevationObjectImpl elevationObject = CreateElevationObject(null);
                         if (null != elevationObject)

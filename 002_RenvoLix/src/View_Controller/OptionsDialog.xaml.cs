@@ -756,7 +756,7 @@ namespace RenvoLix.View_Controller
                     // off operations requiring elevation to the elevation wrapper object.
                     //
                     if (Environment.OSVersion.Platform == PlatformID.Win32NT &&
-                        Environment.OSVersion.Version.Major == 6)
+                        Environment.OSVersion.Version.Major >= 6)
                     {
                         if (this.CreateElevationObject())
                         {
@@ -845,9 +845,9 @@ namespace RenvoLix.View_Controller
                                 // off operations requiring elevation to the elevation wrapper object.
                                 //
                                 if (Environment.OSVersion.Platform == PlatformID.Win32NT &&
-                                    Environment.OSVersion.Version.Major == 6)
+                                    Environment.OSVersion.Version.Major >= 6)
                                 {
-                                    // On version 6 the key is created only through the elevation
+                                    // From version 6 the key is created only through the elevation
                                     // object. If elevation is unavailable, nothing is recorded for
                                     // that extension.
                                     if (this.CreateElevationObject())
@@ -891,7 +891,7 @@ namespace RenvoLix.View_Controller
                     // off operations requiring elevation to the elevation wrapper object.
                     //
                     if (Environment.OSVersion.Platform == PlatformID.Win32NT &&
-                        Environment.OSVersion.Version.Major == 6)
+                        Environment.OSVersion.Version.Major >= 6)
                     {
                         if (this.CreateElevationObject())
                         {
@@ -936,7 +936,7 @@ namespace RenvoLix.View_Controller
                     // off operations requiring elevation to the elevation wrapper object.
                     //
                     if (Environment.OSVersion.Platform == PlatformID.Win32NT &&
-                        Environment.OSVersion.Version.Major == 6)
+                        Environment.OSVersion.Version.Major >= 6)
                     {
                         if (this.CreateElevationObject())
                         {
@@ -1008,7 +1008,7 @@ namespace RenvoLix.View_Controller
                                 // off operations requiring elevation to the elevation wrapper object.
                                 //
                                 if (Environment.OSVersion.Platform == PlatformID.Win32NT &&
-                                    Environment.OSVersion.Version.Major == 6)
+                                    Environment.OSVersion.Version.Major >= 6)
                                 {
                                     if (this.CreateElevationObject())
                                     {
@@ -1243,7 +1243,7 @@ namespace RenvoLix.View_Controller
                             BackupDefaultPlayerInfo(types);
                             ActivateNewPlayer(types);
 
-                            // With elevation abandoned, nothing was written on the version 6 path.
+                            // With elevation abandoned, nothing was written on the version 6+ path.
                             // Dropping the entries keeps the row from being read as associated the
                             // next time the dialog opens.
                             if (_IsRepealPrivilegeOperation)
