@@ -94,7 +94,10 @@ namespace GraphBuilderLib
             SetState(STATE_RUNNING, ProduceRate);
         }
 
-        public void PlayGraph() => SetState(STATE_RUNNING, 1);
+        /// <summary>
+        /// Runs the graph: a produce graph (which the exporter resumes) at its produce rate.
+        /// </summary>
+        public void PlayGraph() => SetState(STATE_RUNNING, m_GraphType == 2 ? ProduceRate : 1);
         public void PlayCue() => SetState(STATE_RUNNING, CueRate);
         public void PlayReview() => SetState(STATE_RUNNING, -CueRate);
         public void PauseGraph() => SetState(STATE_PAUSED, 0);
