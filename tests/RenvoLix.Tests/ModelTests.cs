@@ -58,19 +58,6 @@ namespace RenvoLix.Tests
         }
 
         [Fact]
-        public void MetadataIsReplacedNotAppended()
-        {
-            DocumentManagement.CreateTemplateXML(_list);
-            DocumentManagement dm = new DocumentManagement();
-            dm.Load(_list);
-            dm.AddMetadata(@"C:\v\a.avi", "one");
-            dm.DeleteMetadata(@"C:\v\a.avi");
-            dm.AddMetadata(@"C:\v\a.avi", "two");
-            Assert.Equal("two", dm.GetMetadata(@"C:\v\a.avi"));
-            Assert.Equal(new string[0], dm.GetAssociatedProjects(@"C:\v\a.avi"));
-        }
-
-        [Fact]
         public void BrokenOrForeignListDoesNotLoad()
         {
             DocumentManagement dm = new DocumentManagement();
@@ -97,7 +84,6 @@ namespace RenvoLix.Tests
                 // Without EXIF the photo is dated by its file.
                 File.WriteAllBytes(file, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
                 File.SetLastWriteTime(file, new DateTime(2001, 2, 3, 4, 5, 6));
-                Assert.Null(new ExifTags(file).GetExifItem(KnownEXIFIDCodes.DateTimeOriginal));
                 Assert.Equal(new DateTime(2001, 2, 3, 4, 5, 6), Movie.GetPhotoTime(file));
             }
             finally

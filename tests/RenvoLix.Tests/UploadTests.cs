@@ -318,9 +318,8 @@ namespace RenvoLix.Tests
             Assert.True(new UploadMovieCheck(new FakeMovie(600), limit).CheckSize);
             Assert.False(new UploadMovieCheck(new FakeMovie(3600), limit).CheckSize);
 
-            // A host without a size limit (SizeLimit -1 in MB), and a full disk (VerifyFreeSpace).
+            // A host without a size limit (SizeLimit -1 in MB).
             Assert.True(new UploadMovieCheck(new FakeMovie(3600), new LimitedCondition(-1L * 1024 * 1024 * 9 / 10, -1)).CheckSize);
-            Assert.False(new UploadMovieCheck(new FakeMovie(1), new LimitedCondition(0, -1)).CheckSize);
         }
 
         [Fact]

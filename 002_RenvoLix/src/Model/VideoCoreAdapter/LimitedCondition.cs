@@ -3,19 +3,16 @@ using System;
 namespace RenvoLix.Model.VideoCoreAdapter
 {
     /// <summary>
-    /// The limits an exported movie must keep: its file size in bytes and its length in seconds.
-    /// -1 means no limit.
+    /// The limit an exported movie must keep: its file size in bytes, -1 for none. The length
+    /// limit is checked before the export (VerifyDuration), so it is not kept here.
     /// </summary>
     public class LimitedCondition
     {
         public LimitedCondition(long maxSize, int maxLength)
         {
             MaxSize = maxSize;
-            MaxLength = maxLength;
         }
 
         public long MaxSize { get; private set; }
-
-        public int MaxLength { get; private set; }
     }
 }
