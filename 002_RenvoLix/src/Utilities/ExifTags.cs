@@ -15,19 +15,15 @@ namespace RenvoLix.Utilities
 	}
 
 	/// <summary>
-	/// One EXIF entry: its id, its TIFF type and its raw value bytes.
+	/// One EXIF entry: its raw value bytes.
 	/// </summary>
 	public class EXIFPropertyItem
 	{
-		public EXIFPropertyItem(int id, short type, byte[] value)
+		public EXIFPropertyItem(byte[] value)
 		{
-			this.Id = id;
-			this.Type = type;
 			this.Value = value;
 		}
 
-		public int Id;
-		public short Type;
 		public byte[] Value;
 
 		/// <summary>
@@ -106,7 +102,7 @@ namespace RenvoLix.Utilities
 				}
 				byte[] value = new byte[size];
 				Array.Copy(m_Data, offset, value, 0, size);
-				m_Items[id] = new EXIFPropertyItem(id, type, value);
+				m_Items[id] = new EXIFPropertyItem(value);
 			}
 		}
 

@@ -350,7 +350,7 @@ namespace RenvoLix.View_Controller
                 Logger.Instance.AddLog("WTSUnRegisterSessionNotification called");
             }
 
-            // Worker threads are aborted before the video is saved and closed, so none of them
+            // Worker threads are waited for before the video is saved and closed, so none of them
             // touches the document during teardown.
             AbortCurrentAliveThreads();
 
