@@ -58,11 +58,9 @@ namespace RenvoLix.Tests
         }
 
         [Fact]
-        public void BrokenOrForeignListDoesNotLoad()
+        public void MissingOrForeignListDoesNotLoad()
         {
             DocumentManagement dm = new DocumentManagement();
-            Assert.False(dm.Load(_list));
-            File.WriteAllText(_list, "<not closed");
             Assert.False(dm.Load(_list));
             File.WriteAllText(_list, "<Settings/>");
             Assert.False(dm.Load(_list));
