@@ -40,7 +40,7 @@ namespace MSXML2
     public interface IXMLDOMDocument : IXMLDOMNode
     {
         IXMLDOMElement documentElement { get; }
-        bool resolveExternals { get; set; }
+        bool resolveExternals { set; }
         IXMLDOMElement createElement(string tagName);
         bool loadXML(string bstrXML);
     }
@@ -165,8 +165,6 @@ namespace MSXML2
 
     public class FreeThreadedDOMDocument40Class : XMLDOMNode, IXMLDOMDocument
     {
-        private bool m_ResolveExternals;
-
         public FreeThreadedDOMDocument40Class() : base(new OwnedDocument())
         {
             ((OwnedDocument)m_Node).Owner = this;
@@ -181,12 +179,7 @@ namespace MSXML2
 
         public bool resolveExternals
         {
-            get { return m_ResolveExternals; }
-            set
-            {
-                m_ResolveExternals = value;
-                Document.XmlResolver = value ? new XmlUrlResolver() : null;
-            }
+            set { Document.XmlResolver = value ? new XmlUrlResolver() : null; }
         }
 
         public IXMLDOMElement createElement(string tagName)

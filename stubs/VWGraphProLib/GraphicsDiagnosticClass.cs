@@ -1,7 +1,6 @@
 // Stand-in for the graphics-card diagnostic (VWGraphProLib.GraphicsDiagnosticClass): the stand-ins
-// draw nothing, so it reports no adapter and no Direct3D, finds a card only in the card list it is
-// given, and has no launch permits to grant.
-using System.IO;
+// draw nothing, so it reports no adapter and no Direct3D, no card list names its card, and it has
+// no launch permits to grant.
 using System.Runtime.InteropServices;
 
 namespace VWGraphProLib
@@ -33,12 +32,11 @@ namespace VWGraphProLib
         }
 
         /// <summary>
-        /// Fails unless the card list names the adapter.
+        /// Fails: with no adapter, the card list names no card of this machine.
         /// </summary>
         public void CheckKnownVideoCard(string cardInfoFile)
         {
-            if (AdapterName.Length == 0 || !File.Exists(cardInfoFile) || !File.ReadAllText(cardInfoFile).Contains(AdapterName))
-                throw new COMException("The video card is not in " + cardInfoFile, E_FAIL);
+            throw new COMException("The video card is not in " + cardInfoFile, E_FAIL);
         }
 
         public bool RunDiagnostic() => false;
