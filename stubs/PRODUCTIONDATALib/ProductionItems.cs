@@ -86,7 +86,6 @@ namespace PRODUCTIONDATALib
         public bool AutoMotion { get; set; }
         public override double Duration => (OutPoint - InPoint) / Speed;
         public override double GetStartTime() => Panel < 0 ? Start : base.GetStartTime();
-        public double GetSpeed() => Speed;
 
         public SourceObject CopyAs(int id) => (SourceObject)FromXml(m_Production, ToXml(), id);
 
@@ -103,6 +102,7 @@ namespace PRODUCTIONDATALib
         void ISourceFile.PutInterlacedSettings(uint dwType, uint dwInfo) => throw VCEProductionClass.NotCalled();
         void ISourceFile.GetTransparencyData(out IXMLDOMNode ppiPanZoomEffect) => throw VCEProductionClass.NotCalled();
         void ISourceFile.PutTransparencyData(IXMLDOMNode ipParams, int bUpdate) => throw VCEProductionClass.NotCalled();
+        double ISubObject.GetSpeed() => throw VCEProductionClass.NotCalled();
         void ISubObject.SetFlags(uint Val) => throw VCEProductionClass.NotCalled();
         void IAudioInfo.GetMixLevels(ref uint pdwEvCount, IntPtr pEvents) => throw VCEProductionClass.NotCalled();
         void IAudioInfo.GetRelativeMixLevels(ref uint pdwEvCount, IntPtr pEvents) => throw VCEProductionClass.NotCalled();

@@ -405,11 +405,7 @@ namespace PRODUCTIONDATALib
             ppiNode = m_MetaData.TryGetValue(bsTag, out xml) ? new ProductionXmlNode(xml) : null;
         }
 
-        public void RemoveMetaData(string bsTag)
-        {
-            m_MetaData.Remove(bsTag);
-        }
-
+        void IProductionInfo.RemoveMetaData(string bsTag) => throw NotCalled();
         void IProductionInfo.GetSpecialEffectObject(out object ppiSpecialEffect) => throw NotCalled();
         void IProductionInfo.PutSpecialEffectObject(IXMLDOMNode ipParams) => throw NotCalled();
         void IProductionInfo.SetBackgroundImage(string bsImageFile, bool bTile) => throw NotCalled();
