@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows;
-using Microsoft.Win32;
 
 using RenvoLix.Utilities;
 
@@ -58,12 +57,6 @@ namespace RenvoLix.View_Controller
 
             settings = new ApplicationSettings();
             Model.VideoCoreAdapter.VideoWaveHelper.Initialize(Model.VideoCoreAdapter.ConstDefine.c_RegBuzz);
-            // The file types OptionsDialog makes ours point at this ProgID; its open command starts
-            // this program with the file, which then arrives as OpenFilePath or by WM_COPYDATA.
-            using (RegistryKey command = Registry.CurrentUser.CreateSubKey(@"Software\Classes\" + ApplicationSettings.regHKCRProgid + @"\shell\open\command"))
-            {
-                command.SetValue("", "\"" + Environment.ProcessPath + "\" \"%1\"");
-            }
             Logger.Instance.Path = Path.Combine(appData, "Log.txt");
             Logger.Instance.IsLogging = settings.isLoggingEnabled;
 
