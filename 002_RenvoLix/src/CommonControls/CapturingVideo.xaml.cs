@@ -1218,7 +1218,7 @@ namespace RenvoLix.CommonControls
                     return;
                 }
             }
-			// encoding quality setting, "avi" -> "DV", "mpg" -> "vcd"
+			// encoding quality setting, "avi" -> "DV", "mpg" -> "good" (VCD quality)
 			if (CapturedFileNameExt == ".avi")
 			{
 				_AxBCapture.put_EncQuality(_eSimpleAVCapture_EncQuality.E_QUALITY_DV);
