@@ -1,6 +1,7 @@
 // Stand-in for the production-data engine's media probe: it tells a file's kind from its extension
 // and reads the length of a video or audio file with TagLib#.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -13,6 +14,9 @@ namespace PRODUCTIONDATALib
 
         static readonly string[] s_Stills = { ".jpg", ".jpeg", ".jpe", ".png", ".bmp", ".gif", ".tif", ".tiff" };
         static readonly string[] s_Audio = { ".mp3", ".wav", ".wma", ".m4a", ".aac", ".ogg", ".flac" };
+        // Video types the program opens (ClipFileTypes) whose extension TagLib# does not know, read as the container they are.
+        static readonly Dictionary<string, string> s_Containers = new Dictionary<string, string>
+            { { ".mov", "taglib/mp4" }, { ".3gp", "taglib/mp4" }, { ".m2p", "taglib/mpg" }, { ".mpeg2", "taglib/mpg" }, { ".dvr-ms", "taglib/asf" } };
 
         /// <summary>
         /// 0 audio, 1 still, 2 video (any other extension).
@@ -31,7 +35,9 @@ namespace PRODUCTIONDATALib
         {
             try
             {
-                using (TagLib.File media = TagLib.File.Create(file))
+                string container;
+                using (TagLib.File media = s_Containers.TryGetValue(Path.GetExtension(file).ToLowerInvariant(), out container)
+                    ? TagLib.File.Create(file, container, TagLib.ReadStyle.Average) : TagLib.File.Create(file))
                 {
                     double seconds = media.Properties.Duration.TotalSeconds;
                     if (seconds > 0)
