@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using RenvoLix.CommonControls;
+using RenvoLix.Model;
+using RenvoLix.Model.VideoCoreAdapter;
+using RenvoLix.Utilities;
+using RenvoLix.View_Controller;
+using Xunit;
+
+namespace RenvoLix.Tests
+{
+    /// <summary>
+    /// A fresh folder for each test, deleted after it.
+    /// </summary>
+    public abstract class TempFolderTests : IDisposable
+    {
+        protected readonly string _dir = Path.Combine(Path.GetTempPath(), "t1_" + Guid.NewGuid().ToString("N"));
+
+        protected TempFolderTests()
+        {
+            Directory.CreateDirectory(_dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+    }
+
+    /// <summary>
+    /// A video's project: saved and reopened with its cuts, marks and tags, shown on the track's
+    /// time tip, and copied under the next free copy name.
+    /// </summary>
+    public class ProjectJobTests : TempFolderTests
+    {
+
+        /// <summary>
+        /// Document(width, height) and LoadDocument less Project.NewProject, which reads the build
+        /// flavour from the registry.
+        /// </summary>
+        class NewDocument : Document
+        {
+            public NewDocument()
+            {
+                m_vcaEditPrj = new Project();
+                m_vcaPlayPrj = new Project();
+                m_MaskArray = new MaskArray();
+                m_MaskArray.SetDocument(this);
+            }
+
+            public void Load(string path)
+            {
+                m_vcaEditPrj.LoadProject(path);
+                DecomposeXML2MetaData(m_vcaEditPrj.ExtraData);
+            }
+        }
+
+        Document SavedProject(string name)
+        {
+            Document doc = new NewDocument();
+            doc.SaveDocumentAs(Path.Combine(_dir, name + ".bzp"));
+            return doc;
+        }
+
+        [Fact]
+        public void AReopenedProjectHasItsCutsMarksAndTags()
+        {
+            Document doc = SavedProject("Trip");
+            foreach (uint[] frames in new[] { new uint[] { 30, 90 }, new uint[] { 300, 450 } })
+            {
+                IMask mask = doc.CreateMask();
+                mask.StartTime.FrameNumber = frames[0];
+                mask.EndTime.FrameNumber = frames[1];
+                doc.MaskArrayObj.AddMask(mask);
+            }
+            doc.Marks = new double[] { 1.5, 12.25 };
+            doc.Metadata = "<Tag>beach</Tag><Tag>dog</Tag>";
+            doc.SaveDocument();
+
+            NewDocument reopened = new NewDocument();
+            reopened.Load(doc.FilePath);
+            Assert.Equal(2, reopened.MaskArrayObj.Count);
+            Assert.Equal(new uint[] { 300, 450 }, new[] { reopened.MaskArrayObj[1].StartTime.FrameNumber, reopened.MaskArrayObj[1].EndTime.FrameNumber });
+            Assert.Equal(new[] { 1.5, 12.25 }, reopened.Marks);
+            Assert.Equal("<Tag>beach</Tag><Tag>dog</Tag>", reopened.Metadata);
+        }
+
+        [Fact]
+        public void TheTimeTipShowsHoursMinutesAndSecondsOfAFrame()
+        {
+            TimeTipConvert tip = new TimeTipConvert(SavedProject("Trip"));
+            Assert.Equal("00:00:00", tip.TipFromValue(-3));
+            // Frame 111638 at 29.97 fps lies in second 3725.
+            Assert.Equal("01:02:05", tip.TipFromValue(111638));
+        }
+
+        [Fact]
+        public void ACopyIsNamedOneAboveTheHighestCopyOfTheVideo()
+        {
+            string list = Path.Combine(_dir, "list.xml");
+            DocumentManagement.CreateTemplateXML(list);
+            DocumentManagement projects = new DocumentManagement();
+            projects.Load(list);
+
+            // The constructor starts the players and reads WPF properties; copying uses only these.
+            DocumentManager manager = (DocumentManager)RuntimeHelpers.GetUninitializedObject(typeof(DocumentManager));
+            Set(manager, "_DocumentManagement", projects);
+            Set(manager, "_CurVideoPath", @"C:\v\trip.avi");
+            Set(manager, "_CurDocument", SavedProject("Trip"));
+            Assert.Equal("Trip_copy_0", manager.NewCopyProjectName("Trip"));
+
+            foreach (string name in new[] { "Trip", "Trip_copy_4", "Trip_copy_0", "Trip_copy_4_copy_7" })
+                projects.AddSourceAndAssociatedProject(@"C:\v\trip.avi", Path.Combine(_dir, name + ".bzp"));
+            projects.AddSourceAndAssociatedProject(@"C:\v\other.avi", Path.Combine(_dir, "Trip_copy_9.bzp"));
+            Assert.Equal("Trip_copy_5", manager.NewCopyProjectName("Trip"));
+        }
+
+        static void Set(DocumentManager manager, string field, object value)
+        {
+            typeof(DocumentManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, value);
+        }
+    }
+
+    /// <summary>
+    /// The open dialogs' filters and the sorting of opened or dropped files by their extension.
+    /// </summary>
+    public class FileTypeJobTests
+    {
+        [Fact]
+        public void TheOpenDialogsListEveryExtensionOnceOnEachSide()
+        {
+            Assert.Equal("Music Files(*.wav;*.wma;*.mp3)|*.wav;*.wma;*.mp3", ClipFileTypes.GetOpenAudioFileFilter());
+            string video = ClipFileTypes.GetOpenVideoFileFilter();
+            Assert.StartsWith("Video Files(*.avi;*.mpeg;", video);
+            Assert.EndsWith(";*.dvr-ms;*.tivo", video);
+            Assert.Equal(ClipFileTypes.gs_PhotoFileExtensions.Length * 2, ClipFileTypes.GetOpenPhotoFileFilter().Split('*').Length - 1);
+        }
+
+        [Fact]
+        public void DroppedFilesAreSortedByTheirExtensionWhateverItsCase()
+        {
+            string[] dropped = { @"C:\p\IMG_1.JPG", @"C:\p.jpg\notes", @"C:\p\song.Mp3", @"C:\p\clip.avi", @"C:\p\raw.jpg.tmp", @"C:\p\a.tif" };
+            Assert.Equal(new[] { @"C:\p\IMG_1.JPG", @"C:\p\a.tif" }, ClipFileTypes.FilterPhotos(dropped));
+            Assert.Equal(new[] { @"C:\p\song.Mp3" }, ClipFileTypes.FilterAudios(dropped));
+        }
+
+        [Fact]
+        public void VideoAndTransportStreamChecks()
+        {
+            // The folder scan checks FileInfo.Extension (with its dot); the export checks the path's.
+            Assert.True(ClipFileTypes.IsSupportedVideoType(".dvr-ms"));
+            Assert.False(ClipFileTypes.IsSupportedVideoType("avi"));
+            Assert.True(ClipFileTypes.IsTSFile(ClipFileTypes.GetExtension(@"C:\rec\show.m2ts")));
+            Assert.False(ClipFileTypes.IsTSFile(ClipFileTypes.GetExtension(@"C:\rec.ts\show")));
+        }
+    }
+
+    /// <summary>
+    /// The welcome screen's libraries: files that appear, move or go in the watched folders, kept
+    /// newest first; and the export's free file name.
+    /// </summary>
+    public class LibraryJobTests : TempFolderTests
+    {
+
+        string Photo(string name, int day)
+        {
+            string path = Path.Combine(_dir, name);
+            File.WriteAllText(path, "");
+            File.SetCreationTime(path, new DateTime(2009, 7, day));
+            return path;
+        }
+
+        [Fact]
+        public void PhotosAddedToTheLibraryStayNewestFirst()
+        {
+            MediaLoader.PhotoPath = _dir;
+            string[] photos = { Photo("3.jpg", 3), Photo("9.jpg", 9), Photo("1.jpg", 1), Photo("5.jpg", 5), Photo("7.jpg", 7), Photo("4.jpg", 4) };
+            foreach (string photo in photos)
+                Assert.True(MediaLoader.AddPhoto(photo));
+            Assert.False(MediaLoader.AddPhoto(photos[0]));
+            Assert.True(MediaLoader.RemovePhoto(photos[1]));
+            Assert.False(MediaLoader.RemovePhoto(photos[1]));
+            MediaLoader.RenamePhoto(photos[3], "five.jpg");
+
+            List<string> listed = (List<string>)typeof(MediaLoader).GetField("_pictureFiles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Equal(new[] { "7.jpg", "five.jpg", "4.jpg", "3.jpg", "1.jpg" }, listed.ConvertAll(Path.GetFileName));
+        }
+
+        [Fact]
+        public void TheWatcherReportsFilesCreatedRenamedAndDeleted()
+        {
+            FilesWatcher watcher = new FilesWatcher();
+            List<string> seen = new List<string>();
+            AutoResetEvent fired = new AutoResetEvent(false);
+            watcher.OnRequestReloadEvent += (s, e) => { lock (seen) seen.Add("reload " + e.Name); fired.Set(); };
+            watcher.OnRequestRenameEvent += (s, e) => { lock (seen) seen.Add("rename " + e.OldName + " " + e.Name); fired.Set(); };
+            watcher.OnRequestRemoveEvent += (s, e) => { lock (seen) seen.Add("remove " + e.Name); fired.Set(); };
+            watcher.InitFilesWatcher(_dir);
+            try
+            {
+                File.WriteAllText(Path.Combine(_dir, "a.avi"), "");
+                Assert.True(fired.WaitOne(5000));
+                File.Move(Path.Combine(_dir, "a.avi"), Path.Combine(_dir, "b.avi"));
+                Assert.True(fired.WaitOne(5000));
+                File.Delete(Path.Combine(_dir, "b.avi"));
+                Assert.True(fired.WaitOne(5000));
+            }
+            finally
+            {
+                watcher.CloseFilesWatcher();
+            }
+            Assert.Equal(new[] { "reload a.avi", "rename a.avi b.avi", "remove b.avi" }, seen);
+        }
+
+        [Fact]
+        public void TheExportTakesTheFirstFreeNumberedName()
+        {
+            string movie = Path.Combine(_dir, "Trip.wmv");
+            Assert.Equal(Path.Combine(_dir, "Trip_0.wmv"), UtilityFunctions.CreateUniqueFileName(movie));
+            File.WriteAllText(Path.Combine(_dir, "Trip_0.wmv"), "");
+            Assert.Equal(Path.Combine(_dir, "Trip_1.wmv"), UtilityFunctions.CreateUniqueFileName(movie));
+            Assert.Null(UtilityFunctions.CreateUniqueFileName("Trip.wmv"));
+        }
+    }
+}
