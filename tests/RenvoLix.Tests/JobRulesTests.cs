@@ -70,13 +70,7 @@ namespace RenvoLix.Tests
         public void AReopenedProjectHasItsCutsMarksAndTags()
         {
             Document doc = SavedProject("Trip");
-            foreach (uint[] frames in new[] { new uint[] { 30, 90 }, new uint[] { 300, 450 } })
-            {
-                IMask mask = doc.CreateMask();
-                mask.StartTime.FrameNumber = frames[0];
-                mask.EndTime.FrameNumber = frames[1];
-                doc.MaskArrayObj.AddMask(mask);
-            }
+            Cut(doc, new uint[] { 30, 90 }, new uint[] { 300, 450 });
             doc.Marks = new double[] { 1.5, 12.25 };
             doc.Metadata = "<Tag>beach</Tag><Tag>dog</Tag>";
             doc.SaveDocument();
@@ -87,6 +81,60 @@ namespace RenvoLix.Tests
             Assert.Equal(new uint[] { 300, 450 }, new[] { reopened.MaskArrayObj[1].StartTime.FrameNumber, reopened.MaskArrayObj[1].EndTime.FrameNumber });
             Assert.Equal(new[] { 1.5, 12.25 }, reopened.Marks);
             Assert.Equal("<Tag>beach</Tag><Tag>dog</Tag>", reopened.Metadata);
+        }
+
+        /// <summary>
+        /// A 10 s sound (8 kHz, 8-bit mono) stands for the video: the engine reads any clip's length.
+        /// </summary>
+        string TenSecondClip()
+        {
+            string path = Path.Combine(_dir, "clip.wav");
+            using (BinaryWriter w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(System.Text.Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + 80000); w.Write(System.Text.Encoding.ASCII.GetBytes("WAVEfmt "));
+                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8);
+                w.Write(System.Text.Encoding.ASCII.GetBytes("data")); w.Write(80000); w.Write(new byte[80000]);
+            }
+            return path;
+        }
+
+        static void Cut(Document doc, params uint[][] sections)
+        {
+            foreach (uint[] frames in sections)
+            {
+                IMask mask = doc.CreateMask();
+                mask.StartTime.FrameNumber = frames[0];
+                mask.EndTime.FrameNumber = frames[1];
+                doc.MaskArrayObj.AddMask(mask);
+            }
+        }
+
+        static string Clips(Movie movie)
+        {
+            string clips = "";
+            for (int i = 0; i < movie.GetClipCount(); i++)
+                clips += movie.GetClip(i).In.FrameNumber + ".." + movie.GetClip(i).Out.FrameNumber + " ";
+            return clips.Trim();
+        }
+
+        [Fact]
+        public void ThePreviewPlaysTheVideoWithoutItsCutScenes()
+        {
+            Document doc = SavedProject("Trip");
+            doc.AddClip(TenSecondClip());
+            uint last = doc.EditMovie.GetClip(0).Duration.FrameNumber - 1;
+            // Cuts at the head, in the middle and at the tail keep frames 30..99 and 150..268.
+            Cut(doc, new uint[] { 100, 149 }, new uint[] { 0, 29 }, new uint[] { last - 29, last });
+            doc.Mode = DOCUMENT_MODE.MOVIE_STATE_PREVIEW;
+            Assert.Equal("30..99 150..268", Clips(doc.PreviewMovie));
+            Assert.Equal("0..299", Clips(doc.EditMovie));
+
+            // Cuts changed after a preview are cut afresh on the next one.
+            doc.Mode = DOCUMENT_MODE.MOVIE_STATE_EDIT;
+            doc.MaskArrayObj.Clear();
+            Cut(doc, new uint[] { 0, last });
+            doc.Mode = DOCUMENT_MODE.MOVIE_STATE_PREVIEW;
+            Assert.Equal("", Clips(doc.PreviewMovie));
         }
 
         [Fact]
@@ -224,6 +272,81 @@ namespace RenvoLix.Tests
             File.WriteAllText(Path.Combine(_dir, "Trip_0.wmv"), "");
             Assert.Equal(Path.Combine(_dir, "Trip_1.wmv"), UtilityFunctions.CreateUniqueFileName(movie));
             Assert.Null(UtilityFunctions.CreateUniqueFileName("Trip.wmv"));
+        }
+    }
+}
+
+namespace RenvoLix.Tests
+{
+    /// <summary>
+    /// The options kept between runs in Settings.xml.
+    /// </summary>
+    public class SettingsJobTests : TempFolderTests
+    {
+        /// <summary>
+        /// As the constructor, on a file of the test's; the shell's My Music, Videos and Pictures
+        /// folders, which only Windows has, are the test folder.
+        /// </summary>
+        ApplicationSettings Settings()
+        {
+            ApplicationSettings settings = (ApplicationSettings)RuntimeHelpers.GetUninitializedObject(typeof(ApplicationSettings));
+            typeof(ApplicationSettings).GetField("filePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, Path.Combine(_dir, "Settings.xml"));
+            try
+            {
+                typeof(ApplicationSettings).GetMethod("InitSettings", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(settings, null);
+            }
+            catch (TargetInvocationException e) when (e.InnerException is DllNotFoundException)
+            {
+            }
+            settings.musicPath = settings.videoPath = settings.picturePath = settings.capturePath = _dir;
+            settings.videoPathForWelcomeScreen = settings.picturePathForWelcomeScreen = _dir;
+            settings.voiceSource = "";
+            settings.LoadSettings();
+            return settings;
+        }
+
+        [Fact]
+        public void ChangedOptionsAreThereOnTheNextStart()
+        {
+            ApplicationSettings settings = Settings();
+            Assert.True(settings.isFirstLaunch);
+            string videos = Directory.CreateDirectory(Path.Combine(_dir, "videos")).FullName;
+            settings.isFirstLaunch = false;
+            settings.playerVolume = 0.75;
+            settings.editMode = ApplicationSettings.EditMode.SpliceMode;
+            settings.isShowValletraAd = false;
+            settings.isProxyEnabled = true;
+            settings.proxyAddress = "localhost:8080";
+            settings.fileTypes.Add("MP4", "Buzzfile");
+            settings.recipients.Add("a@example.com");
+            settings.recipients.Add("b@example.com");
+            settings.videoPath = videos;
+            settings.capturePath = Path.Combine(_dir, "gone");
+            Assert.True(settings.SaveSettings());
+
+            ApplicationSettings next = Settings();
+            Assert.False(next.isFirstLaunch);
+            Assert.Equal(0.75, next.playerVolume);
+            Assert.Equal(ApplicationSettings.EditMode.SpliceMode, next.editMode);
+            Assert.False(next.isShowValletraAd);
+            Assert.True(next.isProxyEnabled);
+            Assert.Equal("localhost:8080", next.proxyAddress);
+            Assert.Equal("Buzzfile", next.fileTypes["mp4"]);
+            Assert.Equal(new[] { "a@example.com", "b@example.com" }, next.recipients);
+            Assert.Equal(videos, next.videoPath);
+            // A folder that is no longer there gives way to the default.
+            Assert.Equal(_dir, next.capturePath);
+        }
+
+        [Fact]
+        public void ADamagedFileIsWrittenAgainFromWhatCouldBeRead()
+        {
+            File.WriteAllText(Path.Combine(_dir, "Settings.xml"), "<Settings><IsFirstLaunch>0</IsFirstLaunch><PlayerVolume>loud</PlayerVolume><IsLoopVideo>1</IsLoopVideo></Settings>");
+            ApplicationSettings settings = Settings();
+            Assert.False(settings.isFirstLaunch);
+            Assert.False(settings.isLoopVideo);
+            Assert.Equal(0.0, Settings().playerVolume);
+            Assert.False(Settings().isFirstLaunch);
         }
     }
 }
