@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -32,32 +33,32 @@ namespace RenvoLix.Tests
     }
 
     /// <summary>
-    /// A video's project: saved and reopened with its cuts, marks and tags, shown on the track's
-    /// time tip, and copied under the next free copy name.
+    /// Document(width, height) and LoadDocument less Project.NewProject, which reads the build
+    /// flavour from the registry.
+    /// </summary>
+    class NewDocument : Document
+    {
+        public NewDocument()
+        {
+            m_vcaEditPrj = new Project();
+            m_vcaPlayPrj = new Project();
+            m_MaskArray = new MaskArray();
+            m_MaskArray.SetDocument(this);
+        }
+
+        public void Load(string path)
+        {
+            m_vcaEditPrj.LoadProject(path);
+            DecomposeXML2MetaData(m_vcaEditPrj.ExtraData);
+        }
+    }
+
+    /// <summary>
+    /// A video's project: saved and reopened with its cuts, marks and tags, previewed without its
+    /// cut scenes, shown on the track's time tip, and copied under the next free copy name.
     /// </summary>
     public class ProjectJobTests : TempFolderTests
     {
-
-        /// <summary>
-        /// Document(width, height) and LoadDocument less Project.NewProject, which reads the build
-        /// flavour from the registry.
-        /// </summary>
-        class NewDocument : Document
-        {
-            public NewDocument()
-            {
-                m_vcaEditPrj = new Project();
-                m_vcaPlayPrj = new Project();
-                m_MaskArray = new MaskArray();
-                m_MaskArray.SetDocument(this);
-            }
-
-            public void Load(string path)
-            {
-                m_vcaEditPrj.LoadProject(path);
-                DecomposeXML2MetaData(m_vcaEditPrj.ExtraData);
-            }
-        }
 
         Document SavedProject(string name)
         {
@@ -73,6 +74,7 @@ namespace RenvoLix.Tests
             Cut(doc, new uint[] { 30, 90 }, new uint[] { 300, 450 });
             doc.Marks = new double[] { 1.5, 12.25 };
             doc.Metadata = "<Tag>beach</Tag><Tag>dog</Tag>";
+            doc.EditMovie.MovieProperty.VideoSize = new System.Drawing.Size(1280, 720);
             doc.SaveDocument();
 
             NewDocument reopened = new NewDocument();
@@ -81,6 +83,7 @@ namespace RenvoLix.Tests
             Assert.Equal(new uint[] { 300, 450 }, new[] { reopened.MaskArrayObj[1].StartTime.FrameNumber, reopened.MaskArrayObj[1].EndTime.FrameNumber });
             Assert.Equal(new[] { 1.5, 12.25 }, reopened.Marks);
             Assert.Equal("<Tag>beach</Tag><Tag>dog</Tag>", reopened.Metadata);
+            Assert.Equal(new System.Drawing.Size(1280, 720), reopened.EditMovie.MovieProperty.VideoSize);
         }
 
         /// <summary>
@@ -265,6 +268,20 @@ namespace RenvoLix.Tests
         }
 
         [Fact]
+        public void ImportIsOfferedOnlyWithPhotosSelectedWhileTheScreenIsEnabled()
+        {
+            EnableController controller = new EnableController();
+            List<string> told = new List<string>();
+            controller.PropertyChanged += (s, e) => told.Add(e.PropertyName);
+            Assert.False(controller.IsImportEnabled);
+            controller.ImportSelected = 2;
+            Assert.True(controller.IsImportEnabled);
+            controller.IsEnabled = false;
+            Assert.False(controller.IsImportEnabled);
+            Assert.Equal(new[] { "IsImportEnabled", "IsEnabled", "IsImportEnabled" }, told);
+        }
+
+        [Fact]
         public void TheExportTakesTheFirstFreeNumberedName()
         {
             string movie = Path.Combine(_dir, "Trip.wmv");
@@ -347,6 +364,64 @@ namespace RenvoLix.Tests
             Assert.False(settings.isLoopVideo);
             Assert.Equal(0.0, Settings().playerVolume);
             Assert.False(Settings().isFirstLaunch);
+        }
+    }
+}
+
+namespace RenvoLix.Tests
+{
+    /// <summary>
+    /// A slide show's photos: placed by the date they were taken, deleted with their panel, and
+    /// put back by undo.
+    /// </summary>
+    public class SlideShowJobTests : TempFolderTests
+    {
+        string Photo(int day)
+        {
+            string path = Path.Combine(_dir, "p" + day + ".jpg");
+            File.WriteAllBytes(path, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            File.SetLastWriteTime(path, new DateTime(2009, 7, day));
+            return path;
+        }
+
+        /// <summary>
+        /// The movie's panels ("-" for a transition), then the photo list in the order added.
+        /// </summary>
+        static string Slides(Document doc)
+        {
+            List<string> panels = new List<string>();
+            for (int i = 0; i < doc.EditMovie.GetClipCount(); i++)
+                panels.Add(doc.EditMovie.GetClip(i).FileName == null ? "-" : Path.GetFileNameWithoutExtension(doc.EditMovie.GetClip(i).FileName));
+            return string.Join(" ", panels) + " | " + string.Join(" ", doc.m_arrPhotos.ToArray().Select(p => Path.GetFileNameWithoutExtension((string)p)));
+        }
+
+        [Fact]
+        public void PhotosGoInByDateAndDeletesAreUndoneInTurn()
+        {
+            Document doc = new NewDocument();
+            doc.Mode = DOCUMENT_MODE.MOVIE_STATE_SLIDESHOW;
+            try
+            {
+                doc.AddPhotos(new[] { Photo(3), Photo(1) }, 0);
+                doc.AddPhotos(new[] { Photo(4), Photo(2), Photo(5) }, 0);
+                Assert.Equal("p1 - p2 - p3 - p4 - p5 | p1 p3 p2 p4 p5", Slides(doc));
+
+                // A photo takes the panel after it; the last photo the panel before it.
+                doc.DeletePhoto(2);
+                doc.DeletePhoto(6);
+                Assert.Equal("p1 - p3 - p4 | p1 p3 p4", Slides(doc));
+                doc.UndoLast();
+                doc.UndoLast();
+                Assert.Equal("p1 - p2 - p3 - p4 - p5 | p1 p3 p2 p4 p5", Slides(doc));
+                doc.UndoLast();
+                Assert.Equal("p1 - p3 | p1 p3", Slides(doc));
+                doc.RedoLast();
+                Assert.Equal(5, doc.Photos);
+            }
+            finally
+            {
+                doc.Dispose();
+            }
         }
     }
 }
