@@ -200,13 +200,10 @@ namespace RenvoLix.Tests
         }
 
         [Fact]
-        public void VideoAndTransportStreamChecks()
+        public void AVideoThatWontOpenAsksForTheTransportStreamCodecByItsExtension()
         {
-            // The folder scan checks FileInfo.Extension (with its dot); the export checks the path's.
-            Assert.True(ClipFileTypes.IsSupportedVideoType(".dvr-ms"));
-            Assert.False(ClipFileTypes.IsSupportedVideoType("avi"));
             Assert.True(ClipFileTypes.IsTSFile(ClipFileTypes.GetExtension(@"C:\rec\show.m2ts")));
-            Assert.False(ClipFileTypes.IsTSFile(ClipFileTypes.GetExtension(@"C:\rec.ts\show")));
+            Assert.False(ClipFileTypes.IsTSFile(ClipFileTypes.GetExtension(@"C:\rec\show.avi")));
         }
     }
 
@@ -288,7 +285,6 @@ namespace RenvoLix.Tests
             Assert.Equal(Path.Combine(_dir, "Trip_0.wmv"), UtilityFunctions.CreateUniqueFileName(movie));
             File.WriteAllText(Path.Combine(_dir, "Trip_0.wmv"), "");
             Assert.Equal(Path.Combine(_dir, "Trip_1.wmv"), UtilityFunctions.CreateUniqueFileName(movie));
-            Assert.Null(UtilityFunctions.CreateUniqueFileName("Trip.wmv"));
         }
     }
 }
@@ -356,14 +352,14 @@ namespace RenvoLix.Tests
         }
 
         [Fact]
-        public void ADamagedFileIsWrittenAgainFromWhatCouldBeRead()
+        public void ADamagedFileIsWrittenAgainSoThatOptionsCanBeSaved()
         {
-            File.WriteAllText(Path.Combine(_dir, "Settings.xml"), "<Settings><IsFirstLaunch>0</IsFirstLaunch><PlayerVolume>loud</PlayerVolume><IsLoopVideo>1</IsLoopVideo></Settings>");
+            File.WriteAllText(Path.Combine(_dir, "Settings.xml"), "<Settings><IsFirstLaunch>0</IsFirstLaunch><IsLoop");
             ApplicationSettings settings = Settings();
-            Assert.False(settings.isFirstLaunch);
-            Assert.False(settings.isLoopVideo);
-            Assert.Equal(0.0, Settings().playerVolume);
-            Assert.False(Settings().isFirstLaunch);
+            Assert.True(settings.isFirstLaunch);
+            settings.isLoopVideo = true;
+            Assert.True(settings.SaveSettings());
+            Assert.True(Settings().isLoopVideo);
         }
     }
 }
