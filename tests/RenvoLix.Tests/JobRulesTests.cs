@@ -59,7 +59,6 @@ namespace RenvoLix.Tests
     /// </summary>
     public class ProjectJobTests : TempFolderTests
     {
-
         Document SavedProject(string name)
         {
             Document doc = new NewDocument();
