@@ -357,7 +357,7 @@ namespace RenvoLix.CommonControls
                 // The composed address is opened through the shell, which normally uses the
                 // default browser. Any failure is reported with the ErrUpgrade alert.
                 string url = UtilityFunctions.ComposeRedirectURL("0114");
-                System.Diagnostics.Process.Start(url); 
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch
             {
