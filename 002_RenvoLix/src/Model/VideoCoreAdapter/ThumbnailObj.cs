@@ -14,7 +14,6 @@ namespace RenvoLix.Model.VideoCoreAdapter
     public class ThumbnailObj : MediaDetor
     {
         private static ThumbnailObj s_Instance;
-        private static readonly object s_Lock = new object();
 
         private ThumbnailObj()
         {
@@ -24,12 +23,9 @@ namespace RenvoLix.Model.VideoCoreAdapter
         {
             get
             {
-                lock (s_Lock)
-                {
-                    if (s_Instance == null)
-                        s_Instance = new ThumbnailObj();
-                    return s_Instance;
-                }
+                if (s_Instance == null)
+                    s_Instance = new ThumbnailObj();
+                return s_Instance;
             }
         }
 
@@ -53,12 +49,9 @@ namespace RenvoLix.Model.VideoCoreAdapter
 
         public void Close()
         {
-            lock (s_Lock)
-            {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(_MediaDet);
-                if (s_Instance == this)
-                    s_Instance = null;
-            }
+            System.Runtime.InteropServices.Marshal.ReleaseComObject(_MediaDet);
+            if (s_Instance == this)
+                s_Instance = null;
         }
     }
 }
