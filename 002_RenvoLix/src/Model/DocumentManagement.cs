@@ -157,12 +157,7 @@ namespace RenvoLix.Model
 
         XmlElement FindSource(string videoPath)
         {
-            foreach (XmlElement source in _XmlDoc.DocumentElement.GetElementsByTagName(c_Source))
-            {
-                if (string.Equals(source.GetAttribute(c_Path), videoPath, StringComparison.OrdinalIgnoreCase))
-                    return source;
-            }
-            return null;
+            return FindByPath(_XmlDoc.DocumentElement, c_Source, videoPath);
         }
 
         XmlElement GetOrAddSource(string videoPath)
@@ -179,12 +174,15 @@ namespace RenvoLix.Model
 
         static XmlElement FindProject(XmlElement source, string projectPath)
         {
-            if (source == null)
-                return null;
-            foreach (XmlElement project in source.GetElementsByTagName(c_Project))
+            return (source == null) ? null : FindByPath(source, c_Project, projectPath);
+        }
+
+        static XmlElement FindByPath(XmlElement parent, string tag, string path)
+        {
+            foreach (XmlElement element in parent.GetElementsByTagName(tag))
             {
-                if (string.Equals(project.GetAttribute(c_Path), projectPath, StringComparison.OrdinalIgnoreCase))
-                    return project;
+                if (string.Equals(element.GetAttribute(c_Path), path, StringComparison.OrdinalIgnoreCase))
+                    return element;
             }
             return null;
         }
