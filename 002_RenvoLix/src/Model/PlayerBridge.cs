@@ -26,7 +26,6 @@ namespace RenvoLix.Model
                     _Delegate.NotifyPlaybackComplete -= OnPlaybackComplete;
                     _Delegate.NotifyPosition -= OnPosition;
                     _Delegate.NotifyMsg -= OnMsg;
-                    _Delegate.NotifyPlaybackError -= OnPlaybackError;
                 }
                 _Delegate = value;
                 if (_Delegate != null)
@@ -34,7 +33,6 @@ namespace RenvoLix.Model
                     _Delegate.NotifyPlaybackComplete += OnPlaybackComplete;
                     _Delegate.NotifyPosition += OnPosition;
                     _Delegate.NotifyMsg += OnMsg;
-                    _Delegate.NotifyPlaybackError += OnPlaybackError;
                 }
             }
         }
@@ -42,7 +40,6 @@ namespace RenvoLix.Model
         public event NotifyPlaybackCompleteHandler NotifyPlaybackComplete;
         public event NotifyPositionHandler NotifyPosition;
         public event NotifyMsgHandler NotifyMsg;
-        public event NotifyPlaybackErrorHandler NotifyPlaybackError;
 
         void OnPlaybackComplete()
         {
@@ -60,12 +57,6 @@ namespace RenvoLix.Model
         {
             NotifyMsgHandler handler = NotifyMsg;
             if (handler != null) handler(dwGraphType, lMsg, lParam1, lParam2);
-        }
-
-        void OnPlaybackError(int lErrorCode)
-        {
-            NotifyPlaybackErrorHandler handler = NotifyPlaybackError;
-            if (handler != null) handler(lErrorCode);
         }
 
         public void AddMovie(IMovie movie) { _Delegate.AddMovie(movie); }

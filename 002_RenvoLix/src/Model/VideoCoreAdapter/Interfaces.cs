@@ -133,7 +133,6 @@ namespace RenvoLix.Model.VideoCoreAdapter
         event NotifyPlaybackCompleteHandler NotifyPlaybackComplete;
         event NotifyPositionHandler NotifyPosition;
         event NotifyMsgHandler NotifyMsg;
-        event NotifyPlaybackErrorHandler NotifyPlaybackError;
     }
 
     public interface IExporter : IDisposable
