@@ -6,21 +6,12 @@ using System;
 using System.Runtime.InteropServices;
 using System.Threading;
 using PRODUCTIONDATALib;
+using RenvoLix.Model.VideoCoreAdapter;
 
 namespace GraphBuilderLib
 {
     public class VCEGraphManagerClass : IVCEGraphManager, IVCEGraphManagerEvents_Event
     {
-        /// <summary>
-        /// Graph states: stopped, paused, running.
-        /// </summary>
-        public const uint STATE_STOPPED = 0, STATE_PAUSED = 1, STATE_RUNNING = 2;
-
-        /// <summary>
-        /// Seek types: to the beginning, to dPos, dPos back, dPos forward.
-        /// </summary>
-        public const uint SEEK_BEGIN = 0, SEEK_POS = 1, SEEK_PREV = 2, SEEK_NEXT = 3;
-
         const int TickMilliseconds = 100;
         const double CueRate = 4, ProduceRate = 8;
 
@@ -28,7 +19,7 @@ namespace GraphBuilderLib
         readonly Timer m_Clock;
         object m_Production, m_Template;
         int m_Context, m_GraphType, m_ParentWindow;
-        uint m_State;
+        PLAYER_STATE m_State;
         double m_Time, m_Rate;
         DateTime m_LastTick;
         tagRECT m_PreviewRect;
@@ -81,7 +72,7 @@ namespace GraphBuilderLib
         public void Preview(int start)
         {
             m_GraphType = 1;
-            SetState(STATE_PAUSED, 0);
+            SetState(PLAYER_STATE.STATE_PAUSED, 0);
         }
 
         /// <summary>
@@ -91,23 +82,26 @@ namespace GraphBuilderLib
         {
             m_GraphType = 2;
             m_Time = 0;
-            SetState(STATE_RUNNING, ProduceRate);
+            SetState(PLAYER_STATE.STATE_RUNNING, ProduceRate);
         }
 
         /// <summary>
         /// Runs the graph: a produce graph (which the exporter resumes) at its produce rate.
         /// </summary>
-        public void PlayGraph() => SetState(STATE_RUNNING, m_GraphType == 2 ? ProduceRate : 1);
-        public void PlayCue() => SetState(STATE_RUNNING, CueRate);
-        public void PlayReview() => SetState(STATE_RUNNING, -CueRate);
-        public void PauseGraph() => SetState(STATE_PAUSED, 0);
-        public void StopGraph() => SetState(STATE_STOPPED, 0);
+        public void PlayGraph() => SetState(PLAYER_STATE.STATE_RUNNING, m_GraphType == 2 ? ProduceRate : 1);
+        public void PlayCue() => SetState(PLAYER_STATE.STATE_RUNNING, CueRate);
+        public void PlayReview() => SetState(PLAYER_STATE.STATE_RUNNING, -CueRate);
+        public void PauseGraph() => SetState(PLAYER_STATE.STATE_PAUSED, 0);
+        public void StopGraph() => SetState(PLAYER_STATE.STATE_STOPPED, 0);
 
         public void Seek(uint dwSeekType, double dPos)
         {
             lock (m_Lock)
             {
-                double to = dwSeekType == SEEK_BEGIN ? 0 : dwSeekType == SEEK_NEXT ? m_Time + dPos : dwSeekType == SEEK_PREV ? m_Time - dPos : dPos;
+                PLAYER_SEEK type = (PLAYER_SEEK)dwSeekType;
+                double to = type == PLAYER_SEEK.PALYER_SEEK_BEGIN ? 0
+                    : type == PLAYER_SEEK.PALYER_SEEK_NEXT ? m_Time + dPos
+                    : type == PLAYER_SEEK.PLAYER_SEEK_PREV ? m_Time - dPos : dPos;
                 m_Time = Math.Max(0, Math.Min(to, Duration()));
             }
             NotifyGraphPosition?.Invoke((uint)m_GraphType, m_Time);
@@ -120,7 +114,7 @@ namespace GraphBuilderLib
 
         public void GetGraphState(ref uint pdwState)
         {
-            pdwState = m_State;
+            pdwState = (uint)m_State;
         }
 
         public int GetGraphType() => m_GraphType;
@@ -152,14 +146,14 @@ namespace GraphBuilderLib
 
         public void Terminate()
         {
-            SetState(STATE_STOPPED, 0);
+            SetState(PLAYER_STATE.STATE_STOPPED, 0);
             m_Production = null;
             m_GraphType = 0;
         }
 
         double Duration() => (m_Production as IProductionInfo)?.Duration ?? 0;
 
-        void SetState(uint state, double rate)
+        void SetState(PLAYER_STATE state, double rate)
         {
             lock (m_Lock)
             {
@@ -168,7 +162,7 @@ namespace GraphBuilderLib
                 m_LastTick = DateTime.UtcNow;
                 m_Clock.Change(rate != 0 ? TickMilliseconds : Timeout.Infinite, TickMilliseconds);
             }
-            NotifyGraphState?.Invoke((uint)m_GraphType, state);
+            NotifyGraphState?.Invoke((uint)m_GraphType, (uint)state);
         }
 
         /// <summary>
@@ -201,7 +195,7 @@ namespace GraphBuilderLib
             NotifyGraphPosition?.Invoke((uint)m_GraphType, m_Time);
             if (!complete)
                 return;
-            SetState(STATE_PAUSED, 0);
+            SetState(PLAYER_STATE.STATE_PAUSED, 0);
             NotifyPlaybackComplete?.Invoke();
         }
     }

@@ -6,6 +6,7 @@
 using System;
 using System.Runtime.InteropServices;
 using QuartzTypeLib;
+using RenvoLix.Model.VideoCoreAdapter;
 
 namespace RMFMediaObjectsLib
 {
@@ -33,12 +34,10 @@ namespace RMFMediaObjectsLib
 
     public class VCGFilePlayerClass : IMFGraphObjectBase, IMediaControl, IMediaPosition, IBasicAudio, IMediaEvent
     {
-        private const int State_Stopped = 0, State_Paused = 1, State_Running = 2;
-
         private string m_File;
         private uint m_DVDecodeSize;
         private double m_Start, m_End, m_Position;
-        private int m_State = State_Stopped;
+        private PLAYER_STATE m_State = PLAYER_STATE.STATE_STOPPED;
 
         public int ParentWindowEx { get; set; }
         public tagRECT DestinationRect { get; set; }
@@ -46,8 +45,8 @@ namespace RMFMediaObjectsLib
 
         public void SetFile(string bstrFile) { m_File = bstrFile; }
         public void SetDVDecodeSize(uint nSize) { m_DVDecodeSize = nSize; }
-        public void BuildSeekGraph(bool bAudioOnly) { m_State = State_Stopped; }
-        public void DestroyDetectionGraph() { m_State = State_Stopped; }
+        public void BuildSeekGraph(bool bAudioOnly) { m_State = PLAYER_STATE.STATE_STOPPED; }
+        public void DestroyDetectionGraph() { m_State = PLAYER_STATE.STATE_STOPPED; }
 
         /// <summary>Playback is kept to start..end seconds of the file and starts at start.</summary>
         public void SetActiveStartEndPos(double dStart, double dEnd)
@@ -60,19 +59,19 @@ namespace RMFMediaObjectsLib
         /// <summary>The stand-in reads no media: a rate of 0 means unknown.</summary>
         public void GetFrameRate(ref double pdFrameRate) { }
 
-        public void Play() { m_State = State_Running; }
-        public void PlayCue() { m_State = State_Running; }
-        public void PlayReview() { m_State = State_Running; }
-        public void Pause() { m_State = State_Paused; }
-        public void Stop() { m_State = State_Stopped; }
+        public void Play() { m_State = PLAYER_STATE.STATE_RUNNING; }
+        public void PlayCue() { m_State = PLAYER_STATE.STATE_RUNNING; }
+        public void PlayReview() { m_State = PLAYER_STATE.STATE_RUNNING; }
+        public void Pause() { m_State = PLAYER_STATE.STATE_PAUSED; }
+        public void Stop() { m_State = PLAYER_STATE.STATE_STOPPED; }
 
         /// <summary>
-        /// Seeks to the start of the active range (type 0) or else to pos seconds of the file, held
-        /// within the active range.
+        /// Seeks to the start of the active range (PALYER_SEEK_BEGIN) or else to pos seconds of the
+        /// file, held within the active range.
         /// </summary>
         public void Seek(uint nSeekType, double pos)
         {
-            if (nSeekType == 0)
+            if ((PLAYER_SEEK)nSeekType == PLAYER_SEEK.PALYER_SEEK_BEGIN)
                 pos = m_Start;
             m_Position = m_End > m_Start ? Math.Min(Math.Max(pos, m_Start), m_End) : pos;
         }
@@ -92,7 +91,7 @@ namespace RMFMediaObjectsLib
             set { Seek(0, value); }
         }
 
-        void IMediaControl.GetState(int msTimeout, out int pfs) { pfs = m_State; }
+        void IMediaControl.GetState(int msTimeout, out int pfs) { pfs = (int)m_State; }
 
         void IMediaEvent.GetEvent(out int lEventCode, out int lParam1, out int lParam2, int msTimeout)
         {
