@@ -1,5 +1,5 @@
 // Stand-in for the graph manager (GraphBuilderLib.VCEGraphManagerClass): it renders no picture and
-// writes no movie file. It keeps the production, context, window and volume it is given, and runs a
+// writes no movie file. It keeps the production, context and volume it is given, and runs a
 // clock over the production's duration (play, cue, review, pause, stop, seek, produce) that raises
 // the position, state and playback-complete events. Thumbnails are frames of the background colour.
 using System;
@@ -18,11 +18,10 @@ namespace GraphBuilderLib
         readonly object m_Lock = new object();
         readonly Timer m_Clock;
         object m_Production, m_Template;
-        int m_Context, m_GraphType, m_ParentWindow;
+        int m_Context, m_GraphType;
         PLAYER_STATE m_State;
         double m_Time, m_Rate;
         DateTime m_LastTick;
-        tagRECT m_PreviewRect;
 
         /// <summary>
         /// The volume that GraphProcessClass sets and reads for this graph (0 full, -10000 silent).
@@ -134,14 +133,15 @@ namespace GraphBuilderLib
             Marshal.WriteIntPtr(ppBuffer, buffer);
         }
 
+        /// <summary>
+        /// Nothing is drawn, so the window and its size are not kept.
+        /// </summary>
         public void ResizePreviewWindow(ref tagRECT pRect)
         {
-            m_PreviewRect = pRect;
         }
 
         public void SetParentWindowEx(int hWnd)
         {
-            m_ParentWindow = hWnd;
         }
 
         public void Terminate()

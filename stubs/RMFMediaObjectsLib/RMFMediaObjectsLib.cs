@@ -1,7 +1,7 @@
 // Stand-in for the media objects library of the video engine (RMFMediaObjectsLib): the file
 // player that previews one clip and the media file property reader. The renderer is not rebuilt:
-// the player keeps the file, window, range, position, state and volume it is given and answers
-// from them; it renders nothing and queues no graph event. The property reader reads no media, so
+// the player keeps the range, position, state and volume it is given and answers from them; it
+// opens no file, renders nothing and queues no graph event. The property reader reads no media, so
 // it leaves the caller's values as they are (frame size 0 means unknown).
 using System;
 using System.Runtime.InteropServices;
@@ -34,17 +34,15 @@ namespace RMFMediaObjectsLib
 
     public class VCGFilePlayerClass : IMFGraphObjectBase, IMediaControl, IMediaPosition, IBasicAudio, IMediaEvent
     {
-        private string m_File;
-        private uint m_DVDecodeSize;
         private double m_Start, m_End, m_Position;
         private PLAYER_STATE m_State = PLAYER_STATE.STATE_STOPPED;
 
-        public int ParentWindowEx { get; set; }
-        public tagRECT DestinationRect { get; set; }
+        public int ParentWindowEx { set { } }
+        public tagRECT DestinationRect { set { } }
         public int Volume { get; set; }
 
-        public void SetFile(string bstrFile) { m_File = bstrFile; }
-        public void SetDVDecodeSize(uint nSize) { m_DVDecodeSize = nSize; }
+        public void SetFile(string bstrFile) { }
+        public void SetDVDecodeSize(uint nSize) { }
         public void BuildSeekGraph(bool bAudioOnly) { m_State = PLAYER_STATE.STATE_STOPPED; }
         public void DestroyDetectionGraph() { m_State = PLAYER_STATE.STATE_STOPPED; }
 
@@ -104,9 +102,7 @@ namespace RMFMediaObjectsLib
 
     public class VCGMediaFilePropClass
     {
-        private string m_File;
-
-        public void SetFile(string bstrFile) { m_File = bstrFile; }
+        public void SetFile(string bstrFile) { }
 
         /// <summary>Leaves info as given: the stand-in reads no media.</summary>
         public void GetVideoInfo(int nStream, ref _VWMediaFile_VideoInfo info) { }

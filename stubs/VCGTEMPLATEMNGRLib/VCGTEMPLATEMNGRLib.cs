@@ -29,7 +29,7 @@ namespace VCGTEMPLATEMNGRLib
 
     public interface IVCGTemplateManager2
     {
-        int Mode { get; set; }
+        int Mode { set; }
     }
 
     public class VCGTemplateManagerClass : IVCGTemplateManager2
@@ -38,7 +38,8 @@ namespace VCGTEMPLATEMNGRLib
         private VCGTemplateFilterSet m_FilterSet;
         private int m_Next;
 
-        public int Mode { get; set; }
+        /// <summary>The stand-in only reads profiles, so the access mode is not kept.</summary>
+        public int Mode { set { } }
 
         /// <summary>pathList holds a string[] of profile file paths.</summary>
         public void load(ref object pathList, bool bAppend, int lReserved1, int lReserved2)
