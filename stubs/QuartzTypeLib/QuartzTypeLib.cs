@@ -12,7 +12,7 @@ namespace QuartzTypeLib
     public interface IMediaPosition
     {
         /// <summary>Seconds.</summary>
-        double CurrentPosition { get; set; }
+        double CurrentPosition { get; }
     }
 
     public interface IBasicAudio

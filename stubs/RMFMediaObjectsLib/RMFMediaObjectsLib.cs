@@ -83,11 +83,7 @@ namespace RMFMediaObjectsLib
             Marshal.WriteInt32(ppv, (int)Marshal.GetIUnknownForObject(this).ToInt64());
         }
 
-        double IMediaPosition.CurrentPosition
-        {
-            get { return m_Position; }
-            set { Seek(0, value); }
-        }
+        double IMediaPosition.CurrentPosition => m_Position;
 
         void IMediaControl.GetState(int msTimeout, out int pfs) { pfs = (int)m_State; }
 
