@@ -31,7 +31,7 @@ namespace PRODUCTIONDATALib
         /// Length in seconds of a video or audio file; a missing or unreadable file fails with a
         /// COMException carrying the error's HRESULT.
         /// </summary>
-        public static double Duration(string file)
+        static double Duration(string file)
         {
             try
             {
@@ -52,14 +52,14 @@ namespace PRODUCTIONDATALib
         }
 
         /// <summary>
-        /// Fails as Duration does unless the file can be added to a production.
+        /// Fails as Duration does unless the file can be added to a production; else its length
+        /// in seconds (0 for a still).
         /// </summary>
-        public static void Check(string file)
+        public static double Check(string file)
         {
             if (!File.Exists(file))
                 throw new COMException(file + ": file not found", unchecked((int)0xC2000003));
-            if (KindOf(file) != Still)
-                Duration(file);
+            return KindOf(file) == Still ? 0 : Duration(file);
         }
     }
 }

@@ -153,9 +153,9 @@ namespace PRODUCTIONDATALib
 
         SourceObject NewSource(string file)
         {
-            MediaSource.Check(file);
+            double length = MediaSource.Check(file);
             short kind = MediaSource.KindOf(file);
-            return new SourceObject(this, m_NextID++, file, kind, kind == MediaSource.Still ? m_StillDuration : MediaSource.Duration(file));
+            return new SourceObject(this, m_NextID++, file, kind, kind == MediaSource.Still ? m_StillDuration : length);
         }
 
         /// <summary>
