@@ -17,11 +17,6 @@ namespace PRODUCTIONDATALib
     {
         const int E_INVALIDARG = unchecked((int)0x80070057);
 
-        /// <summary>
-        /// What SaveProductionToXML wrote into each element it was given.
-        /// </summary>
-        static readonly ConditionalWeakTable<object, string> s_XmlElements = new ConditionalWeakTable<object, string>();
-
         internal readonly List<PanelObject> Panels = new List<PanelObject>();
         readonly List<SourceObject> m_Audio = new List<SourceObject>();
         readonly Dictionary<string, string> m_MetaData = new Dictionary<string, string>();
@@ -127,15 +122,18 @@ namespace PRODUCTIONDATALib
             pdwStatus = Snapshot() != m_Saved ? (uint)VCEPRODUCTIONSTATUSEnum.VCE_PRODSTAT_PRODDATA_CHANGED : 0;
         }
 
+        /// <summary>
+        /// Writes the production into the element (an MSXML2 element), as its text.
+        /// </summary>
         public void SaveProductionToXML(object piElement)
         {
-            s_XmlElements.AddOrUpdate(piElement, Snapshot());
+            ((MSXML2.IXMLDOMNode)piElement).text = Snapshot();
         }
 
         public void LoadProductionFromXML(object piElement)
         {
-            string snapshot;
-            if (!s_XmlElements.TryGetValue(piElement, out snapshot))
+            string snapshot = ((MSXML2.IXMLDOMNode)piElement).text;
+            if (snapshot.Length == 0)
                 throw new COMException("The element holds no production", E_INVALIDARG);
             Restore(snapshot);
         }
