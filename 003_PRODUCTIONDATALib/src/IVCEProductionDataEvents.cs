@@ -107,27 +107,6 @@ namespace PRODUCTIONDATALib
     [ComEventInterface(typeof(IVCEProductionDataEvents), typeof(IVCEProductionDataEvents_EventProvider))]
     public interface IVCEProductionDataEvents_Event
     {
-        event IVCEProductionDataEvents_OnProductionPanelAddedEventHandler OnProductionPanelAdded;
-        event IVCEProductionDataEvents_OnProductionPanelDeletedEventHandler OnProductionPanelDeleted;
-        event IVCEProductionDataEvents_OnProductionMultiPanelAddedEventHandler OnProductionMultiPanelAdded;
-        event IVCEProductionDataEvents_OnProductionMultiPanelDeletedEventHandler OnProductionMultiPanelDeleted;
-        event IVCEProductionDataEvents_OnProductionEffectAddedEventHandler OnProductionEffectAdded;
-        event IVCEProductionDataEvents_OnProductionEffectDeletedEventHandler OnProductionEffectDeleted;
-        event IVCEProductionDataEvents_OnProductionStartUndoBlockEventHandler OnProductionStartUndoBlock;
-        event IVCEProductionDataEvents_OnProductionEndUndoBlockEventHandler OnProductionEndUndoBlock;
-        event IVCEProductionDataEvents_OnProductionNewEventHandler OnProductionNew;
-        event IVCEProductionDataEvents_OnProductionOpenedEventHandler OnProductionOpened;
-        event IVCEProductionDataEvents_OnProductionUndoRedoEventHandler OnProductionUndoRedo;
-        event IVCEProductionDataEvents_OnProductionTimingChangedEventHandler OnProductionTimingChanged;
-        event IVCEProductionDataEvents_OnProductionColorChangedEventHandler OnProductionColorChanged;
-        event IVCEProductionDataEvents_OnProductionFileNameChangedEventHandler OnProductionFileNameChanged;
-        event IVCEProductionDataEvents_OnProductionRotationChangedEventHandler OnProductionRotationChanged;
-        event IVCEProductionDataEvents_OnProductionThumbnailChangedEventHandler OnProductionThumbnailChanged;
-        event IVCEProductionDataEvents_OnEditableStateChangedEventHandler OnEditableStateChanged;
-        event IVCEProductionDataEvents_OnMuteStateChangedEventHandler OnMuteStateChanged;
-        event IVCEProductionDataEvents_OnProductionEffectDataChangedEventHandler OnProductionEffectDataChanged;
-        event IVCEProductionDataEvents_OnProductionBkgndChangedEventHandler OnProductionBkgndChanged;
-        event IVCEProductionDataEvents_OnProductionEditingFrameChangedEventHandler OnProductionEditingFrameChanged;
     }
 
     /// <summary>
@@ -190,33 +169,10 @@ namespace PRODUCTIONDATALib
     }
 
     /// <summary>
-    /// The provider's events, mapped onto its add_/remove_ methods, and the clean-up that
-    /// Dispose and the finalizer run.
+    /// The clean-up that Dispose and the finalizer run.
     /// </summary>
     internal sealed partial class IVCEProductionDataEvents_EventProvider
     {
-        event IVCEProductionDataEvents_OnProductionPanelAddedEventHandler IVCEProductionDataEvents_Event.OnProductionPanelAdded { add { add_OnProductionPanelAdded(value); } remove { remove_OnProductionPanelAdded(value); } }
-        event IVCEProductionDataEvents_OnProductionPanelDeletedEventHandler IVCEProductionDataEvents_Event.OnProductionPanelDeleted { add { add_OnProductionPanelDeleted(value); } remove { remove_OnProductionPanelDeleted(value); } }
-        event IVCEProductionDataEvents_OnProductionMultiPanelAddedEventHandler IVCEProductionDataEvents_Event.OnProductionMultiPanelAdded { add { add_OnProductionMultiPanelAdded(value); } remove { remove_OnProductionMultiPanelAdded(value); } }
-        event IVCEProductionDataEvents_OnProductionMultiPanelDeletedEventHandler IVCEProductionDataEvents_Event.OnProductionMultiPanelDeleted { add { add_OnProductionMultiPanelDeleted(value); } remove { remove_OnProductionMultiPanelDeleted(value); } }
-        event IVCEProductionDataEvents_OnProductionEffectAddedEventHandler IVCEProductionDataEvents_Event.OnProductionEffectAdded { add { add_OnProductionEffectAdded(value); } remove { remove_OnProductionEffectAdded(value); } }
-        event IVCEProductionDataEvents_OnProductionEffectDeletedEventHandler IVCEProductionDataEvents_Event.OnProductionEffectDeleted { add { add_OnProductionEffectDeleted(value); } remove { remove_OnProductionEffectDeleted(value); } }
-        event IVCEProductionDataEvents_OnProductionStartUndoBlockEventHandler IVCEProductionDataEvents_Event.OnProductionStartUndoBlock { add { add_OnProductionStartUndoBlock(value); } remove { remove_OnProductionStartUndoBlock(value); } }
-        event IVCEProductionDataEvents_OnProductionEndUndoBlockEventHandler IVCEProductionDataEvents_Event.OnProductionEndUndoBlock { add { add_OnProductionEndUndoBlock(value); } remove { remove_OnProductionEndUndoBlock(value); } }
-        event IVCEProductionDataEvents_OnProductionNewEventHandler IVCEProductionDataEvents_Event.OnProductionNew { add { add_OnProductionNew(value); } remove { remove_OnProductionNew(value); } }
-        event IVCEProductionDataEvents_OnProductionOpenedEventHandler IVCEProductionDataEvents_Event.OnProductionOpened { add { add_OnProductionOpened(value); } remove { remove_OnProductionOpened(value); } }
-        event IVCEProductionDataEvents_OnProductionUndoRedoEventHandler IVCEProductionDataEvents_Event.OnProductionUndoRedo { add { add_OnProductionUndoRedo(value); } remove { remove_OnProductionUndoRedo(value); } }
-        event IVCEProductionDataEvents_OnProductionTimingChangedEventHandler IVCEProductionDataEvents_Event.OnProductionTimingChanged { add { add_OnProductionTimingChanged(value); } remove { remove_OnProductionTimingChanged(value); } }
-        event IVCEProductionDataEvents_OnProductionColorChangedEventHandler IVCEProductionDataEvents_Event.OnProductionColorChanged { add { add_OnProductionColorChanged(value); } remove { remove_OnProductionColorChanged(value); } }
-        event IVCEProductionDataEvents_OnProductionFileNameChangedEventHandler IVCEProductionDataEvents_Event.OnProductionFileNameChanged { add { add_OnProductionFileNameChanged(value); } remove { remove_OnProductionFileNameChanged(value); } }
-        event IVCEProductionDataEvents_OnProductionRotationChangedEventHandler IVCEProductionDataEvents_Event.OnProductionRotationChanged { add { add_OnProductionRotationChanged(value); } remove { remove_OnProductionRotationChanged(value); } }
-        event IVCEProductionDataEvents_OnProductionThumbnailChangedEventHandler IVCEProductionDataEvents_Event.OnProductionThumbnailChanged { add { add_OnProductionThumbnailChanged(value); } remove { remove_OnProductionThumbnailChanged(value); } }
-        event IVCEProductionDataEvents_OnEditableStateChangedEventHandler IVCEProductionDataEvents_Event.OnEditableStateChanged { add { add_OnEditableStateChanged(value); } remove { remove_OnEditableStateChanged(value); } }
-        event IVCEProductionDataEvents_OnMuteStateChangedEventHandler IVCEProductionDataEvents_Event.OnMuteStateChanged { add { add_OnMuteStateChanged(value); } remove { remove_OnMuteStateChanged(value); } }
-        event IVCEProductionDataEvents_OnProductionEffectDataChangedEventHandler IVCEProductionDataEvents_Event.OnProductionEffectDataChanged { add { add_OnProductionEffectDataChanged(value); } remove { remove_OnProductionEffectDataChanged(value); } }
-        event IVCEProductionDataEvents_OnProductionBkgndChangedEventHandler IVCEProductionDataEvents_Event.OnProductionBkgndChanged { add { add_OnProductionBkgndChanged(value); } remove { remove_OnProductionBkgndChanged(value); } }
-        event IVCEProductionDataEvents_OnProductionEditingFrameChangedEventHandler IVCEProductionDataEvents_Event.OnProductionEditingFrameChanged { add { add_OnProductionEditingFrameChanged(value); } remove { remove_OnProductionEditingFrameChanged(value); } }
-
         ~IVCEProductionDataEvents_EventProvider()
         {
             UnadviseAll();
