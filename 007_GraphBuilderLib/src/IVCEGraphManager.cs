@@ -87,27 +87,13 @@ namespace GraphBuilderLib
     [ComEventInterface(typeof(IVCEGraphManagerEvents), typeof(IVCEGraphManagerEvents_EventProvider))]
     public interface IVCEGraphManagerEvents_Event
     {
-        event IVCEGraphManagerEvents_NotifyGraphStateEventHandler NotifyGraphState;
-        event IVCEGraphManagerEvents_NotifyGraphPositionEventHandler NotifyGraphPosition;
-        event IVCEGraphManagerEvents_NotifyMsgEventHandler NotifyMsg;
-        event IVCEGraphManagerEvents_NotifyGraphEventEventHandler NotifyGraphEvent;
-        event IVCEGraphManagerEvents_NotifyPlaybackCompleteEventHandler NotifyPlaybackComplete;
-        event IVCEGraphManagerEvents_NotifyPlaybackErrorEventHandler NotifyPlaybackError;
     }
 
     /// <summary>
-    /// The provider's events, mapped onto its add_/remove_ methods, and the clean-up that
-    /// Dispose and the finalizer run.
+    /// The clean-up that Dispose and the finalizer run.
     /// </summary>
     internal sealed partial class IVCEGraphManagerEvents_EventProvider
     {
-        event IVCEGraphManagerEvents_NotifyGraphStateEventHandler IVCEGraphManagerEvents_Event.NotifyGraphState { add { add_NotifyGraphState(value); } remove { remove_NotifyGraphState(value); } }
-        event IVCEGraphManagerEvents_NotifyGraphPositionEventHandler IVCEGraphManagerEvents_Event.NotifyGraphPosition { add { add_NotifyGraphPosition(value); } remove { remove_NotifyGraphPosition(value); } }
-        event IVCEGraphManagerEvents_NotifyMsgEventHandler IVCEGraphManagerEvents_Event.NotifyMsg { add { add_NotifyMsg(value); } remove { remove_NotifyMsg(value); } }
-        event IVCEGraphManagerEvents_NotifyGraphEventEventHandler IVCEGraphManagerEvents_Event.NotifyGraphEvent { add { add_NotifyGraphEvent(value); } remove { remove_NotifyGraphEvent(value); } }
-        event IVCEGraphManagerEvents_NotifyPlaybackCompleteEventHandler IVCEGraphManagerEvents_Event.NotifyPlaybackComplete { add { add_NotifyPlaybackComplete(value); } remove { remove_NotifyPlaybackComplete(value); } }
-        event IVCEGraphManagerEvents_NotifyPlaybackErrorEventHandler IVCEGraphManagerEvents_Event.NotifyPlaybackError { add { add_NotifyPlaybackError(value); } remove { remove_NotifyPlaybackError(value); } }
-
         ~IVCEGraphManagerEvents_EventProvider()
         {
             UnadviseAll();

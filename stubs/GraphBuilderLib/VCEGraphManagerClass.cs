@@ -39,7 +39,6 @@ namespace GraphBuilderLib
         public event IVCEGraphManagerEvents_NotifyGraphStateEventHandler NotifyGraphState;
         public event IVCEGraphManagerEvents_NotifyGraphPositionEventHandler NotifyGraphPosition;
         public event IVCEGraphManagerEvents_NotifyMsgEventHandler NotifyMsg;
-        public event IVCEGraphManagerEvents_NotifyGraphEventEventHandler NotifyGraphEvent;
         public event IVCEGraphManagerEvents_NotifyPlaybackCompleteEventHandler NotifyPlaybackComplete;
         public event IVCEGraphManagerEvents_NotifyPlaybackErrorEventHandler NotifyPlaybackError;
 
