@@ -70,10 +70,10 @@ namespace RenvoLix.CommonControls
     /// </summary>
     public class AppendCutSectionUndoRedo : IUndoRedo
     {
-        protected CutSectionValue _CutSection;
-        protected ScreenMaskType _Type;
-        protected OperCutSection _Add;
-        protected OperCutSection _Delete;
+        private CutSectionValue _CutSection;
+        private ScreenMaskType _Type;
+        private OperCutSection _Add;
+        private OperCutSection _Delete;
 
         public AppendCutSectionUndoRedo(CutSectionValue cutSection, ScreenMaskType type, OperCutSection add, OperCutSection delete)
         {
@@ -83,35 +83,26 @@ namespace RenvoLix.CommonControls
             _Delete = delete;
         }
 
-        public virtual bool Undo()
+        public bool Undo()
         {
             return _Delete(_CutSection, _Type);
         }
 
-        public virtual bool Redo()
+        public bool Redo()
         {
             return _Add(_CutSection, _Type);
         }
     }
 
     /// <summary>
-    /// A cut section that was deleted: undo adds it back, redo deletes it again.
+    /// A cut section that was deleted: undo adds it back, redo deletes it again (an append with
+    /// the two operations swapped).
     /// </summary>
     public class DeleteCutSectionUndoRedo : AppendCutSectionUndoRedo
     {
         public DeleteCutSectionUndoRedo(CutSectionValue cutSection, ScreenMaskType type, OperCutSection add, OperCutSection delete)
-            : base(cutSection, type, add, delete)
+            : base(cutSection, type, delete, add)
         {
-        }
-
-        public override bool Undo()
-        {
-            return base.Redo();
-        }
-
-        public override bool Redo()
-        {
-            return base.Undo();
         }
     }
 
