@@ -866,19 +866,17 @@ namespace RenvoLix.View_Controller
 
         private void ShowScissorsWindow(bool show)
         {
-            if (show && _ScissorsWindow == null)
-            {
-                _ScissorsWindow = new ScissorsWindow();
-                _ScissorsWindow.Owner = this;
-            }
-            if (_ScissorsWindow == null)
-                return;
             if (show)
             {
+                if (_ScissorsWindow == null)
+                {
+                    _ScissorsWindow = new ScissorsWindow();
+                    _ScissorsWindow.Owner = this;
+                }
                 _ScissorsWindow.Show();
                 SetScissorsWindowPosition();
             }
-            else
+            else if (_ScissorsWindow != null)
                 _ScissorsWindow.Hide();
         }
 
