@@ -286,10 +286,7 @@ namespace RenvoLix.Tests
             Assert.Equal(Path.Combine(_dir, "Trip_1.wmv"), UtilityFunctions.CreateUniqueFileName(movie));
         }
     }
-}
 
-namespace RenvoLix.Tests
-{
     /// <summary>
     /// The options kept between runs in Settings.xml.
     /// </summary>
@@ -361,10 +358,7 @@ namespace RenvoLix.Tests
             Assert.True(Settings().isLoopVideo);
         }
     }
-}
 
-namespace RenvoLix.Tests
-{
     /// <summary>
     /// A slide show's photos: placed by the date they were taken, deleted with their panel, and
     /// put back by undo.
