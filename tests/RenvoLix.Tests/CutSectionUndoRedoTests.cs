@@ -35,6 +35,19 @@ namespace RenvoLix.Tests
         }
 
         [Fact]
+        public void DeleteIsUndoneByAddingBackOnlyTheSectionOfItsType()
+        {
+            CutSectionValue cs = new CutSectionValue(30, 30);
+            Add(new CutSectionValue(20, 40), ScreenMaskType.Deleted);
+            _Manager.AddUndoRedo(new DeleteCutSectionUndoRedo(cs, ScreenMaskType.SpliceMark, Add, Delete));
+
+            Assert.True(_Manager.Undo());
+            Assert.Equal("20..40:Deleted 30..30:SpliceMark", Sections());
+            Assert.True(_Manager.Redo());
+            Assert.Equal("20..40:Deleted", Sections());
+        }
+
+        [Fact]
         public void ModifyPutsTheOldRangeBackAndTheNewOneAgain()
         {
             Add(new CutSectionValue(10, 50), ScreenMaskType.Kept);
