@@ -1,11 +1,12 @@
 // Stand-in for the media objects library of the video engine (RMFMediaObjectsLib): the file
 // player that previews one clip and the media file property reader. The renderer is not rebuilt:
-// the player keeps the file, window, range, position, state and volume it is given and answers
-// from them; it renders nothing and queues no graph event. The property reader reads no media, so
+// the player keeps the range, position, state and volume it is given and answers from them; it
+// opens no file, renders nothing and queues no graph event. The property reader reads no media, so
 // it leaves the caller's values as they are (frame size 0 means unknown).
 using System;
 using System.Runtime.InteropServices;
 using QuartzTypeLib;
+using RenvoLix.Model.VideoCoreAdapter;
 
 namespace RMFMediaObjectsLib
 {
@@ -33,21 +34,17 @@ namespace RMFMediaObjectsLib
 
     public class VCGFilePlayerClass : IMFGraphObjectBase, IMediaControl, IMediaPosition, IBasicAudio, IMediaEvent
     {
-        private const int State_Stopped = 0, State_Paused = 1, State_Running = 2;
-
-        private string m_File;
-        private uint m_DVDecodeSize;
         private double m_Start, m_End, m_Position;
-        private int m_State = State_Stopped;
+        private PLAYER_STATE m_State = PLAYER_STATE.STATE_STOPPED;
 
-        public int ParentWindowEx { get; set; }
-        public tagRECT DestinationRect { get; set; }
+        public int ParentWindowEx { set { } }
+        public tagRECT DestinationRect { set { } }
         public int Volume { get; set; }
 
-        public void SetFile(string bstrFile) { m_File = bstrFile; }
-        public void SetDVDecodeSize(uint nSize) { m_DVDecodeSize = nSize; }
-        public void BuildSeekGraph(bool bAudioOnly) { m_State = State_Stopped; }
-        public void DestroyDetectionGraph() { m_State = State_Stopped; }
+        public void SetFile(string bstrFile) { }
+        public void SetDVDecodeSize(uint nSize) { }
+        public void BuildSeekGraph(bool bAudioOnly) { m_State = PLAYER_STATE.STATE_STOPPED; }
+        public void DestroyDetectionGraph() { m_State = PLAYER_STATE.STATE_STOPPED; }
 
         /// <summary>Playback is kept to start..end seconds of the file and starts at start.</summary>
         public void SetActiveStartEndPos(double dStart, double dEnd)
@@ -60,19 +57,19 @@ namespace RMFMediaObjectsLib
         /// <summary>The stand-in reads no media: a rate of 0 means unknown.</summary>
         public void GetFrameRate(ref double pdFrameRate) { }
 
-        public void Play() { m_State = State_Running; }
-        public void PlayCue() { m_State = State_Running; }
-        public void PlayReview() { m_State = State_Running; }
-        public void Pause() { m_State = State_Paused; }
-        public void Stop() { m_State = State_Stopped; }
+        public void Play() { m_State = PLAYER_STATE.STATE_RUNNING; }
+        public void PlayCue() { m_State = PLAYER_STATE.STATE_RUNNING; }
+        public void PlayReview() { m_State = PLAYER_STATE.STATE_RUNNING; }
+        public void Pause() { m_State = PLAYER_STATE.STATE_PAUSED; }
+        public void Stop() { m_State = PLAYER_STATE.STATE_STOPPED; }
 
         /// <summary>
-        /// Seeks to the start of the active range (type 0) or else to pos seconds of the file, held
-        /// within the active range.
+        /// Seeks to the start of the active range (PALYER_SEEK_BEGIN) or else to pos seconds of the
+        /// file, held within the active range.
         /// </summary>
         public void Seek(uint nSeekType, double pos)
         {
-            if (nSeekType == 0)
+            if ((PLAYER_SEEK)nSeekType == PLAYER_SEEK.PALYER_SEEK_BEGIN)
                 pos = m_Start;
             m_Position = m_End > m_Start ? Math.Min(Math.Max(pos, m_Start), m_End) : pos;
         }
@@ -86,13 +83,9 @@ namespace RMFMediaObjectsLib
             Marshal.WriteInt32(ppv, (int)Marshal.GetIUnknownForObject(this).ToInt64());
         }
 
-        double IMediaPosition.CurrentPosition
-        {
-            get { return m_Position; }
-            set { Seek(0, value); }
-        }
+        double IMediaPosition.CurrentPosition => m_Position;
 
-        void IMediaControl.GetState(int msTimeout, out int pfs) { pfs = m_State; }
+        void IMediaControl.GetState(int msTimeout, out int pfs) { pfs = (int)m_State; }
 
         void IMediaEvent.GetEvent(out int lEventCode, out int lParam1, out int lParam2, int msTimeout)
         {
@@ -105,9 +98,7 @@ namespace RMFMediaObjectsLib
 
     public class VCGMediaFilePropClass
     {
-        private string m_File;
-
-        public void SetFile(string bstrFile) { m_File = bstrFile; }
+        public void SetFile(string bstrFile) { }
 
         /// <summary>Leaves info as given: the stand-in reads no media.</summary>
         public void GetVideoInfo(int nStream, ref _VWMediaFile_VideoInfo info) { }
