@@ -1,7 +1,8 @@
 // Stand-in for the graph manager (GraphBuilderLib.VCEGraphManagerClass): it renders no picture and
-// writes no movie file. It keeps the production, context and volume it is given, and runs a
+// encodes no movie. It keeps the production, context and volume it is given, and runs a
 // clock over the production's duration (play, cue, review, pause, stop, seek, produce) that raises
-// the position, state and playback-complete events. Thumbnails are frames of the background colour.
+// the position, state and playback-complete events. A completed produce run writes the produced
+// production, as XML, at the file name it was given. Thumbnails are frames of the background colour.
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -18,6 +19,7 @@ namespace GraphBuilderLib
         readonly object m_Lock = new object();
         readonly Timer m_Clock;
         object m_Production, m_Template;
+        string m_ProduceFile;
         int m_Context, m_GraphType;
         PLAYER_STATE m_State;
         double m_Time, m_Rate;
@@ -42,9 +44,18 @@ namespace GraphBuilderLib
         public event IVCEGraphManagerEvents_NotifyPlaybackCompleteEventHandler NotifyPlaybackComplete;
         public event IVCEGraphManagerEvents_NotifyPlaybackErrorEventHandler NotifyPlaybackError;
 
+        /// <summary>
+        /// The clock of the production starts at start seconds.
+        /// </summary>
         public void SetProduction(object pProductionData, int start, int bUpdate)
         {
-            m_Production = pProductionData;
+            lock (m_Lock)
+            {
+                m_Production = pProductionData;
+                m_Time = start;
+                m_LastTick = DateTime.UtcNow;
+            }
+            NotifyGraphPosition?.Invoke((uint)m_GraphType, m_Time);
         }
 
         public void GetProductionData(out object ppProductionData)
@@ -74,11 +85,13 @@ namespace GraphBuilderLib
         }
 
         /// <summary>
-        /// Runs the produce graph from the start, faster than real time, to the end.
+        /// Runs the produce graph from the start, faster than real time, to the end, where the
+        /// file is written.
         /// </summary>
         public void Produce(string bsFileName)
         {
             m_GraphType = 2;
+            m_ProduceFile = bsFileName;
             m_Time = 0;
             SetState(PLAYER_STATE.STATE_RUNNING, ProduceRate);
         }
@@ -92,14 +105,19 @@ namespace GraphBuilderLib
         public void PauseGraph() => SetState(PLAYER_STATE.STATE_PAUSED, 0);
         public void StopGraph() => SetState(PLAYER_STATE.STATE_STOPPED, 0);
 
+        /// <summary>
+        /// NEXT and PREV move by the whole frames in dPos (the program passes frame middles) at the
+        /// production's frame rate, to the middle of the frame reached.
+        /// </summary>
         public void Seek(uint dwSeekType, double dPos)
         {
             lock (m_Lock)
             {
                 PLAYER_SEEK type = (PLAYER_SEEK)dwSeekType;
+                double rate = ((IProductionInfo)m_Production).EditingFrameRate, frames = Math.Floor(dPos * rate);
                 double to = type == PLAYER_SEEK.PALYER_SEEK_BEGIN ? 0
-                    : type == PLAYER_SEEK.PALYER_SEEK_NEXT ? m_Time + dPos
-                    : type == PLAYER_SEEK.PLAYER_SEEK_PREV ? m_Time - dPos : dPos;
+                    : type == PLAYER_SEEK.PALYER_SEEK_NEXT ? (Math.Floor(m_Time * rate) + frames + 0.5) / rate
+                    : type == PLAYER_SEEK.PLAYER_SEEK_PREV ? (Math.Floor(m_Time * rate) - frames + 0.5) / rate : dPos;
                 m_Time = Math.Max(0, Math.Min(to, Duration()));
             }
             NotifyGraphPosition?.Invoke((uint)m_GraphType, m_Time);
@@ -195,6 +213,18 @@ namespace GraphBuilderLib
             if (!complete)
                 return;
             SetState(PLAYER_STATE.STATE_PAUSED, 0);
+            if (m_GraphType == 2 && m_ProduceFile != null)
+            {
+                try
+                {
+                    ((VCEProductionClass)m_Production).ToXml().Save(m_ProduceFile);
+                }
+                catch (Exception e)
+                {
+                    NotifyPlaybackError?.Invoke(e.HResult);
+                    return;
+                }
+            }
             NotifyPlaybackComplete?.Invoke();
         }
     }

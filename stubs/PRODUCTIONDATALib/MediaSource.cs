@@ -1,5 +1,6 @@
 // Stand-in for the production-data engine's media probe: it tells a file's kind from its extension
-// and reads the length of a video or audio file with TagLib#.
+// and reads the length of a video or audio file (and, for the media file property reader, the frame
+// size of a video) with TagLib#.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,6 +29,16 @@ namespace PRODUCTIONDATALib
         }
 
         /// <summary>
+        /// The file read by TagLib#; it fails as TagLib# does.
+        /// </summary>
+        public static TagLib.File Open(string file)
+        {
+            string container;
+            return s_Containers.TryGetValue(Path.GetExtension(file).ToLowerInvariant(), out container)
+                ? TagLib.File.Create(file, container, TagLib.ReadStyle.Average) : TagLib.File.Create(file);
+        }
+
+        /// <summary>
         /// Length in seconds of a video or audio file; a missing or unreadable file fails with a
         /// COMException carrying the error's HRESULT.
         /// </summary>
@@ -35,9 +46,7 @@ namespace PRODUCTIONDATALib
         {
             try
             {
-                string container;
-                using (TagLib.File media = s_Containers.TryGetValue(Path.GetExtension(file).ToLowerInvariant(), out container)
-                    ? TagLib.File.Create(file, container, TagLib.ReadStyle.Average) : TagLib.File.Create(file))
+                using (TagLib.File media = Open(file))
                 {
                     double seconds = media.Properties.Duration.TotalSeconds;
                     if (seconds > 0)

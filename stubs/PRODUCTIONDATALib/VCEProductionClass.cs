@@ -38,7 +38,7 @@ namespace PRODUCTIONDATALib
             new NotSupportedException(member + " is not part of the production-data stand-in");
 
         #region Saving and loading
-        XElement ToXml() => new XElement("Production",
+        internal XElement ToXml() => new XElement("Production",
             new XAttribute("nextID", m_NextID), new XAttribute("stillDuration", m_StillDuration),
             new XAttribute("frameRate", m_FrameRate), new XAttribute("aspectRatio", m_AspectRatio),
             new XAttribute("useSourceAspectRatio", m_UseSourceAspectRatio), new XAttribute("backgroundType", (int)m_BackgroundType),
@@ -309,10 +309,14 @@ namespace PRODUCTIONDATALib
         #endregion
 
         #region IEditData
+        /// <summary>
+        /// The music ends at the end of the production: a piece that would run past it is cut there.
+        /// </summary>
         public void AddProductionAudio(string bsFileName, tagENM_AUDIO_TYPE eAudioType, double dStartOffset, ref object piReturn)
         {
             SourceObject audio = NewSource(bsFileName);
             audio.Start = dStartOffset;
+            audio.OutPoint = Math.Max(0, Math.Min(audio.OutPoint, Duration - dStartOffset));
             m_Audio.Add(audio);
             piReturn = audio;
         }

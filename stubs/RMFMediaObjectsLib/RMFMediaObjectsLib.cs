@@ -1,8 +1,9 @@
 // Stand-in for the media objects library of the video engine (RMFMediaObjectsLib): the file
 // player that previews one clip and the media file property reader. The renderer is not rebuilt:
 // the player keeps the range, position, state and volume it is given and answers from them; it
-// opens no file, renders nothing and queues no graph event. The property reader reads no media, so
-// it leaves the caller's values as they are (frame size 0 means unknown).
+// opens no file, renders nothing and queues no graph event. The property reader reads a video's
+// frame size, and the aspect ratio from it, with TagLib#; what it cannot read (such as the frame
+// rate) it leaves as the caller gave it (frame size 0 means unknown).
 using System;
 using System.Runtime.InteropServices;
 using QuartzTypeLib;
@@ -98,12 +99,39 @@ namespace RMFMediaObjectsLib
 
     public class VCGMediaFilePropClass
     {
-        public void SetFile(string bstrFile) { }
+        private int m_Width, m_Height;
 
-        /// <summary>Leaves info as given: the stand-in reads no media.</summary>
-        public void GetVideoInfo(int nStream, ref _VWMediaFile_VideoInfo info) { }
+        /// <summary>Reads the frame size; a file without a readable video leaves it unknown (0).</summary>
+        public void SetFile(string bstrFile)
+        {
+            try
+            {
+                using (TagLib.File media = PRODUCTIONDATALib.MediaSource.Open(bstrFile))
+                {
+                    m_Width = media.Properties.VideoWidth;
+                    m_Height = media.Properties.VideoHeight;
+                }
+            }
+            catch (Exception)
+            {
+                m_Width = m_Height = 0;
+            }
+        }
 
-        /// <summary>Leaves the ratio as given: the stand-in reads no media.</summary>
-        public void GetVideoAspectRatio(ref double pdRatio) { }
+        /// <summary>Sets the frame size when it is known; the rest of info stays as given.</summary>
+        public void GetVideoInfo(int nStream, ref _VWMediaFile_VideoInfo info)
+        {
+            if (m_Height == 0)
+                return;
+            info.lFrameWidth = m_Width;
+            info.lFrameHeight = m_Height;
+        }
+
+        /// <summary>The frame's width to height when it is known; else the ratio stays as given.</summary>
+        public void GetVideoAspectRatio(ref double pdRatio)
+        {
+            if (m_Height != 0)
+                pdRatio = (double)m_Width / m_Height;
+        }
     }
 }

@@ -30,6 +30,23 @@ namespace RenvoLix.Tests
         {
             Directory.Delete(_dir, true);
         }
+
+        /// <summary>
+        /// A silent sound of the given length (8 kHz, 8-bit mono); it also stands for a video, since
+        /// the engine reads any clip's length.
+        /// </summary>
+        protected string Sound(string name, double seconds)
+        {
+            string path = Path.Combine(_dir, name + ".wav");
+            int bytes = (int)(seconds * 8000);
+            using (BinaryWriter w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(System.Text.Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + bytes); w.Write(System.Text.Encoding.ASCII.GetBytes("WAVEfmt "));
+                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8);
+                w.Write(System.Text.Encoding.ASCII.GetBytes("data")); w.Write(bytes); w.Write(new byte[bytes]);
+            }
+            return path;
+        }
     }
 
     /// <summary>
@@ -86,18 +103,32 @@ namespace RenvoLix.Tests
         }
 
         /// <summary>
-        /// A 10 s sound (8 kHz, 8-bit mono) stands for the video: the engine reads any clip's length.
+        /// A 10 s AVI (300 frames at 29.97 fps) of the given frame size, headers only.
         /// </summary>
-        string TenSecondClip()
+        string Video(int width, int height)
         {
-            string path = Path.Combine(_dir, "clip.wav");
+            string path = Path.Combine(_dir, "video.avi");
             using (BinaryWriter w = new BinaryWriter(File.Create(path)))
             {
-                w.Write(System.Text.Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + 80000); w.Write(System.Text.Encoding.ASCII.GetBytes("WAVEfmt "));
-                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8);
-                w.Write(System.Text.Encoding.ASCII.GetBytes("data")); w.Write(80000); w.Write(new byte[80000]);
+                Action<string> tag = t => w.Write(System.Text.Encoding.ASCII.GetBytes(t));
+                tag("RIFF"); w.Write(4 + 12 + 64 + 12 + 64 + 48 + 12); tag("AVI ");
+                tag("LIST"); w.Write(4 + 64 + 12 + 64 + 48); tag("hdrl");
+                tag("avih"); w.Write(56); w.Write(33367); w.Write(0); w.Write(0); w.Write(0); w.Write(300); w.Write(0); w.Write(1); w.Write(0);
+                w.Write(width); w.Write(height); w.Write(new byte[16]);
+                tag("LIST"); w.Write(4 + 64 + 48); tag("strl");
+                tag("strh"); w.Write(56); tag("vids"); tag("DIB "); w.Write(new byte[12]); w.Write(1001); w.Write(30000); w.Write(0); w.Write(300); w.Write(new byte[20]);
+                tag("strf"); w.Write(40); w.Write(40); w.Write(width); w.Write(height); w.Write((short)1); w.Write((short)24); w.Write(new byte[24]);
+                tag("LIST"); w.Write(4); tag("movi");
             }
             return path;
+        }
+
+        [Fact]
+        public void AVideoKeepsTheShapeOfItsFrames()
+        {
+            Document doc = SavedProject("Trip");
+            doc.AddClip(Video(640, 360));
+            Assert.Equal(640.0 / 360, doc.EditMovie.DisplayAspectRatio);
         }
 
         static void Cut(Document doc, params uint[][] sections)
@@ -123,7 +154,7 @@ namespace RenvoLix.Tests
         public void ThePreviewPlaysTheVideoWithoutItsCutScenes()
         {
             Document doc = SavedProject("Trip");
-            doc.AddClip(TenSecondClip());
+            doc.AddClip(Sound("clip", 10));
             uint last = doc.EditMovie.GetClip(0).Duration.FrameNumber - 1;
             // Cuts at the head, in the middle and at the tail keep frames 30..99 and 150..268.
             Cut(doc, new uint[] { 100, 149 }, new uint[] { 0, 29 }, new uint[] { last - 29, last });
@@ -411,6 +442,72 @@ namespace RenvoLix.Tests
             {
                 doc.Dispose();
             }
+        }
+
+        /// <summary>
+        /// The start and length of each piece of background music.
+        /// </summary>
+        static string Music(Document doc)
+        {
+            object audio;
+            ((PRODUCTIONDATALib.IParentObject)VideoWaveHelper.ProInfoFromProData(doc.EditMovie.VCEProdData)).GetLinkedAudio(out audio);
+            return string.Join(" ", ((object[])audio).Cast<PRODUCTIONDATALib.ISubObject>()
+                .Select(a => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}+{1}", a.GetStartTime(), a.Duration)));
+        }
+
+        [Fact]
+        public void MusicRepeatsToTheEndOfTheShowAndIsReplacedByTheNext()
+        {
+            Document doc = new NewDocument();
+            doc.Mode = DOCUMENT_MODE.MOVIE_STATE_SLIDESHOW;
+            doc.EditMovie.MovieProperty.DefaultStillDuration = 4.5;
+            try
+            {
+                doc.AddPhotos(new[] { Photo(1), Photo(2), Photo(3) }, 0);
+                doc.AddBGMusic(Sound("six", 6));
+                Assert.Equal("0+6 6+6 12+1.5", Music(doc));
+                doc.AddBGMusic(Sound("four", 4.5));
+                Assert.Equal("0+4.5 4.5+4.5 9+4.5", Music(doc));
+            }
+            finally
+            {
+                doc.Dispose();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The player of a video: a frame step moves one frame, and another movie starts at its beginning.
+    /// </summary>
+    public class PlayerJobTests : TempFolderTests
+    {
+        [Fact]
+        public void AFrameStepMovesOneWholeFrame()
+        {
+            Document doc = new NewDocument();
+            doc.AddClip(Sound("clip", 10));
+            IPlayer player = doc.EditMovie.CreatePlayer();
+            Time at = doc.CreateTime(), step = doc.CreateTime();
+            at.FrameNumber = 30;
+            step.FrameNumber = 1;
+            player.Seek(at);
+            player.Seek(PLAYER_SEEK.PALYER_SEEK_NEXT, step);
+            player.Seek(PLAYER_SEEK.PALYER_SEEK_NEXT, step);
+            Assert.Equal(32u, player.Position.FrameNumber);
+            player.Seek(PLAYER_SEEK.PLAYER_SEEK_PREV, step);
+            Assert.Equal(31u, player.Position.FrameNumber);
+        }
+
+        [Fact]
+        public void AnotherMovieStartsAtItsBeginning()
+        {
+            Document first = new NewDocument(), second = new NewDocument();
+            first.AddClip(Sound("first", 10));
+            second.AddClip(Sound("second", 10));
+            IPlayer player = first.EditMovie.CreatePlayer();
+            player.Seek(new Time(6, 29.97));
+            player.AddMovie(second.EditMovie);
+            Assert.Equal(0, player.Position.Seconds);
         }
     }
 }

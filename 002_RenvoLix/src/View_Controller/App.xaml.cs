@@ -31,22 +31,24 @@ namespace RenvoLix.View_Controller
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            // A relative path is read against this start's folder, which the running instance does not share.
+            string filePath = e.Args.Length > 0 ? Path.GetFullPath(e.Args[0]) : null;
             if (!_SingleInstance.IsSingleInstance)
             {
                 // A second start brings the first instance forward and hands it the file, which
                 // MainWindow's WndProc receives as WM_COPYDATA.
                 _SingleInstance.ActivatePreviousInstance();
-                if (e.Args.Length > 0 && _SingleInstance.HWndPrevious != IntPtr.Zero)
+                if (filePath != null && _SingleInstance.HWndPrevious != IntPtr.Zero)
                 {
-                    SendFilePath(_SingleInstance.HWndPrevious, e.Args[0]);
+                    SendFilePath(_SingleInstance.HWndPrevious, filePath);
                 }
                 Shutdown();
                 return;
             }
 
-            if (e.Args.Length > 0)
+            if (filePath != null)
             {
-                Properties["OpenFilePath"] = e.Args[0];
+                Properties["OpenFilePath"] = filePath;
             }
             string appName = Resources["ApplicationName"] as string;
             string appData = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Valletra"), appName);
