@@ -213,7 +213,7 @@ namespace GraphBuilderLib
             if (!complete)
                 return;
             SetState(PLAYER_STATE.STATE_PAUSED, 0);
-            if (m_GraphType == 2 && m_ProduceFile != null)
+            if (m_GraphType == 2)
             {
                 try
                 {
