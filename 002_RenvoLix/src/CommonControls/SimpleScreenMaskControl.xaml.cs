@@ -22,6 +22,9 @@ namespace RenvoLix.CommonControls
         private Thumb _curLeftThumb = null;
         private Thumb _curRightThumb = null;
 
+        private Cursor _leftThumbCursor = null;
+        private Cursor _rightThumbCursor = null;
+
         private bool _isGlowing = false;
 
         #region Constructors
@@ -596,7 +599,7 @@ namespace RenvoLix.CommonControls
                 double DeltaX = curPos.X - lastPos.X;
                 double DeltaY = curPos.Y - lastPos.Y;
                     
-                startPos=curPos;
+                lastPos=curPos;
                 OnDragDelta(DeltaX, DeltaY);
 
             }
@@ -781,6 +784,11 @@ namespace RenvoLix.CommonControls
                     SpliceMaskBG.Visibility = Visibility.Hidden;
                     // PreviewMark disables only the pinstripe thumbs and gives them an arrow
                     // cursor, so its edges cannot be dragged.
+                    if (LeftThumb.IsEnabled)
+                    {
+                        _leftThumbCursor = LeftThumb.Cursor;
+                        _rightThumbCursor = RightThumb.Cursor;
+                    }
                     LeftThumb.IsEnabled = false;
                     RightThumb.IsEnabled = false;
                     LeftThumb.Cursor = Cursors.Arrow;
@@ -793,6 +801,13 @@ namespace RenvoLix.CommonControls
                     SpliceMaskBG.Visibility = Visibility.Hidden;
                     _curLeftThumb = LeftThumb;
                     _curRightThumb = RightThumb;
+                    if (!LeftThumb.IsEnabled)
+                    {
+                        LeftThumb.Cursor = _leftThumbCursor;
+                        RightThumb.Cursor = _rightThumbCursor;
+                    }
+                    LeftThumb.IsEnabled = true;
+                    RightThumb.IsEnabled = true;
                     break;
             }
             // The thumb brushes are set on the pinstripe pair only. If a brush resource is missing
