@@ -454,8 +454,9 @@ namespace RenvoLix.CommonControls
             // shows again. While the animation runs, Canvas.GetLeft reads the animated value.
             anim.FillBehavior = FillBehavior.Stop;
 
-            element.BeginAnimation(Canvas.LeftProperty, anim);
-            return anim.CreateClock();
+            AnimationClock clock = anim.CreateClock();
+            element.ApplyAnimationClock(Canvas.LeftProperty, clock);
+            return clock;
         }
 
         /// <summary>
