@@ -516,6 +516,8 @@ namespace RenvoLix.CommonControls
 				// Store cutsections
 				this._CutSections = GetCutSections();
 			}
+			_ResizeMove = false;
+			_New = false;
 
 			OnCuttingEnded();
 			this.PlaybackCanvas.Focusable = true;
@@ -1121,7 +1123,7 @@ namespace RenvoLix.CommonControls
 		// If screen mask is on right border
 		protected void AjustRightEdge(SimpleScreenMaskControl sm)
 		{
-			if (Canvas.GetLeft(sm) + sm.CurrentRightRange> PlaybackBgBorder.ActualWidth - Canvas.GetLeft(PlaybackBgBorder))
+			if (Canvas.GetLeft(sm) + sm.CurrentRightRange> PlaybackBgBorder.ActualWidth - Canvas.GetLeft(PlaybackCanvas))
 			{
 				SetPlaybackCanvasPos(PlaybackBgBorder.ActualWidth - Canvas.GetLeft(sm) - sm.CurrentRightRange);
 			}
