@@ -674,6 +674,8 @@ namespace RenvoLix.CommonControls
         private void VideoListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             //  Get Selected Video Path and raise event.
+            if (0 == e.AddedItems.Count)
+                return;
             VideoListBox.SelectedIndex = -1;
             _recentVideoFiles.SetFolderAvialablity();
             // Clicks are ignored while the video folder is marked unavailable.
@@ -1249,6 +1251,8 @@ namespace RenvoLix.CommonControls
 
         private void Register()
         {
+            if (null != DeviceSelectingAnimationEvent)
+                return;
             DeviceSelectingAnimationEvent = EventManager.RegisterRoutedEvent("DeviceSelectingAnimation",
                 RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(WelcomeWindow));
 
@@ -1397,11 +1401,11 @@ namespace RenvoLix.CommonControls
         {
             try
             {
-                // Opening for exclusive write succeeds only when no other process holds the file
+                // Opening with exclusive access succeeds only when no other process holds the file
                 // open, for example while it is still being copied into the folder.
-                using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Write, FileShare.None))
+                using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
-                    return fs.CanWrite;
+                    return fs.CanRead;
                 }
             }
             catch (FileNotFoundException)
