@@ -444,6 +444,7 @@ namespace RenvoLix.Model
 
         protected void ApplyMask2Prj(ref Project prj)
         {
+            bool blockOpen = false;
             try
             {
                 // Sorting happens on a clone so the document's own mask list keeps its order.
@@ -453,6 +454,7 @@ namespace RenvoLix.Model
                 // All cuts and the optional auto transition form one undo block on the target
                 // project.
                 prj.Movie.StartUndoRedoBlock();
+                blockOpen = true;
                 Logger.Instance.AddLog("Start to call Document.ApplyMask2Prj");
                 for (int i = 0; i < maskArray.Count; i++)
                 {
@@ -465,10 +467,15 @@ namespace RenvoLix.Model
                 if (AllowAutoTransition)
                     prj.Movie.AutoTransitionStyle(0, RenvoLix.Model.VideoCoreAdapter.TRANSITION_MODE.TRANSITION_DISSOLVES);
                 prj.Movie.EndUndoRedoBlock();
+                blockOpen = false;
                 prj.Movie.OnModified();
             }
             catch (System.Exception)
             {
+                // The cuts made before the failure stay, as the preview and the export go on with
+                // them; the block is closed so that later edits are not drawn into it.
+                if (blockOpen)
+                    prj.Movie.EndUndoRedoBlock();
             }
         }
 
