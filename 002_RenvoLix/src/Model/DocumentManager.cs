@@ -334,7 +334,8 @@ namespace RenvoLix.Model
             }
             _DocumentManagement.Save();
             _CurDocument.SaveDocumentAs(newFileName);
-            System.IO.File.Delete(currentFileName);
+            if (!string.Equals(Path.GetFullPath(currentFileName), Path.GetFullPath(newFileName), StringComparison.OrdinalIgnoreCase))
+                System.IO.File.Delete(currentFileName);
 
         }
 
