@@ -18,9 +18,9 @@ namespace RenvoLix.Model
             {
                 IMask maskX = (IMask)x;
                 IMask maskY = (IMask)y;
-                // Compares the second mask's end time with the first mask's start time, not start
-                // with start.
-                return Utilities.Time.CompareFrameTime(maskY.EndTime, maskX.StartTime);
+                // Compares the second mask's start time with the first mask's start time, giving
+                // reverse order.
+                return Utilities.Time.CompareFrameTime(maskY.StartTime, maskX.StartTime);
             }
         }
 
