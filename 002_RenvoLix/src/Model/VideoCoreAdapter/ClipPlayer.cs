@@ -83,6 +83,7 @@ namespace RenvoLix.Model.VideoCoreAdapter
 
                 m_MediaEvent = (QuartzTypeLib.IMediaEvent)FindInterface(player.m_FilePlayer, typeof(QuartzTypeLib.IMediaEvent).GUID);
                 m_LastPosition = new Time(player.m_Clip.FrameRate);
+                m_Timer = new Timer(new TimerCallback(OnTimer), null, 0, (int)(1000 / player.m_FrameRate));
             }
 
             public void Terminate()
@@ -277,8 +278,8 @@ namespace RenvoLix.Model.VideoCoreAdapter
             m_FilePlayer.DestinationRect = destRect;
         }
 
-        public void Preview() { m_FilePlayer.Play(); }
-        public void Play() { m_FilePlayer.Play(); }
+        public void Preview() { EnableGraphEvents(); m_FilePlayer.Play(); }
+        public void Play() { EnableGraphEvents(); m_FilePlayer.Play(); }
         public void Pause() { m_FilePlayer.Pause(); }
         public void Rewind() { m_FilePlayer.PlayReview(); }
         public void FastForward() { m_FilePlayer.PlayCue(); }
@@ -344,7 +345,7 @@ namespace RenvoLix.Model.VideoCoreAdapter
 
             player.SetPreviewWindow(m_Hwnd);
 
-            BitmapSource thumbnail = player.Thumbnail(time, x, y);
+            BitmapSource thumbnail = player.Thumbnail(new Time((double)time.Seconds + (double)m_Clip.In.Seconds, m_FrameRate), x, y);
             player.SetPreviewWindow(new IntPtr(0));
             ((IDisposable)player).Dispose();
 
@@ -423,7 +424,7 @@ namespace RenvoLix.Model.VideoCoreAdapter
             int ptrTemp;
             IntPtr tmp = new IntPtr(&ptrTemp);
 
-            graphBase.FindInterface(0, typeof(IMediaPosition).GUID, tmp);
+            graphBase.FindInterface(0, iid, tmp);
             
             ptr = new IntPtr(ptrTemp);
 
@@ -458,7 +459,8 @@ namespace RenvoLix.Model.VideoCoreAdapter
         private void OnFilterGraphPosition(Time position)
         {
             // Graph positions reach IPlayer listeners as preview-player positions.
-            NotifyPositionEvent(PLAYER_TYPE.PLAYER_TYPE_PREVIEW, position);
+            if (NotifyPositionEvent != null)
+                NotifyPositionEvent(PLAYER_TYPE.PLAYER_TYPE_PREVIEW, position);
         }
 
         private void OnFilterGraphComplete()
