@@ -149,10 +149,10 @@ namespace RenvoLix.Model.VideoCoreAdapter
             BGMusicDuration.Seconds = at;
             bool b0 = true;
             // Copies of the track are appended end to end, each starting where the last one ended,
-            // until their total is within one second of the video. Example: a 90 s video and a 30
+            // until their total is within one second of the video or past it. Example: a 90 s video and a 30
             // s track give copies at 0, 30 and 60 s, then the total is 90 and the loop stops. If
             // the video is one second or shorter, no copy is added at all.
-            while (System.Math.Abs((videoDuration - BGMusicDuration).Seconds) > 1)
+            while (videoDuration.Seconds - BGMusicDuration.Seconds > 1)
             {
                 edit.AddProductionAudio(path,
                                         tagENM_AUDIO_TYPE.ENM_AT_REGULAR,
