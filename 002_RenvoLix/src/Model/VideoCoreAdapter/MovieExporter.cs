@@ -40,8 +40,8 @@ namespace RenvoLix.Model.VideoCoreAdapter
 		}
 
 		/// <summary>
-		/// AddMovie must be called before Export or Duration. Unlike the other constructor, this
-		/// one does not call AdvisePlaybackError.
+		/// AddMovie must be called before Export or Duration. Like the other constructor, this
+		/// one calls AdvisePlaybackError.
 		/// </summary>
 		public MovieExporter()
 		{
@@ -49,6 +49,7 @@ namespace RenvoLix.Model.VideoCoreAdapter
 
 			AdviseExportCompleteEvent();
 			AdviseExportProgressEvent();
+			AdvisePlaybackError();
 		}
 
 		public void AddMovie(IMovie movie)
@@ -103,6 +104,7 @@ namespace RenvoLix.Model.VideoCoreAdapter
                     System.IO.File.GetAttributes(strPath3s2) & ~System.IO.FileAttributes.ReadOnly);
             }
             
+            System.IO.Directory.CreateDirectory(pathToAppData);
             System.IO.File.Copy(strPath, strPath32, true);
             System.IO.File.Copy(strPath2s, strPath2s2, true);
             System.IO.File.Copy(strPath3s, strPath3s2, true);
