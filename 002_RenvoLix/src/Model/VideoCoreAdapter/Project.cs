@@ -99,6 +99,8 @@ namespace RenvoLix.Model.VideoCoreAdapter
             {
                 PRODUCTIONDATALib.IXMLDOMNode proData;
                 VideoWaveHelper.ProInfoFromProData(m_ProdData).GetMetaData("RenvoLix", out proData);
+                if (null == proData)
+                    return string.Empty;
                 return proData.xml;
             }
             set
@@ -228,7 +230,7 @@ namespace RenvoLix.Model.VideoCoreAdapter
             // loaded production.
             m_ProdData.LoadProduction(path, (uint)VCEPRODUCTIONLOADModeEnum.VCE_PRODLOAD_DATAONLY);
             LoadPrivateProperty();
-            return false;
+            return true;
         }
 
         public bool ShutDownProject()
