@@ -197,7 +197,7 @@ namespace RenvoLix.Utilities
 		{
 			IXMLDOMElement element = (IXMLDOMElement)m_node;
 
-			return (string)element.getAttribute(name);
+			return element.getAttribute(name) as string;
 		}
 
 		public void RemoveAttribute(string name)
