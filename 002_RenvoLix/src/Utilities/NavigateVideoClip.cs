@@ -85,7 +85,7 @@ namespace RenvoLix.Utilities
             {
                 try
                 {
-                    ClipFile = _StrategySearch(0, dirs, eSEARCHDIRECTION.SEARCH_FORWORD);
+                    ClipFile = _StrategySearch(-1, dirs, eSEARCHDIRECTION.SEARCH_FORWORD);
                 }
                 catch (System.NullReferenceException ex)
                 {
@@ -119,7 +119,7 @@ namespace RenvoLix.Utilities
             {
                 try
                 {
-                    ClipFile = _StrategySearch(0, dirs, eSEARCHDIRECTION.SEARCH_FORWORD);
+                    ClipFile = _StrategySearch(-1, dirs, eSEARCHDIRECTION.SEARCH_FORWORD);
                 }
                 catch (System.NullReferenceException ex)
                 {
@@ -207,7 +207,7 @@ namespace RenvoLix.Utilities
             {
                 try
                 {
-                    ClipFile = _StrategySearch(0, dirs, eSEARCHDIRECTION.SEARCH_FORWORD); // find forward
+                    ClipFile = _StrategySearch(-1, dirs, eSEARCHDIRECTION.SEARCH_FORWORD); // find forward
                 }
                 catch (System.NullReferenceException ex)
                 {
@@ -240,7 +240,7 @@ namespace RenvoLix.Utilities
             {
                 try
                 {
-                    ClipFile = _StrategySearch(0, dirs, eSEARCHDIRECTION.SEARCH_FORWORD);
+                    ClipFile = _StrategySearch(-1, dirs, eSEARCHDIRECTION.SEARCH_FORWORD);
                 }
                 catch (System.NullReferenceException ex)
                 {
@@ -280,7 +280,7 @@ namespace RenvoLix.Utilities
 
         /// <summary>
         /// Scans outward from nIndex, excluding nIndex itself, and returns the first match or "".
-        /// Null dirs and an out-of-range index throw; Next and Prev rethrow these as
+        /// Null dirs and an index outside -1 to dirs.Length - 1 throw; Next and Prev rethrow these as
         /// System.Exception.
         /// </summary>
         private string _StrategySearch(int nIndex, string[] dirs, eSEARCHDIRECTION direction)
@@ -297,7 +297,7 @@ namespace RenvoLix.Utilities
                 return ClipFile;
             }
 
-            if (nIndex < 0 || nIndex >= dirs.Length)
+            if (nIndex < -1 || nIndex >= dirs.Length)
             {
                 throw new System.IndexOutOfRangeException();
             }
