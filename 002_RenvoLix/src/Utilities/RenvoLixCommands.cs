@@ -33,8 +33,8 @@ namespace RenvoLix.Utilities
             // Key.Next is Page Down and Key.Prior is Page Up.
             EnterEditMode.InputGestures.Add(new KeyGesture(Key.Next));
             ExitEditMode.InputGestures.Add(new KeyGesture(Key.Prior));
-            NavigateForward.InputGestures.Add(new KeyGesture(Key.Left, ModifierKeys.Control));
-            NavigateBackward.InputGestures.Add(new KeyGesture(Key.Right, ModifierKeys.Control));
+            NavigateForward.InputGestures.Add(new KeyGesture(Key.Right, ModifierKeys.Control));
+            NavigateBackward.InputGestures.Add(new KeyGesture(Key.Left, ModifierKeys.Control));
         }
 
         public static RoutedCommand BackHomeScreen = new RoutedCommand("BackHomeScreen", typeof(RenvoLixCommands));
