@@ -446,6 +446,7 @@ namespace RenvoLix.View_Controller
                 
                 if (!UtilityFunctions.IsArrayNullOrEmpty(_tdCategories))
                 {
+                    commMedia = CreateCommMedia();
                     if (true == td_broadcastRadio0.IsChecked)
                     {
                         commMedia.SetPrivate(false);
