@@ -58,6 +58,7 @@ namespace RenvoLix.View_Controller
 
         protected virtual void OnOK()
         {
+            if (null != _ClockGroup) return;
             // Stored first because it is read only after the fade-out finishes.
             _DialogResult = true;
             StartUnloadTimeline();
@@ -65,6 +66,7 @@ namespace RenvoLix.View_Controller
 
         protected virtual void OnCancel()
         {
+            if (null != _ClockGroup) return;
             _DialogResult = false;
             StartUnloadTimeline();
         }
