@@ -433,8 +433,12 @@ namespace RenvoLix.View_Controller
                     {
                         fileInfo.Delete();
                     }
-                    catch(IOException)
+                    catch(Exception ex)
                     {
+                        if (!(ex is IOException || ex is UnauthorizedAccessException))
+                        {
+                            throw;
+                        }
                         if (WindowState.Minimized == WindowState)
                         {
                             WindowState = WindowState.Normal;
