@@ -700,7 +700,7 @@ namespace RenvoLix.View_Controller
                 // Filters out non-picture files.
                 string[] picFiles = ClipFileTypes.FilterPhotos(fileNames);
 
-                ModifySlideShow(fileNames, null);
+                ModifySlideShow(picFiles, null);
             }
         }
 
