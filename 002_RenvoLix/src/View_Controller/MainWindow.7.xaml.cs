@@ -1049,9 +1049,9 @@ namespace RenvoLix.View_Controller
             if (null == curDialog)
                 return;
 
-            // The == comparison is ordinal and case-sensitive. Only an exact match with the open
-            // clip's path is refused, and e.Cancel keeps the dialog open for another name.
-            if (curDialog.FileName == _DocumentManager.CurVideoPath)
+            // The comparison ignores case. A match with the open clip's path is refused, and
+            // e.Cancel keeps the dialog open for another name.
+            if (string.Compare(curDialog.FileName, _DocumentManager.CurVideoPath, true) == 0)
             {
                 _busyIndicator.IsBusy = true;
                 UtilityFunctions.ShowAlertDialog(this,
