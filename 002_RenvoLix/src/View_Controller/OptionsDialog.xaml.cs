@@ -825,7 +825,7 @@ namespace RenvoLix.View_Controller
                 }
 
                 /// <summary>
-                /// Records the current class-root default of each extension in settings.fileTypes
+                /// Records the current class-root default of each unsaved extension in settings.fileTypes
                 /// so it can be restored later. A missing key is created with an empty default, and
                 /// "" is recorded. Always returns true.
                 /// </summary>
@@ -853,7 +853,10 @@ namespace RenvoLix.View_Controller
                                     if (this.CreateElevationObject())
                                     {
                                         _ElevationObj.CreateRegValue(0, "." + ext, "", defaultKey);
-                                        currentApp.settings.fileTypes.Add(ext, defaultKey);
+                                        if (false == currentApp.settings.fileTypes.ContainsKey(ext))
+                                        {
+                                            currentApp.settings.fileTypes.Add(ext, defaultKey);
+                                        }
                                     }
                                 }
                                 //
@@ -864,13 +867,19 @@ namespace RenvoLix.View_Controller
                                 {
                                     subKey = Registry.ClassesRoot.CreateSubKey("." + ext);
                                     subKey.SetValue("", defaultKey);
-                                    currentApp.settings.fileTypes.Add(ext, defaultKey);
+                                    if (false == currentApp.settings.fileTypes.ContainsKey(ext))
+                                    {
+                                        currentApp.settings.fileTypes.Add(ext, defaultKey);
+                                    }
                                 }
                             }
                             else
                             {
                                 string value = (string)subKey.GetValue("");
-                                currentApp.settings.fileTypes.Add(ext, value);
+                                if (false == currentApp.settings.fileTypes.ContainsKey(ext))
+                                {
+                                    currentApp.settings.fileTypes.Add(ext, value);
+                                }
                             }
                         }
                     }
