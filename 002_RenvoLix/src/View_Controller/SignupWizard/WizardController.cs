@@ -180,7 +180,7 @@ namespace RenvoLix.View_Controller.SignupWizard
                 _Host._RectNewBrush = new System.Windows.Media.VisualBrush(this.Instance());
 
                 ((PropertyPageBase)_WizardForms[_CurIndex]).Visibility = Visibility.Hidden;
-                _CurIndex = 0;
+                _CurIndex = 1;
 
                 _Host._NewBrush = new System.Windows.Media.VisualBrush(this.Instance());
             }
@@ -189,7 +189,7 @@ namespace RenvoLix.View_Controller.SignupWizard
                 _Host._RectNewBrush = new System.Windows.Media.VisualBrush(this.Instance());
 
                 ((PropertyPageBase)_WizardForms[_CurIndex]).Visibility = Visibility.Hidden;
-                _CurIndex = 2;
+                _CurIndex = 0;
 
                 _Host._NewBrush = new System.Windows.Media.VisualBrush(this.Instance());
             }
