@@ -229,7 +229,10 @@ namespace RenvoLix.View_Controller
 					// result false.
 					_Aborting = true;
 					
-					_ExportOperation.Terminate();
+					if (_ExportOperation != null)
+					{
+						_ExportOperation.Terminate();
+					}
 					CurLongOperation.Current.LongOperation = null;
 
 					_DialogResult = false;
