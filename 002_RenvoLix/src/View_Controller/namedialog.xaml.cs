@@ -137,6 +137,9 @@ namespace RenvoLix.View_Controller
 
         private bool CheckProjectName()
         {
+            BindingExpression bindingExpression = nameField.GetBindingExpression(TextBox.TextProperty);
+            if (bindingExpression != null)
+                bindingExpression.UpdateSource();
             ReadOnlyObservableCollection<ValidationError> validationErrorCollection =
                          Validation.GetErrors(nameField);
             if (validationErrorCollection == null || validationErrorCollection.Count == 0)
