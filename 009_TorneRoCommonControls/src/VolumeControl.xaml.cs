@@ -62,6 +62,7 @@ namespace TorneRo.CommonControls
             // attached here. The slider's XAML Value of 5 is applied before this point, so
             // construction raises no VolumeChanged.
             this.InitializeComponent();
+            this.CalculateStep();
 
             this.VolumeSlider.ValueChanged += new RoutedPropertyChangedEventHandler<double>(VolumeSlider_ValueChanged);
             this.VolumeToggleButton.Checked += new RoutedEventHandler(VolumeToggleButton_Checked);
@@ -115,8 +116,8 @@ namespace TorneRo.CommonControls
         /// </summary>
         public void IncreaseVolume()
         {
-            // _VolumeStep stays 0 until one of the CLR setters runs CalculateStep, so this call
-            // changes nothing before then. The Volume setter clamps the result to the range.
+            // _VolumeStep is first calculated in the constructor and again by each CLR setter.
+            // The Volume setter clamps the result to the range.
             this.Volume += _VolumeStep;
         }
 
