@@ -1,2 +1,2 @@
-// App.Current (CreateAccount, MainWindow.3) names the application class of App.xaml.
+// App.Current (CreateAccount, MainWindow.Commands) names the application class of App.xaml.
 global using App = RenvoLix.View_Controller.MainApplication;
