@@ -45,9 +45,9 @@ namespace RenvoLix.Model.VideoCoreAdapter
             InitProductionData(aspectWidth, aspectHeight);
 
             if (UtilityFunctions.IsTUDBuild())
-                (Movie as IMovie).MovieProperty.FrameRate = 25;
+                (Movie as IMovie).MovieProperty.FrameRate = ConstDefine.c_PAL;
             else
-                (Movie as IMovie).MovieProperty.FrameRate = 29.97;
+                (Movie as IMovie).MovieProperty.FrameRate = ConstDefine.c_NTSC;
 
             (Movie as IMovie).MovieProperty.VideoSize = new System.Drawing.Size(aspectWidth, aspectHeight);
 
