@@ -19,7 +19,7 @@ namespace RenvoLix.Tests
     /// </summary>
     public abstract class TempFolderTests : IDisposable
     {
-        protected readonly string _dir = Path.Combine(Path.GetTempPath(), "t1_" + Guid.NewGuid().ToString("N"));
+        protected readonly string _dir = Path.Combine(Path.GetTempPath(), "renvolix_" + Guid.NewGuid().ToString("N"));
 
         protected TempFolderTests()
         {

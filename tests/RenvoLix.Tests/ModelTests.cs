@@ -12,7 +12,7 @@ namespace RenvoLix.Tests
     // The project list behind DocumentManager: which projects belong to a video, and which was open last.
     public class ProjectListTests : IDisposable
     {
-        readonly string _dir = Path.Combine(Path.GetTempPath(), "i6_" + Guid.NewGuid().ToString("N"));
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "renvolix_" + Guid.NewGuid().ToString("N"));
         readonly string _list;
 
         public ProjectListTests()
@@ -73,7 +73,7 @@ namespace RenvoLix.Tests
         [Fact]
         public void DateTakenIsReadFromTheExifIfdOfAJpeg()
         {
-            string file = Path.Combine(Path.GetTempPath(), "i6_" + Guid.NewGuid().ToString("N") + ".jpg");
+            string file = Path.Combine(Path.GetTempPath(), "renvolix_" + Guid.NewGuid().ToString("N") + ".jpg");
             try
             {
                 File.WriteAllBytes(file, JpegWithDateTaken("2009:07:14 18:30:05"));
@@ -197,7 +197,7 @@ namespace RenvoLix.Tests
         [Fact]
         public void UploadTemplateIsLoweredToFitTheSizeLimit()
         {
-            string profile = Path.Combine(Path.GetTempPath(), "i6_" + Guid.NewGuid().ToString("N") + ".xml");
+            string profile = Path.Combine(Path.GetTempPath(), "renvolix_" + Guid.NewGuid().ToString("N") + ".xml");
             try
             {
                 File.Copy(Path.Combine(AppContext.BaseDirectory, "BuzzEncoder.xml"), profile);
