@@ -183,6 +183,7 @@ namespace RenvoLix.View_Controller
                 {
                     ShowErrorMessage(exp, (string)System.Windows.Application.Current.Resources["ErrToOriginalFile"]);
                 }
+                StopLoadingAVI();
                 return false;
             }
             return true;
@@ -929,16 +930,16 @@ namespace RenvoLix.View_Controller
                     _DocumentManager.CurPlayer.Play();
                     break;
                 case PlayState.Forwarding:
-                    _DocumentManager.CurPlayer.Rewind();
+                    _DocumentManager.CurPlayer.FastForward();
                     break;
                 case PlayState.Rewinding:
-                    _DocumentManager.CurPlayer.FastForward();
-                    break;
-                case PlayState.ForwardingPause:
                     _DocumentManager.CurPlayer.Rewind();
                     break;
-                case PlayState.RewindingPause:
+                case PlayState.ForwardingPause:
                     _DocumentManager.CurPlayer.FastForward();
+                    break;
+                case PlayState.RewindingPause:
+                    _DocumentManager.CurPlayer.Rewind();
                     break;
             }
 
