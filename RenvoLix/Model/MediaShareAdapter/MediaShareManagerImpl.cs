@@ -120,7 +120,12 @@ namespace RenvoLix.Model.MediaShareAdapter
             {
             }
 
-            return new MediaImpl(media);
+            IMedia result = new MediaImpl(media);
+            if (!String.IsNullOrEmpty(metadata))
+            {
+                result.FromXml(metadata);
+            }
+            return result;
         }
 
         public void Publish(IMedia media, IAccount account, string appID)
